@@ -1,0 +1,42 @@
+using System.Threading.Tasks;
+using WelraVik.application.OfflineFolders.Commands;
+using WelraVik.application.OfflineFolders.DTOs;
+using FluentResults;
+using JetBrains.Annotations;
+using Newtonsoft.Json.Linq;
+
+namespace WelraVik.IPC.Commands;
+
+/// <summary>
+/// Sends the whole offline folder list as a JSON array under the subscribeOfflineFolders command.
+/// </summary>
+internal class SyncOfflineFoldersWELNOVELCommand :
+    SingleWELNOVELCommandBase<SyncOfflineFolderWELNOVELCommandErrorData>,
+    ISyncOfflineFoldersCommand
+{
+    private const string CommandName = "subscribeOfflineFolders";
+
+    public SyncOfflineFoldersWELNOVELCommand() : base(nameof(SyncOfflineFoldersWELNOVELCommand))
+    {
+    }
+
+    public async Task<Result> Execute(OfflineFoldersParametersDTO subscribe)
+    {
+        var parameters = JArray.FromObject(subscribe.Folders);
+
+        // The base call's response text is discarded here; only success or failure is passed on.
+        var result = await Execute(CommandName, parameters);
+
+        if (result.IsFailed)
+        {
+            return Result.Fail("Executing command 'subscribeOfflineFolders' failed");
+        }
+
+        return Result.Ok();
+    }
+}
+
+public class SyncOfflineFolderWELNOVELCommandErrorData
+{
+    public string ErrorCode { get; set; }
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+
+namespace WelraVik.IPC.Models
+{
+	public class ClearABCCacheWELNOVELCommandErrorData
+	{
+		/// <summary>
+		/// Error code is a plain integer; 0 when the JSON omits it.
+		/// </summary>
+		[JsonProperty("errorCode")]
+		public int ErrorCode { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace WelraVik.Onboarding.OnboardingManagers
+{
+    /// <summary>
+    /// Asks for the collaboration settings onboarding to be shown.
+    /// </summary>
+    public interface IRequestCollaborationSettingsOnboarding
+    {
+        void RequestOnboarding();
+    }
+}

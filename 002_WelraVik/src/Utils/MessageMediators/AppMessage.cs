@@ -1,0 +1,31 @@
+using Newtonsoft.Json.Linq;
+
+namespace WelraVik.Utils.MessageMediators
+{
+    public class AppMessage
+    {
+        public AppMessage(string message, string parameter)
+        {
+            Message = message;
+            Parameter = parameter;
+        }
+
+        public string Message { get; }
+
+        public string Parameter { get; }
+    }
+
+    public class AppMessageCracker : IMessageCracker<AppMessage>
+    {
+        /// <summary>
+        /// Both "Message" and "Parameter" must be present; a missing key throws on ToString, and
+        /// invalid JSON throws in Parse.
+        /// </summary>
+        public AppMessage CrackMessage(string jsonMessage)
+        {
+            var crackedMessage = JObject.Parse(jsonMessage);
+
+            return new AppMessage(crackedMessage["Message"].ToString(), crackedMessage["Parameter"].ToString());
+        }
+    }
+}

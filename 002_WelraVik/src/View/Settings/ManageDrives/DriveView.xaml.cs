@@ -1,0 +1,20 @@
+using CysavikDesktopApp.UI;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace WelraVik.View.Settings.ManageDrives
+{
+    /// <summary>
+    /// Interaction logic for DriveView.xaml
+    /// </summary>
+    public partial class DriveView : UserControl
+    {
+        /// <summary>
+        /// Control for a single drive; the logic lives in XAML and bindings.
+        /// </summary>
+        public DriveView()
+        {
+            InitializeComponent();
+        }
+    }
+}

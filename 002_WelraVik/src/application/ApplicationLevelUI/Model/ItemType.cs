@@ -1,0 +1,10 @@
+namespace WelraVik.application.ApplicationLevelUI.Model;
+
+/// <summary>
+/// Whether an item is a file or a folder.
+/// </summary>
+public enum ItemType
+{
+    File,
+    Folder,
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
+
+namespace WelraVik.application.CollaborationMode.OfficeClosingHandlers
+{
+    /// <summary>
+    /// Closes top-level dialog windows of a given window class through Win32 calls.
+    /// </summary>
+    public class ReadOnlyDialogHandler : IReadOnlyDialogHandler
+    {
+
+        private static uint WM_CLOSE = 0x10;
+
+        [DllImport("user32.dll", EntryPoint = "FindWindowEx", SetLastError = true)]
+        public static extern IntPtr FindWindowEx(IntPtr parentHandle, IntPtr hWndChildAfter, string className, string windowTitle);
+
+        [DllImport("User32.dll", CharSet = CharSet.Auto, SetLastError = true)]
+        static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+
+        /// <summary>
+        /// Returns true when at least one matching window was found.
+        /// </summary>
+        public async Task<bool> CloseReadOnlyDialogs(string dialogClassName)
+        {
+            var foundInAttempt = false;
+            IntPtr dialogHandle;
+
+            // Each pass searches from the top again, so any dialog still open is found again. The
+            // loop ends only once no window of that class remains.
+            while ((dialogHandle = FindWindowEx(IntPtr.Zero, IntPtr.Zero, dialogClassName, null)) != IntPtr.Zero)
+            {
+                foundInAttempt = true;
+                SendMessage(dialogHandle, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+            }
+
+            // WM_CLOSE is sent synchronously, but the pause gives the window time to disappear
+            // before callers inspect the app's document collections.
+            await Task.Delay(300); // wait for window to close
+
+            return foundInAttempt;
+        }
+    }
+}

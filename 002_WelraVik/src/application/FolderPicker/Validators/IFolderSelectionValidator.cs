@@ -1,0 +1,14 @@
+using WelraVik.application.Common.DTOs;
+using WelraVik.domain.Drives;
+using FluentResults;
+
+namespace WelraVik.application.FolderPicker.Validators
+{
+    /// <summary>
+    /// Checks whether the given directory may be picked as the result.
+    /// </summary>
+    public interface IFolderSelectionValidator
+    {
+        Result CanSelectFolder(DirectoryDTO directory);
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using WelraVik.application.Settings.CollaborationMode.ViewModels;
+using FluentResults;
+using System.Threading.Tasks;
+
+namespace WelraVik.application.Settings.CollaborationMode.Queries
+{
+    /// <summary>
+    /// Returns the per-application collaboration settings as row view models, wrapped in a result.
+    /// </summary>
+    public interface IGetApplicationsSettingsQuery
+    {
+        Task<Result<IReadOnlyCollection<CollaborationApplicationSettingViewModel>>> Get();
+    }
+}

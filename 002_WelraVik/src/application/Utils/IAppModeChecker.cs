@@ -1,0 +1,10 @@
+namespace WelraVik.application.Utils
+{
+    /// <summary>
+    /// Reports whether the app is running offline.
+    /// </summary>
+    public interface IAppModeChecker
+    {
+        bool IsOffline();
+    }
+}
