@@ -14,6 +14,12 @@ namespace WelraVik.IPC.Models
 		MassConfigurationDriveTurboOffline,
 		MassConfigurationDriveTurboConnected,
 		SmartCacheConnected,
-		SmartCacheDisconnected
+		SmartCacheDisconnected,
+		/// <summary>
+		/// A state not known yet, and a drive no longer tied to its account; last, so the numbers
+		/// above keep their values.
+		/// </summary>
+		Unknown,
+		Disassociated
 	}
 }

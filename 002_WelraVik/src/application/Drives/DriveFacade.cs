@@ -358,7 +358,7 @@ namespace WelraVik.application.Drives
             var connectDriveResponse = connectResult.Value;
             switch (connectDriveResponse.StatusCode)
             {
-                case ConnectDriveStatusCode.Ok:
+                case ConnectDriveStatusCode.Success:
                     break;
                 case ConnectDriveStatusCode.NotAuthorized:
                 case ConnectDriveStatusCode.InvalidMountPoint:

@@ -132,10 +132,10 @@ namespace WelraVik.application.AdvancedView.ViewModels
         }
 
         /// <summary>
-        /// Refresh is offered only in Normal and OnlineForced mode; the value is re-read when a
+        /// Refresh is offered only in Online and OnlineForced mode; the value is re-read when a
         /// WidgetStatusState message arrives.
         /// </summary>
-        public bool IsRefreshAvailable => App.TheApp.AppMode == AppModeEnum.Normal || App.TheApp.AppMode == AppModeEnum.OnlineForced;
+        public bool IsRefreshAvailable => App.TheApp.AppMode == AppModeEnum.Online || App.TheApp.AppMode == AppModeEnum.OnlineForced;
 
         public string DriveId { get; set; }
 

@@ -50,7 +50,7 @@ namespace WelraVik.application.ConnectedFolders.Services
         public async Task<Result<string>> Compose(FolderNameComposerParametersDTO parameters)
         {
             // Both disconnected states are refused before any file system or IPC call is made.
-            if (parameters.Drive.ConnectionState == DriveConnectionState.Disconnected || parameters.Drive.ConnectionState == DriveConnectionState.SmartCacheDisconnected)
+            if (parameters.Drive.ConnectionState == DriveConnectionState.NotConnected || parameters.Drive.ConnectionState == DriveConnectionState.SmartCacheDisconnected)
             {
                 return Result.Fail(new DriveIsNotConnectedError(parameters.Drive.DriveId));
             }
