@@ -1,4 +1,5 @@
 using System.Collections.Immutable;
+using System.Threading.Tasks;
 
 using WelraVik.IPC.Models.CollaborationMode;
 using WelraVik.Utils;

@@ -189,10 +189,9 @@ namespace WelraVik.IPC.Queries
         {
             if (_mCache.TryGetValue(driveId, out var cachedFolders))
             {
-                // With no match, Find gives a value whose LocationId is 0, so the check below
-                // treats it as a miss.
+                // With no match, Find gives null, which the check below treats as a miss.
                 var cachedFolder = cachedFolders.Find(cf => cf.LocationId == locationId);
-                if (cachedFolder.LocationId > 0)
+                if (cachedFolder?.LocationId > 0)
                 {
                     return Result.Ok(cachedFolder);
                 }
@@ -206,7 +205,7 @@ namespace WelraVik.IPC.Queries
                 _mCache[driveId] = getFoldersResult.Value;
 
                 var connectedFolder = getFoldersResult.Value.Find(cf => cf.LocationId == locationId);
-                if (connectedFolder.LocationId > 0)
+                if (connectedFolder?.LocationId > 0)
                 {
                     return Result.Ok(connectedFolder);
                 }

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 
 using WelraVik.IPC.Models;
 using WelraVik.Utils;

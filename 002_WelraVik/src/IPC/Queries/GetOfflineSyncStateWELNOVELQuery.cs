@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 
 using WelraVik.Cache;
 using WelraVik.IPC.Models;

@@ -1,3 +1,6 @@
+using System;
+using System.Threading.Tasks;
+
 using WelraVik.IPC.Models;
 
 using FluentResults;
