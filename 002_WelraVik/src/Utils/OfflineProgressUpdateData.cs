@@ -45,9 +45,11 @@ namespace WelraVik.Utils
 
         /// <summary>
         /// The key is "driveID" with a capital D. In the sample it appears only inside "upload", so
-        /// this top-level value may stay null; callers may need the one inside the SyncData.
+        /// without a top-level value the one of the upload (or download) part is given.
         /// </summary>
         [JsonProperty(PropertyName = "driveID")]
-        public string DriveId { get; set; }
+        public string DriveId { get => _mDriveId ?? UploadData?.DriveID ?? DownloadData?.DriveID; set => _mDriveId = value; }
+
+        private string _mDriveId;
     }
 }
