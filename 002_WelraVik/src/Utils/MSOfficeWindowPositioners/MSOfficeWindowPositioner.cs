@@ -62,7 +62,7 @@ namespace WelraVik.Utils.MSOfficeWindowPositioners
                     // Errors are logged here and returned as-is, so the caller gets the same
                     // failure without an exception.
                     logger.Error(string.Join(" ", officeWindow.Errors.Select(error => error.Message)));
-                    return officeWindow;
+                    return officeWindow.ToResult();
                 }
 
                 var value = officeWindow.Value;
