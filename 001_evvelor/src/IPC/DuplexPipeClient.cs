@@ -109,7 +109,7 @@ namespace evvelor.IPC
                 }
                 using (var identity = new WindowsIdentity(tokenHandle))
                 {
-                    if (identity.User != PipeSecurityUtils.WinIdentity.User)
+                    if (PipeSecurityUtils.UserKey(identity) != PipeSecurityUtils.UserKey(PipeSecurityUtils.WinIdentity))
                     {
                         return false;
                     }
@@ -419,7 +419,17 @@ namespace evvelor.IPC
         /// </summary>
         public static WindowsIdentity WinIdentity => _cachedIdentity ?? (_cachedIdentity = WindowsIdentity.GetCurrent());
 
-        public static string CurrentUserSid => WinIdentity.User?.Value ?? "UNKNOWN_SID";
+        public static string CurrentUserSid => UserKey(WinIdentity) ?? "UNKNOWN_SID";
+
+        /// <summary>
+        /// The user's SID; where the runtime has no SIDs (Mono on Linux throws
+        /// NotImplementedException), the identity's name.
+        /// </summary>
+        internal static string UserKey(WindowsIdentity identity)
+        {
+            try { return identity.User?.Value; }
+            catch (NotImplementedException) { return identity.Name; }
+        }
 
         /// <summary>
         /// The pipe name includes the user SID, so each user gets a separate pipe.
