@@ -5,6 +5,7 @@ using Xunit;
 namespace Tests.Cli
 {
     /// <summary>GlobalOptions.ParseArguments: the verb, repeated options, flags, help and unknown options.</summary>
+    [Collection("Cli")]
     public class ArgumentParsingTests
     {
         private static readonly Type[] Verbs =
