@@ -84,7 +84,7 @@ namespace Tests.Cli
         [InlineData("{\"request_id\":\"{rid}\",\"session_id\":\"{sid}\",\"type\":\"result\",\"status\":\"success\"}")]
         [InlineData("{\"request_id\":\"{rid}\",\"session_id\":\"{sid}\",\"type\":\"result\",\"status\":\"success\",\"error_code\":3}")]
         [InlineData("{\"request_id\":\"{rid}\",\"session_id\":\"{sid}\",\"type\":\"event\",\"status\":\"done\",\"error_code\":0}")]
-        public void AMalformedOrMismatchedResponseExitsWith1(string reply)
+        public async Task AMalformedOrMismatchedResponseExitsWith1(string reply)
         {
             var name = AbsentPipe();
             using (var server = new NamedPipeServerStream(name, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
@@ -106,12 +106,12 @@ namespace Tests.Cli
 
                 Assert.Equal(1, code);
                 Assert.Contains("Core communication failed", error);
-                Assert.True(serving.Wait(TimeSpan.FromSeconds(5)));
+                Assert.Same(serving, await Task.WhenAny(serving, Task.Delay(TimeSpan.FromSeconds(5))));
             }
         }
 
         [SkippableFact]
-        public void TheOwnerCheckRefusesAServerOfAnotherUser()
+        public async Task TheOwnerCheckRefusesAServerOfAnotherUser()
         {
             Skip.IfNot(Environment.UserName == "root" && File.Exists("/usr/bin/setpriv"), "Needs root and setpriv to start the stand-in as nobody.");
             var name = AbsentPipe();
@@ -128,7 +128,7 @@ namespace Tests.Cli
                 try
                 {
                     var ready = standIn.StandardOutput.ReadLineAsync();
-                    Skip.IfNot(ready.Wait(TimeSpan.FromSeconds(30)) && ready.Result != null, "The stand-in does not run as nobody here.");
+                    Skip.IfNot(await Task.WhenAny(ready, Task.Delay(TimeSpan.FromSeconds(30))) == ready && await ready != null, "The stand-in does not run as nobody here.");
 
                     var (code, _, error) = CliHarness.RunCli("online", "--pipe-name", name, "--timeout", "10");
 
