@@ -8,17 +8,14 @@ using System.Runtime.InteropServices;
 using System.Windows.Threading;
 using System.Threading.Tasks;
 using System.Threading;
-using WelraVik.IPC.Listener;
 using WelraVik.IPC.Models;
 using FluentResults;
 using System.Collections.Generic;
 using System.Linq;
-using WelraVik.IPC.Listener;
 using WelraVik.IPC.Queries;
 
 using System.Windows;
 
-using WelraVik.IPC.Listener;
 using WelraVik.IPC.Models;
 
 namespace WelraVik.Utils

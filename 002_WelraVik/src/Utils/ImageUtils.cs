@@ -1,4 +1,3 @@
-using WelraVik.IPC.Listener;
 using System.Collections.Concurrent;
 using System.Drawing;
 using System.Linq;

@@ -1,5 +1,4 @@
 using WelraVik.Model;
-using WelraVik.Model.FileProvider;
 using WelraVik.Utils;
 using WelraVik.ViewModel;
 using System;

@@ -152,7 +152,7 @@ namespace WelraVik.View
       try
       {
         // 100% → 100, 125% → 125, 150% → 150, 200% → 200
-        var raw = Registry.GetValue(
+        var raw = Microsoft.Win32.Registry.GetValue(
             @"HKEY_CURRENT_USER\SOFTWARE\Microsoft\Accessibility",
             "TextScaleFactor",
             100);

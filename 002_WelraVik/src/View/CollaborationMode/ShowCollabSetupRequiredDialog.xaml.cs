@@ -3,7 +3,7 @@ using System.Windows;
 namespace WelraVik.View.CollaborationMode
 {
     using System.ComponentModel;
-    using Common.Dialog;
+    using global::Common.Dialog;
     using WelraVik.application.CollaborationMode.ViewModels;
 
     public partial class ShowCollabSetupRequiredDialog : Window, INoBlockingDialog

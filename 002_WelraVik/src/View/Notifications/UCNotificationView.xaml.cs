@@ -1,6 +1,3 @@
-using WelraVik.Model.Notifications;
-using WelraVik.UIComponent;
-using WelraVik.ViewModel.Notifications;
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Controls;

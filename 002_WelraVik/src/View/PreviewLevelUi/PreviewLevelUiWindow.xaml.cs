@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using WelraVik.application.PreviewLevelUi;
 using WelraVik.IPC.Models;
-using WelraVik.UIComponent;
 using Cursors = System.Windows.Input.Cursors;
 using WinRect = WelraVik.application.PreviewLevelUi.PreviewLevelUiWin32.RECT;
 

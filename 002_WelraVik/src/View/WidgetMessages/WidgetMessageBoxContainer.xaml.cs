@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using Common.ViewModel.WidgetMessages;
-using WelraVik.ViewModel.WidgetMessages;
 
 namespace WelraVik.View.WidgetMessages
 {

@@ -1,5 +1,3 @@
-using Common.ViewModel.WidgetMessages;
-using WelraVik.ViewModel.WidgetMessages;
 using System.Windows.Controls;
 
 namespace WelraVik.View.WidgetMessages

@@ -5,7 +5,6 @@ using WelraVik.application.Common.Errors;
 using WelraVik.application.Drives;
 using WelraVik.application.Drives.DTOs;
 using Common.Dialog;
-using Common.Validation;
 using WelraVik.IPC;
 using WelraVik.IPC.Commands;
 using WelraVik.IPC.Models;

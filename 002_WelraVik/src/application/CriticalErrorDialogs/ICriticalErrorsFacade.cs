@@ -1,7 +1,4 @@
-using WelraVik.domain.Drives;
 using WelraVik.application.Drives.Queries;
-using WelraVik.infrastructure.NotificationProviders.ViewModels;
-using WelraVik.NotificationsProviders.services;
 using WelraVik.Utils;
 using System.Threading.Tasks;
 using Common.ObserverPattern;

@@ -1,8 +1,4 @@
-using WelraVik.infrastructure.Drives;
 using WelraVik.IPC.Models;
-using WelraVik.NotificationsProviders.services;
-using WelraVik.UI.Modules.Security.ViewModels;
-using WelraVik.VersionManagement;
 using FluentResults;
 using System.Threading.Tasks;
 using Wpf.Ui.Controls;

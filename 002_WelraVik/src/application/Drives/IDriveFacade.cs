@@ -1,12 +1,5 @@
-using WelraVik.application.Drives.Commands;
 using WelraVik.application.Drives.DTOs;
-using WelraVik.domain.Drives;
-using WelraVik.Drive;
-using WelraVik.EventLogger.Events;
-using WelraVik.infrastructure.NotificationProviders.ViewModels;
 using WelraVik.IPC.Models;
-using WelraVik.IPC.Server;
-using WelraVik.NotificationsProviders.services;
 using WelraVik.Utils;
 using FluentResults;
 using System.Threading.Tasks;

@@ -1,16 +1,8 @@
-using WelraVik.application.Actions;
 using WelraVik.application.Drives.Queries;
 using WelraVik.application.CysavikActions.Queries;
 using WelraVik.application.Notifications;
 using WelraVik.application.WidgetMessageBox;
-using WelraVik.Common.Enums;
-using WelraVik.domain.Drives.DTOs;
-using WelraVik.EventLogger.Events;
-using WelraVik.infrastructure.Http.Helpers;
-using WelraVik.IPC.Client;
 using WelraVik.IPC.Models;
-using WelraVik.LinkPolicy.Handler;
-using WelraVik.LinkPolicy.Strategy;
 using FluentResults;
 using System.Threading.Tasks;
 

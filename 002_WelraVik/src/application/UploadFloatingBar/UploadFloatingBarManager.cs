@@ -237,7 +237,7 @@ namespace WelraVik.application.UploadFloatingBar
                 : System.Windows.WindowState.Normal;
         }
 
-        private void OnPreferencesSaved(Preferences preferences)
+        private void OnPreferencesSaved(IPC.Models.Preferences preferences)
         {
             System.Windows.Application.Current?.Dispatcher?.Invoke(() =>
             {

@@ -1,6 +1,5 @@
 using System.Windows;
 using WelraVik.Onboarding.WhatsNewOnboardingViewModels;
-using WelraVik.View.Onboardings.ChoiceOnboarding;
 
 namespace WelraVik.View.Onboardings.WhatsNewOnboarding
 {

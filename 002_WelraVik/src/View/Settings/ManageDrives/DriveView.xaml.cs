@@ -1,4 +1,3 @@
-using CysavikDesktopApp.UI;
 using System.Windows;
 using System.Windows.Controls;
 

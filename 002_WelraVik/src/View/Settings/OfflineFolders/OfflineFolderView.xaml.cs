@@ -1,4 +1,3 @@
-using CysavikDesktopApp.UI;
 
 
 

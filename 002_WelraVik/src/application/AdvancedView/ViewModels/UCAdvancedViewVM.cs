@@ -20,7 +20,7 @@ namespace WelraVik.application.AdvancedView.ViewModels
         /// Used with _mClosed so that teardown runs at most once, even when OnClosed is called from
         /// both the finalizer and the view.
         /// </summary>
-        private readonly Utils.AtomicBoolean _mClosing = new Utils.AtomicBoolean(false);
+        private readonly WelraVik.Utils.AtomicBoolean _mClosing = new WelraVik.Utils.AtomicBoolean(false);
 
         private System.Windows.Threading.Dispatcher _mViewDispatcher;
         private bool _mClosed = false;
@@ -205,7 +205,7 @@ namespace WelraVik.application.AdvancedView.ViewModels
 
     class AdvancedViewMessages
     {
-        public static readonly Utils.MessageMediators.IMessageMediator Mediator = new Utils.MessageMediators.UCMessageMediator();
+        public static readonly WelraVik.Utils.MessageMediators.IMessageMediator Mediator = new WelraVik.Utils.MessageMediators.UCMessageMediator();
 
         protected AdvancedViewMessages()
         {

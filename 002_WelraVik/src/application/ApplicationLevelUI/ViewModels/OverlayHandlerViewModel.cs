@@ -309,10 +309,10 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
                 switch (tabName)
                 {
                     case "OfflineFolders":
-                        _mSettingsViewModel.RequestTab(Tabs.OfflineFolders);
+                        _mSettingsViewModel.RequestTab(Settings.Model.Tabs.OfflineFolders);
                         break;
                     case "Drives":
-                        _mSettingsViewModel.RequestTab(Tabs.ManageDrives);
+                        _mSettingsViewModel.RequestTab(Settings.Model.Tabs.ManageDrives);
                         break;
                 }
             }

@@ -406,7 +406,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
         private ProfileViewModel _mSelectedProfile;
         private bool _mIsProfilesFlyoutOpen;
 
-        private Utils.UCWindowHelper<UCAboutWindow> _mAboutWindow = new Utils.UCWindowHelper<UCAboutWindow>();
+        private WelraVik.Utils.UCWindowHelper<UCAboutWindow> _mAboutWindow = new WelraVik.Utils.UCWindowHelper<UCAboutWindow>();
         public EventHandler<ProfileViewModel>? ProfileChanged;
 
         private void UpdateSelectedProfile(ProfileViewModel selectedProfile)

@@ -1,6 +1,6 @@
 namespace WelraVik.application.CollaborationMode.Factories
 {
-    using Common;
+    using global::Common;
     using WelraVik.application.CollaborationMode.ViewModels;
 
     public class ShowCollabSetupRequiredDialogViewModelFactory : IFactory<ShowCollabSetupRequiredDialogViewModel, ShowCollabSetupRequiredDialogViewModelCreateParameters>

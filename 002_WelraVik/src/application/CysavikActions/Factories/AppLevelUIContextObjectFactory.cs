@@ -11,8 +11,6 @@ using System;
 using System.Collections.Generic;
 using Common;
 using System.Linq;
-using Common.CrossPlatform.Events;
-using Common.CrossPlatform.Events.Internal;
 using WelraVik.Utils;
 
 namespace WelraVik.application.CysavikActions.Factories

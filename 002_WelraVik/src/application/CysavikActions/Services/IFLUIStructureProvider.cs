@@ -1,8 +1,5 @@
 using WelraVik.application.Common;
 using WelraVik.application.CysavikActions.Model;
-using WelraVik.EventLogger;
-using WelraVik.LightweightMAUI.CysavikActions;
-using WelraVik.UserSpecificFolders;
 using WelraVik.Utils;
 using FluentResults;
 using NLog;

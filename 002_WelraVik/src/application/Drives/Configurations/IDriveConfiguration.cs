@@ -1,18 +1,8 @@
-using WelraVik.application.Drives.Commands;
 using WelraVik.application.Drives.Configurations.CollaborationMode.Queries;
-using WelraVik.application.Drives.Configurations.Experiments;
-using WelraVik.application.Drives.Configurations.SET;
 using WelraVik.application.Drives.Queries;
-using WelraVik.domain.Drives;
-using WelraVik.domain.Drives.DTOs.ExperimentCommandDTOs;
-using WelraVik.domain.Drives.Events;
-using WelraVik.EventLogger;
-using WelraVik.EventLogger.Events;
-using WelraVik.IPC.Client;
 using FluentResults;
 using System;
 using System.Threading.Tasks;
-using WelraVik.domain.Drives.Configurations.Commands;
 using NLog;
 using Result = FluentResults.Result;
 using Common.ObserverPattern;

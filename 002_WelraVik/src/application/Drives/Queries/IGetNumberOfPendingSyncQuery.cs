@@ -1,4 +1,3 @@
-using WelraVik.domain.Drives;
 using WelraVik.IPC.Models;
 using FluentResults;
 using System.Threading.Tasks;

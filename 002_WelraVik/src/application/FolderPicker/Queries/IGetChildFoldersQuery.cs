@@ -1,6 +1,4 @@
-using Common.Exceptions;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels;
-using WelraVik.domain.Drives;
 using FluentResults;
 using System;
 using System.Collections.Generic;

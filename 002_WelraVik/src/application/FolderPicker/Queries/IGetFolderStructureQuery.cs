@@ -1,7 +1,5 @@
-using Common.Exceptions;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels.Drives;
-using WelraVik.domain.Drives;
 using FluentResults;
 using NLog;
 using System;

@@ -1,5 +1,4 @@
 using WelraVik.application.Common.DTOs;
-using WelraVik.domain.Drives;
 using FluentResults;
 
 namespace WelraVik.application.FolderPicker.Validators

@@ -1,12 +1,7 @@
 using WelraVik.application.FolderPicker.ViewModels.CreateNewFolderViewModels;
-using WelraVik.application.FolderPicker.ViewModels.DriveSelectorViewModels;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels.Drives;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels.Folders;
-using WelraVik.application.FolderPicker.ViewModels.Tree;
-using WelraVik.domain;
-using WelraVik.domain.Drives;
-using WelraVik.domain.Paths;
 using System;
 using System.Windows.Forms;
 using Common.Dialog;

@@ -109,7 +109,7 @@ namespace WelraVik.application.Settings.ViewModels
         /// <summary>
         /// Tab values not listed in the switch are ignored.
         /// </summary>
-        public override void RequestTab(Tabs tab)
+        public override void RequestTab(Model.Tabs tab)
         {
             switch(tab)
             {

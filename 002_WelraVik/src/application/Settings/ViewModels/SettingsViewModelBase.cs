@@ -35,6 +35,6 @@ namespace WelraVik.application.Settings.ViewModels
             TabChangedEvent?.Invoke(this, SelectedTab.NotificationTab);
         }
 
-        public abstract void RequestTab(Tabs tab);
+        public abstract void RequestTab(Model.Tabs tab);
     }
 }

@@ -1,4 +1,3 @@
-using WelraVik.application.ApplicationLevelUI.ViewModels.Progress;
 
 namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages
 {

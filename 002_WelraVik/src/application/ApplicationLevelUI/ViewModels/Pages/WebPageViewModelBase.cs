@@ -1,8 +1,7 @@
 namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages
 {
     using CefSharp;
-    using Common;
-    using CommonUtils;
+    using global::Common;
     using FluentResults;
     using WelraVik.application.ApplicationLevelUI.Factories;
     using WelraVik.application.ApplicationLevelUI.Helpers;

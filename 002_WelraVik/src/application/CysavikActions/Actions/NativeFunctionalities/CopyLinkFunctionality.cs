@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using WelraVik.application.CysavikActions.Model;
-using WelraVik.application.Kernel;
 using WelraVik.IPC.Commands;
 using WelraVik.Utils;
 using NLog;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Input;
 using Common;
 using WelraVik.application.ActionMessages.Commands;
-using WelraVik.application.Exceptions;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels.Folders;
 using WelraVik.application.Utils;
 using WelraVik.Properties;

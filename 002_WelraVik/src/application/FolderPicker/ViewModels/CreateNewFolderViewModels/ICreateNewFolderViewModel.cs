@@ -1,4 +1,3 @@
-using WelraVik.application.Common.Query;
 using WelraVik.application.FolderPicker.Commands;
 using WelraVik.application.FolderPicker.Validators;
 using WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels.Drives;

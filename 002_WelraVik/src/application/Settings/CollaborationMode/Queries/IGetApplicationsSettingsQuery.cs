@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WelraVik.application.Settings.CollaborationMode.ViewModels;
 using FluentResults;
 using System.Threading.Tasks;
 

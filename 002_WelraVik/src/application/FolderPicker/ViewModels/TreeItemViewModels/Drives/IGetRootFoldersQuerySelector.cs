@@ -1,6 +1,5 @@
 using WelraVik.application.FolderPicker.Queries;
 using WelraVik.application.FolderPicker.ViewModels;
-using WelraVik.domain.Drives;
 
 namespace WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels.Drives
 {
