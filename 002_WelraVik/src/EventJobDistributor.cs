@@ -40,7 +40,7 @@ namespace WelraVik
         private readonly ICriticalErrorsFacade _mCriticalErrorsFacade;
         private readonly IFileLevelUIFacade _mFileLevelUIFacade;
         private readonly BadNetworkNotificationProvider _mBadNetworkNotificationProvider;
-        private readonly App.TaskbarVM _mTaskbarViewModel;
+        private readonly global::App.TaskbarVM _mTaskbarViewModel;
 
         /// <summary>
         /// These are collaboration events currently being handled, compared by the equality of
@@ -56,7 +56,7 @@ namespace WelraVik
         public EventJobDistributor(ICollaborationModeFacade collaborationModeFacade,
             IConnectedFolderFacade connectedFolderFacade, ICriticalErrorsFacade criticalErrorsFacade,
             IFileLevelUIFacade fileLevelUIFacade, BadNetworkNotificationProvider badNetworkNotificationProvider,
-            App.TaskbarVM taskbarViewModel)
+            global::App.TaskbarVM taskbarViewModel)
         {
             _mLogger = LogHelper.GetLogger("EventJobDistributor");
             _mCollaborationModeFacade = collaborationModeFacade;

@@ -1,4 +1,3 @@
-using WelraVik.Model;
 using WelraVik.Utils;
 using WelraVik.ViewModel;
 using System;

@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace WelraVik.Utils.MessageMediators
@@ -26,6 +27,18 @@ namespace WelraVik.Utils.MessageMediators
             var crackedMessage = JObject.Parse(jsonMessage);
 
             return new AppMessage(crackedMessage["Message"].ToString(), crackedMessage["Parameter"].ToString());
+        }
+    }
+
+    public static class AppMessageComposer
+    {
+        /// <summary>
+        /// Writes an app message as AppMessageCracker reads it: both keys always present, a null
+        /// parameter written as null.
+        /// </summary>
+        public static string ComposeMessage(string message, object parameter)
+        {
+            return JsonConvert.SerializeObject(new { Message = message, Parameter = parameter });
         }
     }
 }

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Windows.Threading;
+using Common;
+
+namespace WelraVik.ViewModel
+{
+    /// <summary>
+    /// View model of the tray widget (View/UCWidget): its Home and Settings tabs, whether it is
+    /// shown, and whether Core is still starting.
+    /// </summary>
+    public class UCWidgetVM : TabObservableObject, IWidgetTabRequest
+    {
+        private readonly Dictionary<string, bool> _mTabCheckedDictionary = new Dictionary<string, bool>
+        {
+            { nameof(HomeTabChecked), false },
+            { nameof(SettingsTabChecked), false },
+        };
+
+        private bool _mIsStartingUp;
+        private bool _mIsVisible;
+
+        /// <summary>
+        /// The widget window's dispatcher, set when the widget is created; null while there is no
+        /// widget, which tells the tab view models that nothing is shown yet.
+        /// </summary>
+        public static Dispatcher ViewDispatcher { get; set; }
+
+        /// <summary>
+        /// True from the widget's creation until Core's command pipe answers.
+        /// </summary>
+        public bool IsStartingUp
+        {
+            get => _mIsStartingUp;
+            set
+            {
+                _mIsStartingUp = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public bool IsVisible
+        {
+            get => _mIsVisible;
+            private set
+            {
+                _mIsVisible = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public bool HomeTabChecked
+        {
+            get => GetTabChecked(_mTabCheckedDictionary);
+            set => SetTabChecked(_mTabCheckedDictionary, value);
+        }
+
+        public bool SettingsTabChecked
+        {
+            get => GetTabChecked(_mTabCheckedDictionary);
+            set => SetTabChecked(_mTabCheckedDictionary, value);
+        }
+
+        public void SetHomeTabChecked()
+        {
+            HomeTabChecked = true;
+        }
+
+        public void OnWidgetIsVisibleChanged(bool isVisible)
+        {
+            IsVisible = isVisible;
+        }
+
+        public void RequestTab(Tabs tab)
+        {
+            switch (tab)
+            {
+                case Tabs.Home:
+                    HomeTabChecked = true;
+                    break;
+                case Tabs.Settings:
+                    SettingsTabChecked = true;
+                    break;
+            }
+        }
+    }
+}
