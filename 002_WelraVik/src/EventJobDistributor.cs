@@ -7,7 +7,7 @@ using WelraVik.application.CysavikActions;
 using WelraVik.application.Notifications.NotificationProviders;
 using WelraVik.application.Notifications.DTOs;
 using WelraVik.IPC;
-using WelraVik.IPC.WELNOVELCommands;
+using static WelraVik.IPC.WELNOVELCommands;
 using WelraVik.IPC.Models;
 using WelraVik.IPC.Models.AIEventArgs;
 using WelraVik.IPC.Models.CollaborationMode;

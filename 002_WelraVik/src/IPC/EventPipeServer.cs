@@ -99,9 +99,9 @@ namespace WelraVik.IPC
                             }
                         }
                     }
-                    catch (EventNotFoundException ex3)
+                    catch (CommandNotFoundException ex3)
                     {
-                        Logger.Error(LogHelper.CallerMemberName() + ":Event \"" + ex3.EventName + "\" is unknown, the request will be skipped. Full event: " + JsonUtils.RedactJson(ex3.FullEvent));
+                        Logger.Error(LogHelper.CallerMemberName() + ":Event \"" + ex3.CommandName + "\" is unknown, the request will be skipped. Full event: " + JsonUtils.RedactJson(ex3.FullCommand));
                     }
                     catch (Exception ex4)
                     {

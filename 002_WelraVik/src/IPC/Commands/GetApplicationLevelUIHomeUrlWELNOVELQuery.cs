@@ -7,7 +7,7 @@ using NLog;
 using System;
 using System.Threading.Tasks;
 
-using static WelraVik.IPC.Commands.WELNOVELCommands;
+using static WelraVik.IPC.WELNOVELCommands;
 
 namespace WelraVik.IPC.Commands
 {

@@ -8,6 +8,6 @@ namespace WelraVik.IPC.Commands
     /// </summary>
     public interface IRemoveDriveWELNOVELCommand
     {
-        Task<Result> Execute(string driveId, bool force);
+        Task<Result> Execute(string driveId, bool force = false);
     }
 }

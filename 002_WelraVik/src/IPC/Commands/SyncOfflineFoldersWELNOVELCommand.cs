@@ -12,7 +12,8 @@ namespace WelraVik.IPC.Commands;
 /// </summary>
 internal class SyncOfflineFoldersWELNOVELCommand :
     SingleWELNOVELCommandBase<SyncOfflineFolderWELNOVELCommandErrorData>,
-    ISyncOfflineFoldersCommand
+    ISyncOfflineFoldersCommand,
+    ISyncOfflineFolderCommand
 {
     private const string CommandName = "subscribeOfflineFolders";
 
@@ -34,6 +35,12 @@ internal class SyncOfflineFoldersWELNOVELCommand :
 
         return Result.Ok();
     }
+
+    /// <summary>
+    /// One folder is subscribed as a list of one.
+    /// </summary>
+    public Task<Result> Execute(string driveId, string localPath) =>
+        Execute(new OfflineFoldersParametersDTO(new() { new() { DriveId = driveId, Path = localPath } }));
 }
 
 public class SyncOfflineFolderWELNOVELCommandErrorData

@@ -62,6 +62,8 @@ public class GetConnectedDrivesWELNOVELQuery : IGetConnectedDrivesWELNOVELQuery,
         _mCache = new System.Runtime.Caching.MemoryCache(nameof(GetConnectedDrivesWELNOVELQuery));
         _mLogger = LogHelper.GetLogger(nameof(GetConnectedDrivesWELNOVELQuery));
         _mSemaphore = new SemaphoreSlim(1);
+        // Core announces each change of its drives; the next Get then reads them again.
+        PipeEventManager.ConnectedDrivesChangedEvent += _ => ClearCache();
     }
 
     #endregion

@@ -160,6 +160,23 @@ namespace WelraVik.IPC.Queries
             _mSemaphore = new SemaphoreSlim(1);
             _mCache = new Dictionary<string, List<ConnectedFolderData>>();
             _mLogger = LogHelper.GetLogger(nameof(GetConnectedFoldersWELNOVELQuery));
+            PipeEventManager.ConnectedFolderChanged += OnConnectedFolderChanged;
+        }
+
+        /// <summary>
+        /// Core names the drive whose connected folders changed; its cached list is dropped.
+        /// </summary>
+        private void OnConnectedFolderChanged(string parameters)
+        {
+            if (JsonUtils.TryDeserializeJson(parameters, out ECDEventParameter<DriveEventData> eventParameter))
+            {
+                _ = ForceRefresh(eventParameter?.Data?.DriveId);
+            }
+        }
+
+        private class DriveEventData
+        {
+            public string DriveId { get; set; }
         }
 
         private async Task<Result<IReadOnlyCollection<ConnectedFolderData>>> GetConnectedFolders(string driveId, bool details)
@@ -189,10 +206,9 @@ namespace WelraVik.IPC.Queries
         {
             if (_mCache.TryGetValue(driveId, out var cachedFolders))
             {
-                // With no match, Find gives a value whose LocationId is 0, so the check below
-                // treats it as a miss.
+                // With no match, Find gives null, which the check below treats as a miss.
                 var cachedFolder = cachedFolders.Find(cf => cf.LocationId == locationId);
-                if (cachedFolder.LocationId > 0)
+                if (cachedFolder?.LocationId > 0)
                 {
                     return Result.Ok(cachedFolder);
                 }
@@ -206,7 +222,7 @@ namespace WelraVik.IPC.Queries
                 _mCache[driveId] = getFoldersResult.Value;
 
                 var connectedFolder = getFoldersResult.Value.Find(cf => cf.LocationId == locationId);
-                if (connectedFolder.LocationId > 0)
+                if (connectedFolder?.LocationId > 0)
                 {
                     return Result.Ok(connectedFolder);
                 }

@@ -10,6 +10,6 @@ namespace WelraVik.IPC.Queries
     /// </summary>
     public interface IGetOfflineFoldersWELNOVELQuery
     {
-        Task<Result<IReadOnlyCollection<OfflineFolderData>>> Get(string driveId, bool isDetailed);
+        Task<Result<IReadOnlyCollection<OfflineFolderData>>> Get(string driveId, bool isDetailed = false);
     }
 }

@@ -8,6 +8,6 @@ namespace WelraVik.application.ConnectedFolders.Commands
     /// </summary>
     public interface IDisconnectConnectedFolderCommand
     {
-        Task<Result> Execute(string driveId, string localPath, string remotePath, bool removeCloudFolder);
+        Task<Result> Execute(string driveId, string localPath, string remotePath, bool removeCloudFolder = false);
     }
 }

@@ -191,7 +191,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages.UploadPageTab
                 var (locksByOwner, failedOwnerIds) = await ManualLockGrouping.ResolveLocksByOwner(
                     drives,
                     _mGetManuallyLockedFilesWELNOVELQuery,
-                    onFailure: (queryDrive, error) =>
+                    onQueryFailed: (queryDrive, error) =>
                         _mLogger.Warn($"Failed to get locked files for drive {queryDrive.DriveId}: {error}"));
 
                 foreach (var kvp in locksByOwner)
