@@ -73,10 +73,10 @@ namespace WelraVik.IPC
         /// <summary>
         /// Invalid also when Core cannot be asked.
         /// </summary>
-        public static async Task<MountPathVerification> VerifyMountPath(string driveId, string mountPoint) =>
-            (await Send<MountPathVerification>("verifyMountPath",
+        public static async Task<VerifyMountPathResult> VerifyMountPath(string driveId, string mountPoint) =>
+            (await Send<VerifyMountPathResult>("verifyMountPath",
                 new JObject(new JProperty("driveId", driveId), new JProperty("mountPoint", mountPoint))))?.Data
-            ?? new MountPathVerification();
+            ?? new VerifyMountPathResult();
 
         public static async Task<bool> GetShowSsoDialog() => (await Send<bool>("getShowSsoDialog", null))?.Data ?? false;
 
@@ -86,11 +86,11 @@ namespace WelraVik.IPC
         /// <summary>
         /// Null when the activity cannot be read.
         /// </summary>
-        public static async Task<RecentActivity> GetRecentActivity(Drive drive, string pathPrefix)
+        public static async Task<RecentActivityData> GetRecentActivity(Drive drive, string pathPrefix)
         {
             var parameters = DriveParameters(drive);
             parameters.Add("pathPrefix", pathPrefix);
-            return (await Send<RecentActivity>("getRecentActivity", parameters))?.Data;
+            return (await Send<RecentActivityData>("getRecentActivity", parameters))?.Data;
         }
 
         public static Task ResolveStashedPath(StashedPathAction action) =>
@@ -144,52 +144,6 @@ namespace WelraVik.IPC
                 Logger.Error(ex, $"{cmd} failed");
                 return null;
             }
-        }
-
-        public class MountPathVerification
-        {
-            public bool IsValid { get; set; }
-
-            public string ActualPath { get; set; }
-        }
-
-        public class RecentActivity
-        {
-            public List<RecentActivityItem> RecentFiles { get; set; }
-        }
-
-        public class RecentActivityItem
-        {
-            public string Path { get; set; }
-
-            public DateTime LastAccessedTimestamp { get; set; }
-
-            public DateTime LastModifiedTimestamp { get; set; }
-        }
-
-        internal class VersionData
-        {
-            public VersionNumbers Version { get; set; }
-
-            public VersionTarget TargetType { get; set; }
-        }
-
-        internal class VersionNumbers
-        {
-            public int Major { get; set; }
-
-            public int Minor { get; set; }
-
-            public int Patch { get; set; }
-
-            public int Build { get; set; }
-        }
-
-        internal class VersionTarget
-        {
-            public EDTargetType Type { get; set; }
-
-            public string Text { get; set; }
         }
     }
 }
