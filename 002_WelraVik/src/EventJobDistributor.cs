@@ -108,7 +108,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -159,7 +159,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -196,7 +196,7 @@ namespace WelraVik
 
                 if (welnovelCommandParameters.ReturnCode != 0)
                 {
-                    _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                    _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                     return;
                 }
 
@@ -265,7 +265,7 @@ namespace WelraVik
 
                 if (welnovelCommandParameters.ReturnCode != 0)
                 {
-                    _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                    _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                     return;
                 }
 
@@ -365,7 +365,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -415,7 +415,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -462,7 +462,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -509,7 +509,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -553,7 +553,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -599,7 +599,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -645,7 +645,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -682,7 +682,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -750,7 +750,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -795,7 +795,7 @@ namespace WelraVik
         /// example, an error "A" with reason "B" gives "* A Reasons:\n** B". An error with no
         /// reasons gives just "* A".
         /// </summary>
-        string ErrorMessagesToString(IReadOnlyCollection<Error> errors) =>
+        string ErrorMessagesToString(IEnumerable<IError> errors) =>
             string.Join(",\n", errors.Select(e => "* " + e.Message +
                                                   (e.Reasons.Count == 0
                                                       ? ""
@@ -816,7 +816,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 
@@ -855,7 +855,7 @@ namespace WelraVik
 
             if (welnovelCommandParameters.ReturnCode != 0)
             {
-                _mLogger.Error("Error while receiving data, error code: ", welnovelCommandParameters.ReturnCode);
+                _mLogger.Error("Error while receiving data, error code: {0}", welnovelCommandParameters.ReturnCode);
                 return;
             }
 

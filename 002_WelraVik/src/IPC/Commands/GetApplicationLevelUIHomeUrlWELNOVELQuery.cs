@@ -1,4 +1,3 @@
-using WelraVik.IPC.Exceptions;
 using WelraVik.Utils;
 using FluentResults;
 using Newtonsoft.Json;
