@@ -37,7 +37,7 @@ namespace WelraVik.IPC.Commands
 
             if (getCollaborationModeSettingsResult.IsFailed)
             {
-                return getCollaborationModeSettingsResult;
+                return getCollaborationModeSettingsResult.ToResult();
             }
 
             var currentSettings = getCollaborationModeSettingsResult.Value;
