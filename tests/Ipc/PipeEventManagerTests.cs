@@ -43,10 +43,10 @@ namespace Tests.Ipc
         }
     }
 
-    /// <summary>Tests that subscribe to PipeEventManager's static events run one at a time.</summary>
+    /// <summary>Tests that use PipeEventManager's static events or Core's command pipe run one at a time.</summary>
     [CollectionDefinition(Name)]
     public class CoreEvents
     {
-        public const string Name = "Core events";
+        public const string Name = "Core link";
     }
 }
