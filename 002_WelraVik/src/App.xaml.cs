@@ -1,13 +1,22 @@
 using System;
 using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
 using Common.Dialog;
+using Newtonsoft.Json;
+using NLog;
 using WelraVik.application.Common.ViewModels;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.TrayIcons;
+using WelraVik.Cache;
+using WelraVik.Cache.Services;
+using WelraVik.IPC;
 using WelraVik.IPC.Models;
+using WelraVik.IPC.Queries;
+using WelraVik.Utils;
 using WelraVik.Utils.MessageMediators;
 using WelraVik.View;
 using WelraVik.View.Common;
@@ -23,8 +32,17 @@ namespace WelraVik
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// How often the wait for Core's command pipe logs that Core is not there yet.
+        /// </summary>
+        private static readonly TimeSpan CorePipeWaitLogInterval = TimeSpan.FromSeconds(30);
+
+        private readonly Logger _mLogger = LogHelper.GetLogger("App");
+
         private AppModeEnum _mAppMode;
         private UCWidgetVM _mWidgetViewModel;
+        private EventPipeServer _mEventPipeServer;
+        private bool _mWelnovelServiceStarted;
 
         public static App TheApp { get; private set; }
 
@@ -63,7 +81,8 @@ namespace WelraVik
         public static global::App.TaskbarVM TaskbarVM { get; private set; }
 
         /// <summary>
-        /// Setting a different mode tells every AppModeChangedEvent subscriber.
+        /// Follows Core's app mode; setting a different mode tells every AppModeChangedEvent
+        /// subscriber.
         /// </summary>
         public AppModeEnum AppMode
         {
@@ -73,13 +92,20 @@ namespace WelraVik
                 if (_mAppMode == value) return;
                 _mAppMode = value;
                 AppModeChangedEvent?.Invoke(value);
+                UpdateWidgetStatusState();
             }
         }
 
+        /// <summary>
+        /// The version Core last offered as an upgrade; null or empty when there is none.
+        /// </summary>
         public string UpgradeVersion { get; private set; }
 
         public WidgetStatusStateEnum WidgetStatusState { get; private set; }
 
+        /// <summary>
+        /// Whether Core last reported a sync in progress.
+        /// </summary>
         public bool IsSyncing { get; private set; }
 
         /// <summary>
@@ -102,7 +128,7 @@ namespace WelraVik
             return appMessage.Message;
         }
 
-        protected override void OnStartup(StartupEventArgs e)
+        protected override async void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
 
@@ -110,6 +136,9 @@ namespace WelraVik
             LocalizationLanguage = CultureInfo.CurrentUICulture.Name;
             MessageMediator = new UCMessageMediator();
             MessageMediator.MessageReceived += OnAppMessageReceived;
+            // The application resources (App.xaml) are loaded before this runs.
+
+            IntegrityChecker.RunAndSendAsync();
 
             // Dialogs need an owner window with a handle; it is never shown.
             var dialogOwner = new Window();
@@ -119,11 +148,56 @@ namespace WelraVik
             dialogService.Register<YesNoDialogViewModel, YesNoDialog>();
             dialogService.Register<OpenLinkDialogViewModel, OpenLinkDialog>();
             dialogService.Register<CBFSMountingErrorDialogViewModel, CBFSMountingErrorDialog>();
+            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the co-editing dialogs
+            // (CollaborationErrorDialog, FileInUploadCollaborationErrorDialog, LimitCollaborationDialog,
+            // ShowCollabSetupRequiredDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
+            // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog; issue 12
+            // DeleteConnectedFolderDialog and MergeConnectedFolderDialog.
 
-            _mWidgetViewModel = new UCWidgetVM { IsStartingUp = true };
+            _mWidgetViewModel = new UCWidgetVM();
             var widget = new UCWidget(_mWidgetViewModel, welnoVelServiceStarted: false);
             UCWidgetVM.ViewDispatcher = widget.Dispatcher;
             TaskbarVM = new global::App.TaskbarVM(widget, new TrayIconsFacade());
+
+            // Core's events are served from the start, so none is lost while Core comes up.
+            PipeEventManager.AppModeChanged += OnCoreAppModeChanged;
+            PipeEventManager.SyncProgressEvent += OnCoreSyncProgress;
+            PipeEventManager.UpgradeAvailableEvent += OnCoreUpgradeAvailable;
+            GetConnectedDrivesWELNOVELQuery.Instance.DataChanged += (_, _) => Dispatcher.InvokeAsync(UpdateWidgetStatusState);
+            _mEventPipeServer = new EventPipeServer();
+            _mEventPipeServer.Start();
+
+            // These act on Core's events and, the first two, on WELNOVELServiceStarted.
+            new CauAvailabilityStateHandler(GetCauAvailabilityWELNOVELQuery.Instance);
+            new CollaborationSettingsCacheRefresher(CollaborationSettingsCache.Instance, MessageMediator, new AppMessageCracker());
+            new LocalFeatureFlagsCacheRefresher(GetLocalFeatureFlagsWELNOVELQuery.Instance);
+            new OfflineSyncStateCacheRefresher(GetOfflineSyncStateWELNOVELQuery.Instance);
+
+            // Not in the build yet, so not started here:
+            // issue 9: ApplicationLevelUIFacade (with its 16 dependencies, exposed as
+            //   ApplicationLevelUIFacade), WebPageStateManager, GetDynamicPagesQuery,
+            //   FileLevelUIFacade (with the MediaInfoDialog action), PreviewLevelUiCoordinator,
+            //   CommonWidgetAndALUIFunctionality, and the widget's menu.
+            // issue 10: CollaborationModeFacade, then EventJobDistributor (with the connected-folder,
+            //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM).
+            // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade,
+            //   AddDriveFacade and the add-drive window (OpenAddDriveWindow).
+            // issue 12: UIMessagesFacade, NotificationFacade with its providers and the widget's
+            //   notifications and action messages, UploadFloatingBarManager, ABCUnsupportedFeatureService,
+            //   the advanced view window (OpenAdvancedViewWindow), WhatsNew/widget onboarding.
+
+            while (!await NamedPipeUtils.WaitForNamedPipe(CorePipeWaitLogInterval))
+            {
+                _mLogger.Warn("Core's command pipe is not there yet; still waiting.");
+            }
+
+            _mLogger.Info("Core's command pipe is there.");
+            _mWelnovelServiceStarted = true;
+            _mWidgetViewModel.IsStartingUp = false;
+            TaskbarVM.OnWelnovelServiceStarted();
+            WELNOVELNetworkStatus.CheckNetworkAvailability();
+            SendAppMessage("WELNOVELServiceStarted", null);
+            UpdateWidgetStatusState();
         }
 
         protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
@@ -133,10 +207,16 @@ namespace WelraVik
         }
 
         /// <summary>
-        /// Runs on every way out: the exit command, the session's end.
+        /// Runs on every way out: the exit command, the session's end. Commands to Core answer
+        /// "exiting" from here on.
         /// </summary>
         protected override void OnExit(ExitEventArgs e)
         {
+            WELNOVELCommands.Exiting = true;
+            _mEventPipeServer?.Stop();
+            // CefLazyInitializer.Shutdown() joins here once Utils/CefLazyInitializer.cs builds (it
+            // waits for UCUtils.ApplyCefProxyAsync, whose Cef.UIThreadTaskFactory the CefSharp
+            // stand-in lacks).
             TaskbarVM?.Dispose();
             base.OnExit(e);
         }
@@ -157,13 +237,85 @@ namespace WelraVik
                 case "HideWidgetWindow":
                     TaskbarVM.HideWidget();
                     break;
+                case "WidgetStatusState":
+                    UpdateWidgetStatusState();
+                    break;
                 case "UpdateWidgetTabState":
                     _mWidgetViewModel.FireTabChanged();
                     break;
                 case "ExecuteExit":
                     Shutdown();
                     break;
+                // ShowALUIWindow: issue 9 (ApplicationLevelUIFacade.ShowApplicationLevelUI()).
+                // OpenAddDriveWindow: issue 11 (the add-drive window).
+                // OpenAdvancedViewWindow: issue 12 (the advanced view window).
             }
+        }
+
+        private void OnCoreAppModeChanged(string parameters)
+        {
+            var mode = JsonConvert.DeserializeObject<WELNOVELCommands.WELNOVELCommandReturn<AppModeChangedEventArgs>>(parameters);
+            if (mode?.ReturnCode != 0 || mode.Data == null)
+            {
+                return;
+            }
+
+            Dispatcher.InvokeAsync(() => AppMode = AppModeEnumMethods.fromString(mode.Data.Mode));
+        }
+
+        /// <summary>
+        /// The event's data is true while Core syncs and false once it has finished.
+        /// </summary>
+        private void OnCoreSyncProgress(string parameters)
+        {
+            if (!JsonUtils.TryDeserializeJson(parameters, out ECDEventParameter<bool> syncProgress) || syncProgress == null)
+            {
+                return;
+            }
+
+            Dispatcher.InvokeAsync(() =>
+            {
+                IsSyncing = syncProgress.Data;
+                UpdateWidgetStatusState();
+            });
+        }
+
+        private void OnCoreUpgradeAvailable(string parameters)
+        {
+            var upgrade = JsonConvert.DeserializeObject<ECDEventParameter<UpgradeAvailableData>>(parameters);
+            Dispatcher.InvokeAsync(() =>
+            {
+                UpgradeVersion = upgrade?.Data?.Version;
+                TaskbarVM.UpdateIcon();
+            });
+        }
+
+        /// <summary>
+        /// The widget's state from the app mode, Core's drives and sync; the tray icon follows it.
+        /// Core's drives are asked for only once Core is there.
+        /// </summary>
+        private async void UpdateWidgetStatusState()
+        {
+            if (!_mWelnovelServiceStarted)
+            {
+                return;
+            }
+
+            var drives = await GetConnectedDrivesWELNOVELQuery.Instance.Get();
+            if (AppMode.isOffline())
+            {
+                WidgetStatusState = WidgetStatusStateEnum.Offline;
+            }
+            else if (!drives.Any())
+            {
+                WidgetStatusState = WidgetStatusStateEnum.NoDrives;
+            }
+            else
+            {
+                WidgetStatusState = IsSyncing ? WidgetStatusStateEnum.Sync : WidgetStatusStateEnum.Normal;
+            }
+
+            TaskbarVM.UpdateIcon();
         }
 
         /// <summary>
