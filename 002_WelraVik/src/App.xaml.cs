@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
+using System.IO.Pipes;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
@@ -36,6 +41,8 @@ namespace WelraVik
         /// How often the wait for Core's command pipe logs that Core is not there yet.
         /// </summary>
         private static readonly TimeSpan CorePipeWaitLogInterval = TimeSpan.FromSeconds(30);
+
+        private const int CorePipeConnectTimeoutMs = 5000;
 
         private readonly Logger _mLogger = LogHelper.GetLogger("App");
 
@@ -127,6 +134,46 @@ namespace WelraVik
             parameter = appMessage.Parameter;
             return appMessage.Message;
         }
+
+        /// <summary>
+        /// Ends Core, found as the process serving its command pipe, and starts this program
+        /// again, which then waits for Core to be back. Nothing is restarted when Core cannot be
+        /// reached or ended.
+        /// </summary>
+        public static async Task KillCysavikDriveAndRestartApp()
+        {
+            try
+            {
+                await Task.Run(() =>
+                {
+                    using (var pipe = new NamedPipeClientStream(".", PipeCmdHelper.CommandPipeName, PipeDirection.InOut))
+                    {
+                        pipe.Connect(CorePipeConnectTimeoutMs);
+                        if (!GetNamedPipeServerProcessId(pipe.SafePipeHandle, out var corePid))
+                        {
+                            throw new InvalidOperationException("Core's process is unknown: error " + Marshal.GetLastWin32Error());
+                        }
+
+                        using (var core = Process.GetProcessById((int)corePid))
+                        {
+                            core.Kill();
+                            core.WaitForExit();
+                        }
+                    }
+                });
+            }
+            catch (Exception e)
+            {
+                TheApp._mLogger.Error(e, "Could not end Core; the program is not restarted.");
+                return;
+            }
+
+            Process.Start(Assembly.GetEntryAssembly().Location);
+            TheApp.Dispatcher.Invoke(TheApp.Shutdown);
+        }
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool GetNamedPipeServerProcessId(Microsoft.Win32.SafeHandles.SafePipeHandle pipe, out uint serverProcessId);
 
         protected override async void OnStartup(StartupEventArgs e)
         {
@@ -301,7 +348,17 @@ namespace WelraVik
                 return;
             }
 
-            var drives = await GetConnectedDrivesWELNOVELQuery.Instance.Get();
+            IReadOnlyCollection<Drive> drives;
+            try
+            {
+                drives = await GetConnectedDrivesWELNOVELQuery.Instance.Get();
+            }
+            catch (Exception e)
+            {
+                _mLogger.Error(e, "Could not read Core's drives for the widget's state.");
+                return;
+            }
+
             if (AppMode.isOffline())
             {
                 WidgetStatusState = WidgetStatusStateEnum.Offline;

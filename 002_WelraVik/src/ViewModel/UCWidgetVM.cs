@@ -19,6 +19,9 @@ namespace WelraVik.ViewModel
         private bool _mIsStartingUp;
         private bool _mIsVisible;
 
+        // Issue 11 adds the tabs' view models: SettingsTabViewModel (a SettingsViewModelBase, which
+        // the widget onboarding reads) and the home tab's UCHomeVM.
+
         /// <summary>
         /// The widget window's dispatcher, set when the widget is created; null while there is no
         /// widget, which tells the tab view models that nothing is shown yet.
