@@ -160,6 +160,23 @@ namespace WelraVik.IPC.Queries
             _mSemaphore = new SemaphoreSlim(1);
             _mCache = new Dictionary<string, List<ConnectedFolderData>>();
             _mLogger = LogHelper.GetLogger(nameof(GetConnectedFoldersWELNOVELQuery));
+            PipeEventManager.ConnectedFolderChanged += OnConnectedFolderChanged;
+        }
+
+        /// <summary>
+        /// Core names the drive whose connected folders changed; its cached list is dropped.
+        /// </summary>
+        private void OnConnectedFolderChanged(string parameters)
+        {
+            if (JsonUtils.TryDeserializeJson(parameters, out ECDEventParameter<DriveEventData> eventParameter))
+            {
+                _ = ForceRefresh(eventParameter?.Data?.DriveId);
+            }
+        }
+
+        private class DriveEventData
+        {
+            public string DriveId { get; set; }
         }
 
         private async Task<Result<IReadOnlyCollection<ConnectedFolderData>>> GetConnectedFolders(string driveId, bool details)
