@@ -226,7 +226,8 @@ namespace WelraVik
             //   FileLevelUIFacade (with the MediaInfoDialog action), PreviewLevelUiCoordinator,
             //   CommonWidgetAndALUIFunctionality, and the widget's menu.
             // issue 10: CollaborationModeFacade, then EventJobDistributor (with the connected-folder,
-            //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM).
+            //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM;
+            //   it also waits for issue 9's AskAI window).
             // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade,
             //   AddDriveFacade and the add-drive window (OpenAddDriveWindow).
             // issue 12: UIMessagesFacade, NotificationFacade with its providers and the widget's
