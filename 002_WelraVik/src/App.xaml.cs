@@ -12,6 +12,8 @@ using System.Windows.Interop;
 using Common.Dialog;
 using Newtonsoft.Json;
 using NLog;
+using WelraVik.application.CollaborationMode.ViewModels;
+using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
 using WelraVik.application.Common.ViewModels;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.Links.ViewModels;
@@ -24,6 +26,8 @@ using WelraVik.IPC.Queries;
 using WelraVik.Utils;
 using WelraVik.Utils.MessageMediators;
 using WelraVik.View;
+using WelraVik.View.CollaborationMode;
+using WelraVik.View.CollaborationMode.CollaborationErrors;
 using WelraVik.View.Common;
 using WelraVik.View.CriticalErrorDialogs;
 using WelraVik.View.Links;
@@ -195,9 +199,11 @@ namespace WelraVik
             dialogService.Register<YesNoDialogViewModel, YesNoDialog>();
             dialogService.Register<OpenLinkDialogViewModel, OpenLinkDialog>();
             dialogService.Register<CBFSMountingErrorDialogViewModel, CBFSMountingErrorDialog>();
-            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the co-editing dialogs
-            // (CollaborationErrorDialog, FileInUploadCollaborationErrorDialog, LimitCollaborationDialog,
-            // ShowCollabSetupRequiredDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
+            dialogService.Register<ShowCollabSetupRequiredDialogViewModel, ShowCollabSetupRequiredDialog>();
+            dialogService.Register<CollaborationErrorDialogViewModelBase, CollaborationErrorDialog>();
+            dialogService.Register<FileInUploadCollaborationErrorDialogViewModel, FileInUploadCollaborationErrorDialog>();
+            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the other co-editing dialogs
+            // (LimitCollaborationDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
             // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog; issue 12
             // DeleteConnectedFolderDialog and MergeConnectedFolderDialog.
 
