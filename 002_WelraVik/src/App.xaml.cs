@@ -268,9 +268,7 @@ namespace WelraVik
         {
             WELNOVELCommands.Exiting = true;
             _mEventPipeServer?.Stop();
-            // CefLazyInitializer.Shutdown() joins here once Utils/CefLazyInitializer.cs builds (it
-            // waits for UCUtils.ApplyCefProxyAsync, whose Cef.UIThreadTaskFactory the CefSharp
-            // stand-in lacks).
+            CefLazyInitializer.Shutdown();
             TaskbarVM?.Dispose();
             base.OnExit(e);
         }
