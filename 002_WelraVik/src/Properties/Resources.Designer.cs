@@ -6050,5 +6050,8 @@ namespace WelraVik.Properties {
                 return ResourceManager.GetString("Yes_Text", resourceCulture);
             }
         }
+
+        // Area 11: drives, home, folder picker, settings, media info
+        // End of area 11
     }
 }

@@ -19,7 +19,7 @@ namespace WelraVik.FileUtils.Queries
     /// Lists the subfolders of one folder as tree items, reporting cancellation and errors as
     /// failed results instead of throwing.
     /// </summary>
-    public class GetChildDirectoriesQuery : IGetChildDirectoriesQuery
+    public class GetChildDirectoriesQuery : IGetChildDirectoriesQuery, IGetChildFoldersQuery
     {
         private readonly IFactory<TreeItemViewModel, FolderCreateParameters> _mFolderFactory;
         private readonly IGetDirectoriesQuery _mGetDirectories;

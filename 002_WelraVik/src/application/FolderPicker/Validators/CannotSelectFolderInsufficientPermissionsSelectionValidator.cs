@@ -1,11 +1,12 @@
 using WelraVik.application.Common.DTOs;
 using WelraVik.application.FolderPicker.Errors;
 using FluentResults;
+using WelraVik.IPC.Models;
 
 namespace WelraVik.application.FolderPicker.Validators
 {
     /// <summary>
-    /// Rejects any folder whose permission ranks below ReadAndWrite.
+    /// Rejects any folder whose permission ranks below RW (read and write).
     /// </summary>
     public class CannotSelectFolderInsufficientPermissionsSelectionValidator : IFolderSelectionValidator
     {
@@ -15,9 +16,9 @@ namespace WelraVik.application.FolderPicker.Validators
 
         public Result CanSelectFolder(DirectoryDTO directory)
         {
-            // Relies on Permission being ordered so every level below ReadAndWrite lacks write
+            // Relies on Permission being ordered so every level below RW lacks write
             // access; read-only folders fail here.
-            if (directory.Permission < Permission.ReadAndWrite)
+            if (directory.Permission < FolderPermission.RW)
             {
                 return Result.Fail(new CannotSelectFolderInsufficientPermissionsError());
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Input;
 using WelraVik.IPC.Models;
 using Common;
@@ -48,6 +49,14 @@ namespace WelraVik.application.FolderPicker.ViewModels.TreeItemViewModels
         public virtual bool IsLoading { get; set; }
 
         public virtual bool IsExpandable { get; set; }
+
+        /// <summary>
+        /// This node followed by the nodes listed below it; a leaf has only itself.
+        /// </summary>
+        public virtual IEnumerable<TreeItemViewModel> Descendants()
+        {
+            yield return this;
+        }
 
         /// <summary>
         /// Base constructor for all tree item view models.
