@@ -11,16 +11,19 @@ using System.Windows;
 using System.Windows.Interop;
 using Common.Dialog;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using NLog;
 using WelraVik.application.CollaborationMode.ViewModels;
 using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
 using WelraVik.application.Common.ViewModels;
+using WelraVik.application.Drives;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.TrayIcons;
 using WelraVik.Cache;
 using WelraVik.Cache.Services;
 using WelraVik.IPC;
+using WelraVik.IPC.Commands;
 using WelraVik.IPC.Models;
 using WelraVik.IPC.Queries;
 using WelraVik.Utils;
@@ -66,10 +69,11 @@ namespace WelraVik
         public static event Action<AppModeEnum> AppModeChangedEvent;
 
         /// <summary>
-        /// Raised by the preferences tab once Core has saved the preferences (issue 11 adds the
-        /// tab and the call that raises this).
+        /// Raised by the preferences tab (OnPreferencesSaved) once Core has saved the preferences.
         /// </summary>
         public static event Action<Preferences> PreferencesSaved;
+
+        public static void OnPreferencesSaved(Preferences preferences) => PreferencesSaved?.Invoke(preferences);
 
         /// <summary>
         /// The global search hot key and its label. No hot key is registered in this program, so
@@ -90,6 +94,11 @@ namespace WelraVik
         public static bool SessionEnds { get; private set; }
 
         public static global::App.TaskbarVM TaskbarVM { get; private set; }
+
+        /// <summary>
+        /// The add-drive windows: one per drive, or per user and domain when signing in again.
+        /// </summary>
+        public static IAddDriveFacade AddDriveFacade { get; private set; }
 
         /// <summary>
         /// Follows Core's app mode; setting a different mode tells every AppModeChangedEvent
@@ -176,6 +185,15 @@ namespace WelraVik
             TheApp.Dispatcher.Invoke(TheApp.Shutdown);
         }
 
+        /// <summary>
+        /// Opens the add-drive window for a new drive (drive null) or for the given drive, which
+        /// signs in again when isReauthentication is set; the window runs on its own.
+        /// </summary>
+        public static void OpenAddDriveWindow(Drive drive = null, string password = "", bool isReauthentication = false)
+        {
+            _ = AddDriveFacade.AddDrive(drive, password, isReauthentication);
+        }
+
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern bool GetNamedPipeServerProcessId(Microsoft.Win32.SafeHandles.SafePipeHandle pipe, out uint serverProcessId);
 
@@ -207,6 +225,8 @@ namespace WelraVik
             // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog; issue 12
             // DeleteConnectedFolderDialog and MergeConnectedFolderDialog.
 
+            AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
+
             _mWidgetViewModel = new UCWidgetVM();
             var widget = new UCWidget(_mWidgetViewModel, welnoVelServiceStarted: false);
             UCWidgetVM.ViewDispatcher = widget.Dispatcher;
@@ -234,8 +254,7 @@ namespace WelraVik
             // issue 10: CollaborationModeFacade, then EventJobDistributor (with the connected-folder,
             //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM;
             //   it also waits for issue 9's AskAI window).
-            // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade,
-            //   AddDriveFacade and the add-drive window (OpenAddDriveWindow).
+            // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade.
             // issue 12: UIMessagesFacade, NotificationFacade with its providers and the widget's
             //   notifications and action messages, UploadFloatingBarManager, ABCUnsupportedFeatureService,
             //   the advanced view window (OpenAdvancedViewWindow), WhatsNew/widget onboarding.
@@ -299,7 +318,10 @@ namespace WelraVik
                     Shutdown();
                     break;
                 // ShowALUIWindow: issue 9 (ApplicationLevelUIFacade.ShowApplicationLevelUI()).
-                // OpenAddDriveWindow: issue 11 (the add-drive window).
+                case "OpenAddDriveWindow":
+                    // The parameter names the drive (null for a new one).
+                    OpenAddDriveWindow(string.IsNullOrEmpty(parameter) ? null : JObject.Parse(parameter)["drive"]?.ToObject<Drive>());
+                    break;
                 // OpenAdvancedViewWindow: issue 12 (the advanced view window).
             }
         }

@@ -14,11 +14,11 @@ public readonly struct OpenBufferResult
     public bool BudgetExceeded { get; }
 
     /// <summary>
-    /// BudgetExceeded is independent of ok; the service checks it first.
+    /// BudgetExceeded is independent of success; the service checks it first.
     /// </summary>
-    public OpenBufferResult(bool ok, long bytesRead, bool budgetExceeded)
+    public OpenBufferResult(bool success, long bytesRead, bool budgetExceeded)
     {
-        Ok = ok;
+        Ok = success;
         BytesRead = bytesRead;
         BudgetExceeded = budgetExceeded;
     }

@@ -5,8 +5,9 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Common;
 using WelraVik.Utils;
+using WelraVik.application.MediaInfo.Presentation;
 
-namespace WelraVik.application.MediaInfo.Presentation;
+namespace WelraVik.application.MediaInfo;
 
 /// <summary>
 /// Drives <c>MediaInfoDialog</c>. Exposes the close command and human-readable string-formatted
