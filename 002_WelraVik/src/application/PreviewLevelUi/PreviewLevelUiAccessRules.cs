@@ -38,7 +38,7 @@ namespace WelraVik.application.PreviewLevelUi
 			switch (access)
 			{
 				case PreviewLevelUiAccess.Enabled:
-					return mode == PreviewLevelUiMode.QuickView || mode == PreviewLevelUiMode.Ai;
+					return mode == PreviewLevelUiMode.Preview || mode == PreviewLevelUiMode.Ai;
 				case PreviewLevelUiAccess.Extended:
 					return true;
 				default:

@@ -225,7 +225,7 @@ namespace WelraVik.application.PreviewLevelUi {
 		// yes. Whenever that changes the coordinator switches tempos along with it.
 		internal void UpdateEnabledState( IReadOnlyDictionary<char, Drive> driveByLetter ) {
 			// With no mounted drives this is false, so the fast timer and the dock timer stop.
-			var enabled = driveByLetter.Values.Any( d => AccessOf( d ) != PreviewLevelUiAccess.Off );
+			var enabled = driveByLetter.Values.Any( d => AccessOf( d ) != PreviewLevelUiAccess.Disabled );
 			if ( enabled == _mEnabled ) {
 				return;
 			}
@@ -295,7 +295,7 @@ namespace WelraVik.application.PreviewLevelUi {
 				// The local switch and the server setting are put together here. Off closes the
 				// panel and makes it give its web views back.
 				var access = AccessOf( drive );
-				if ( access == PreviewLevelUiAccess.Off ) {
+				if ( access == PreviewLevelUiAccess.Disabled ) {
 					CloseWindow( window.Hwnd );
 					continue;
 				}

@@ -130,10 +130,10 @@ namespace WelraVik.application.PreviewLevelUi
             {
                 new PreviewPanel(PreviewLevelUiMode.Ai, "AiPanelIcon", Properties.Resources.PreviewLevelUiAiAssistantTip_Text, new AiAssistantPageProtocol(), followsSelection: false, closedView: null),
                 new PreviewPanel(PreviewLevelUiMode.Recommendations, "RecommendationsPanelIcon", Properties.Resources.PreviewLevelUiRecommendationsTip_Text, new RecommendationsPageProtocol(), followsSelection: false, closedView: "recommendations"),
-                new PreviewPanel(PreviewLevelUiMode.Preview, "QuickViewPanelIcon", Properties.Resources.PreviewLevelUiQuickViewTip_Text, new QuickViewPageProtocol("openFilePreview", ignoresFolders: false), followsSelection: true, closedView: "preview"),
-                new PreviewPanel(PreviewLevelUiMode.Tags, "TagsPanelIcon", Properties.Resources.PreviewLevelUiTagsTip_Text, new QuickViewPageProtocol("openFileTags", ignoresFolders: false), followsSelection: true, closedView: "tags"),
-                new PreviewPanel(PreviewLevelUiMode.Comments, "CommentsPanelIcon", Properties.Resources.PreviewLevelUiCommentsTip_Text, new QuickViewPageProtocol("openFileComments", ignoresFolders: false), followsSelection: true, closedView: "comments"),
-                new PreviewPanel(PreviewLevelUiMode.FolderInsights, "FolderInsightsPanelIcon", Properties.Resources.PreviewLevelUiFolderInsightsTip_Text, new QuickViewPageProtocol("openFolderInsights", ignoresFolders: true), followsSelection: true, closedView: "folderInsights")
+                new PreviewPanel(PreviewLevelUiMode.Preview, "QuickViewPanelIcon", Properties.Resources.PreviewLevelUiQuickViewTip_Text, new QuickViewPageProtocol("openFilePreview", forFolder: false), followsSelection: true, closedView: "preview"),
+                new PreviewPanel(PreviewLevelUiMode.Tags, "TagsPanelIcon", Properties.Resources.PreviewLevelUiTagsTip_Text, new QuickViewPageProtocol("openFileTags", forFolder: false), followsSelection: true, closedView: "tags"),
+                new PreviewPanel(PreviewLevelUiMode.Comments, "CommentsPanelIcon", Properties.Resources.PreviewLevelUiCommentsTip_Text, new QuickViewPageProtocol("openFileComments", forFolder: false), followsSelection: true, closedView: "comments"),
+                new PreviewPanel(PreviewLevelUiMode.FolderInsights, "FolderInsightsPanelIcon", Properties.Resources.PreviewLevelUiFolderInsightsTip_Text, new QuickViewPageProtocol("openFolderInsights", forFolder: true), followsSelection: true, closedView: "folderInsights")
             };
 
             // Errors are logged here because the command runs as async void and an escaping
@@ -188,7 +188,7 @@ namespace WelraVik.application.PreviewLevelUi
             // even when the panel collapses.
             ApplyAccess(access);
 
-            if (selection == null || selection.IsEmpty || access == PreviewLevelUiAccess.None)
+            if (selection == null || selection.IsEmpty || access == PreviewLevelUiAccess.Disabled)
             {
                 _mSelection = selection;
                 SetExpanded(false);
@@ -595,7 +595,7 @@ namespace WelraVik.application.PreviewLevelUi
                 // The mock key flips the state and then falls through to activation, so it never
                 // closes the panel.
                 _mPreviewMockState = _mPreviewMockState == PreviewMockState.NotSynced
-                    ? PreviewMockState.Available
+                    ? PreviewMockState.Loaded
                     : PreviewMockState.NotSynced;
             }
             else if (_mIsExpanded && _mMode == panel.Mode)

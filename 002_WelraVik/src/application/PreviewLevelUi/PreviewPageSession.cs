@@ -1,6 +1,7 @@
 using WelraVik.application.WebView.Services;
 using WelraVik.application.WebView.ViewModels;
 using WelraVik.IPC.Queries;
+using WelraVik.Utils;
 using Common;
 using System;
 using System.Threading.Tasks;
@@ -68,7 +69,7 @@ namespace WelraVik.application.PreviewLevelUi
         /// </summary>
         public static PreviewPageSession Create(IPreviewPageProtocol protocol, Func<Task<string>> urlProvider, string driveId, IGetCauAvailabilityWELNOVELQuery getCauAvailabilityQuery)
         {
-            var viewModel = new WelraVik.application.WebView.ViewModels.GenericWebViewViewModel(urlProvider, getCauAvailabilityQuery, throwIfInteractionFailed: true);
+            var viewModel = new WelraVik.application.WebView.ViewModels.GenericWebViewViewModel(urlProvider, getCauAvailabilityQuery, isEmbeddedPage: true);
 
             // The view comes from a shared cache keyed by the view model, so the same host is
             // returned for the same page.

@@ -9,8 +9,6 @@ using System.Windows;
 
 namespace WelraVik.application.ApplicationLevelUI.Services;
 
-[Owner("jsmith")]
-[Status(Status.UnitTesting)]
 public class ApplicationTabNavigator : IApplicationTabNavigator
 {
 	private readonly Logger _mLogger = LogHelper.GetLogger("ApplicationTabNavigator");

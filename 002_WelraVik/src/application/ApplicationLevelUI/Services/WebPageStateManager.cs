@@ -10,8 +10,6 @@ using WelraVik.Utils;
 
 namespace WelraVik.application.ApplicationLevelUI.Services;
 
-[Owner("jsmith")]
-[Status(Status.UnitTesting)]
 public class WebPageStateManager : ObservableObject
 {
 	private bool _isAirplaneMode;

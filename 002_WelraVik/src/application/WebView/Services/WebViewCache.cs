@@ -1,4 +1,3 @@
-using WelraVik.Model;
 using WelraVik.Utils;
 using System;
 using System.Collections.Concurrent;
