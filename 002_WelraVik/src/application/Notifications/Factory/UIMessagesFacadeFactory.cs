@@ -5,6 +5,7 @@ using WelraVik.application.ApplicationLevelUI;
 using WelraVik.application.UIMessages;
 using WelraVik.application.UIMessages.Posters;
 using WelraVik.Cache;
+using WelraVik.Utils;
 using System.Collections.Generic;
 
 using static WelraVik.application.UIMessages.UIMessagesFacade;
@@ -32,15 +33,15 @@ namespace WelraVik.application.Notifications.Factory
             // entry in the dictionary below.
             var singleToastNotificationPoster = new DefaultToastNotificationPoster(parameters.TaskBarVM);
             var singleMessagePoster = new DefaultMessagePoster(DialogService.Instance);
-            // Keyed by MessageType, so each key and canIgnore pair may appear only once or the
+            // Keyed by MessageType, so each resource name and dialog flag pair may appear only once or the
             // initializer throws.
             var messagePosters = new Dictionary<MessageType, IMessagePoster>
             {
-                { new MessageType(canIgnore: true, key: "TooBigFolderSizeToSynchronizeAsk_Message"), new TooBigFolderSizeToSynchornizeAskMessagePoster(DialogService.Instance, new DispatcherWrapper()) },
-                { new MessageType(canIgnore: false, key: "LowDiskSpaceOnDriveToSynchronize_Message"), new DiskSpaceSyncThresholdReachedMessagePoster(DiskSpaceSyncThresholdCache.Instance, parameters.TaskBarVM) },
-                { new MessageType(canIgnore: false, key: "NotEnoughSpaceOnDriveToSynchronize_Message"), new NotEnoughSpaceOnDriveToSynchronizeMessagePoster(NotEnoughSpaceOnDriveToSynchronizeCache.Instance, parameters.TaskBarVM) },
-                { new MessageType(canIgnore: false, key: "ABCCacheClearedSuccess_Message"), new ABCCacheClearedMessagePoster(parameters.TaskBarVM, parameters.AluiFacade) },
-                { new MessageType(canIgnore: false, key: "ABCCacheClearedFailed_Message"), new ABCCacheClearedMessagePoster(parameters.TaskBarVM, parameters.AluiFacade) },
+                { new MessageType(isDialog: true, resourceName: "TooBigFolderSizeToSynchronizeAsk_Message"), new TooBigFolderSizeToSynchornizeAskMessagePoster(DialogService.Instance, new DispatcherWrapper()) },
+                { new MessageType(isDialog: false, resourceName: "LowDiskSpaceOnDriveToSynchronize_Message"), new DiskSpaceSyncThresholdReachedMessagePoster(DiskSpaceSyncThresholdCache.Instance, parameters.TaskBarVM) },
+                { new MessageType(isDialog: false, resourceName: "NotEnoughSpaceOnDriveToSynchronize_Message"), new NotEnoughSpaceOnDriveToSynchronizeMessagePoster(NotEnoughSpaceOnDriveToSynchronizeCache.Instance, parameters.TaskBarVM) },
+                { new MessageType(isDialog: false, resourceName: "ABCCacheClearedSuccess_Message"), new ABCCacheClearedMessagePoster(parameters.TaskBarVM, parameters.AluiFacade) },
+                { new MessageType(isDialog: false, resourceName: "ABCCacheClearedFailed_Message"), new ABCCacheClearedMessagePoster(parameters.TaskBarVM, parameters.AluiFacade) },
             };
 
             return new UIMessagesFacade(singleToastNotificationPoster, singleMessagePoster, messagePosters);
