@@ -12,17 +12,5 @@ namespace WelraVik.Properties {
                 return defaultInstance;
             }
         }
-
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
-        public string FloatingBarPositions {
-            get {
-                return ((string)(this["FloatingBarPositions"]));
-            }
-            set {
-                this["FloatingBarPositions"] = value;
-            }
-        }
     }
 }
