@@ -104,7 +104,7 @@ namespace WelraVik.application.ConnectedFolders
 				var getDriveResult = await this._mGetDriveQuery.Get( folderPickerDialogViewModel.SelectedPath );
 				if ( getDriveResult.IsFailed )
 				{
-					return getDriveResult;
+					return getDriveResult.ToResult();
 				}
 
 				var drive = getDriveResult.Value;
@@ -120,7 +120,7 @@ namespace WelraVik.application.ConnectedFolders
 				// failures post one.
 				if ( composeRemotePathResult.IsFailed )
 				{
-					return composeRemotePathResult;
+					return composeRemotePathResult.ToResult();
 				}
 
 				if ( composeFolderNameResult.IsFailed )
@@ -148,7 +148,7 @@ namespace WelraVik.application.ConnectedFolders
 						});
 					}
 
-					return composeFolderNameResult;
+					return composeFolderNameResult.ToResult();
 				}
 
 				// The cloud path is the composed remote path joined with the folder name, then

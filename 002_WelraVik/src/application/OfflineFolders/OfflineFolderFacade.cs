@@ -95,7 +95,7 @@ namespace WelraVik.application.OfflineFolders
             var drive = await _mGetDriveQuery.Get(folderPickerDialogViewModel.SelectedPath);
             if (drive.IsFailed)
             {
-                return drive;
+                return drive.ToResult();
             }
 
             return await _mSyncOfflineFolderCommand.Execute(drive.Value.DriveId, syncParametersDTO.LocalPath);
