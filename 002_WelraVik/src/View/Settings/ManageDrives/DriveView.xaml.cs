@@ -15,5 +15,16 @@ namespace WelraVik.View.Settings.ManageDrives
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The drive's actions open under its menu button.
+        /// </summary>
+        private void OnMenuButtonClick(object sender, RoutedEventArgs e)
+        {
+            var button = (Button)sender;
+            button.ContextMenu.PlacementTarget = button;
+            button.ContextMenu.DataContext = DataContext;
+            button.ContextMenu.IsOpen = true;
+        }
     }
 }

@@ -16,6 +16,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using OfflineFolder = WelraVik.application.OfflineFolders.DTOs.OfflineFolder;
 
 namespace WelraVik.application.Settings.ViewModels.Tabs.OfflineFolders
 {
@@ -169,7 +170,7 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.OfflineFolders
 			Result result = await _mOfflineFolderFacade.Remove(new OfflineFoldersParametersDTO(offlineFoldersToRemove));
 			if (result.IsFailed)
 			{
-				_mLogger.Error("Failed to remove folder. Errors: " + string.Join(" ", result.Errors.Select((FluentResults.Error error) => error.Message)));
+				_mLogger.Error("Failed to remove folder. Errors: " + string.Join(" ", result.Errors.Select((IError error) => error.Message)));
 				// Any failure is shown as a go-online warning, whatever the actual error.
 				_mShowActionMessageCommand.Show(global::WelraVik.Properties.Resources.OfflineFoldersGoOnlineToRemoveFolders_Message, ActionMessageType.Warning);
 			}
