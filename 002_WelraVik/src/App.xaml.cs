@@ -9,15 +9,31 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
+using Common;
 using Common.Dialog;
 using Newtonsoft.Json;
 using NLog;
 using WelraVik.application.CollaborationMode.ViewModels;
 using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
+using WelraVik.application.AdvancedView.ViewModels;
 using WelraVik.application.Common.ViewModels;
+using WelraVik.application.ConnectedFolders.ViewModels;
+using WelraVik.application.ConnectedFolders.ViewModels.MergeDialog;
+using WelraVik.application.CriticalErrorDialogs;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.Links.ViewModels;
+using WelraVik.application.Notifications;
+using WelraVik.application.Notifications.Factory;
+using WelraVik.application.Notifications.Model;
+using WelraVik.application.Notifications.NotificationProviders;
+using WelraVik.application.Notifications.ViewModels;
+using WelraVik.application.SyncStatusStrategy.DTOs;
+using WelraVik.application.SyncStatusStrategy.Factories;
 using WelraVik.application.TrayIcons;
+using WelraVik.application.UIMessages;
+using WelraVik.application.Utils;
+using WelraVik.application.WidgetMessageBox;
+using WelraVik.application.WidgetMessageBox.ViewModels;
 using WelraVik.Cache;
 using WelraVik.Cache.Services;
 using WelraVik.IPC;
@@ -26,9 +42,11 @@ using WelraVik.IPC.Queries;
 using WelraVik.Utils;
 using WelraVik.Utils.MessageMediators;
 using WelraVik.View;
+using WelraVik.View.AdvancedView;
 using WelraVik.View.CollaborationMode;
 using WelraVik.View.CollaborationMode.CollaborationErrors;
 using WelraVik.View.Common;
+using WelraVik.View.ConnectedFolders;
 using WelraVik.View.CriticalErrorDialogs;
 using WelraVik.View.Links;
 using WelraVik.ViewModel;
@@ -48,12 +66,29 @@ namespace WelraVik
 
         private const int CorePipeConnectTimeoutMs = 5000;
 
+        /// <summary>
+        /// How long the "network is stable again" banner stays after an unstable network.
+        /// </summary>
+        private static readonly TimeSpan StableNetworkNotificationDuration = TimeSpan.FromSeconds(5);
+
         private readonly Logger _mLogger = LogHelper.GetLogger("App");
 
         private AppModeEnum _mAppMode;
         private UCWidgetVM _mWidgetViewModel;
         private EventPipeServer _mEventPipeServer;
         private bool _mWelnovelServiceStarted;
+
+        // The messages, message boxes and notifications the widget, the main window and
+        // EventJobDistributor share (issue 12).
+        private UCActionMessageVM _mActionMessageViewModel;
+        private WidgetMessageBoxContainerViewModel _mWidgetMessageBoxOwner;
+        private IWidgetMessageFacade _mWidgetMessageFacade;
+        private BadNetworkNotificationProvider _mBadNetworkNotificationProvider;
+        private NotificationsContainerViewModel _mNotificationsContainerViewModel;
+        private UIMessagesFacadeFactory _mUIMessagesFacadeFactory;
+        private IUIMessagesFacade _mUIMessagesFacade;
+        private ICriticalErrorsFacade _mCriticalErrorsFacade;
+        private readonly Dictionary<string, AdvancedViewWindow> _mAdvancedViewWindows = new Dictionary<string, AdvancedViewWindow>();
 
         public static App TheApp { get; private set; }
 
@@ -70,6 +105,14 @@ namespace WelraVik
         /// tab and the call that raises this).
         /// </summary>
         public static event Action<Preferences> PreferencesSaved;
+
+        /// <summary>
+        /// Tells every PreferencesSaved subscriber the preferences Core now holds.
+        /// </summary>
+        public static void RaisePreferencesSaved(Preferences preferences)
+        {
+            PreferencesSaved?.Invoke(preferences);
+        }
 
         /// <summary>
         /// The global search hot key and its label. No hot key is registered in this program, so
@@ -202,15 +245,28 @@ namespace WelraVik
             dialogService.Register<ShowCollabSetupRequiredDialogViewModel, ShowCollabSetupRequiredDialog>();
             dialogService.Register<CollaborationErrorDialogViewModelBase, CollaborationErrorDialog>();
             dialogService.Register<FileInUploadCollaborationErrorDialogViewModel, FileInUploadCollaborationErrorDialog>();
+            dialogService.Register<DeleteConnectedFolderDialogViewModel, DeleteConnectedFolderDialog>();
+            dialogService.Register<KeepBothConnectedFolderDialogViewModel, MergeConnectedFolderDialog>();
+            dialogService.Register<MergeOrKeepBothConnectedFolderDialogViewModel, MergeConnectedFolderDialog>();
             // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the other co-editing dialogs
             // (LimitCollaborationDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
-            // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog; issue 12
-            // DeleteConnectedFolderDialog and MergeConnectedFolderDialog.
+            // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog.
 
-            _mWidgetViewModel = new UCWidgetVM();
+            CreateMessagesAndNotifications(dialogService);
+            _mWidgetViewModel = new UCWidgetVM
+            {
+                NotificationsContainerViewModel = _mNotificationsContainerViewModel,
+                ActionMessageViewModel = _mActionMessageViewModel
+            };
             var widget = new UCWidget(_mWidgetViewModel, welnoVelServiceStarted: false);
             UCWidgetVM.ViewDispatcher = widget.Dispatcher;
             TaskbarVM = new global::App.TaskbarVM(widget, new TrayIconsFacade());
+            // The UI messages' first step: without the main window, whose facade takes them; issue 9
+            // builds the main window's facade with these, then the second step gives the cache-cleared
+            // toast the main window (_mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(
+            // TaskbarVM, applicationLevelUIFacade))) for everything built after it.
+            _mUIMessagesFacadeFactory = new UIMessagesFacadeFactory();
+            _mUIMessagesFacade = _mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(TaskbarVM));
 
             // Core's events are served from the start, so none is lost while Core comes up.
             PipeEventManager.AppModeChanged += OnCoreAppModeChanged;
@@ -236,9 +292,13 @@ namespace WelraVik
             //   it also waits for issue 9's AskAI window).
             // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade,
             //   AddDriveFacade and the add-drive window (OpenAddDriveWindow).
-            // issue 12: UIMessagesFacade, NotificationFacade with its providers and the widget's
-            //   notifications and action messages, UploadFloatingBarManager, ABCUnsupportedFeatureService,
-            //   the advanced view window (OpenAdvancedViewWindow), WhatsNew/widget onboarding.
+            // issue 12, once issues 9 and 11 build: right after the main window's facade,
+            //   new UploadFloatingBarManager(applicationLevelUIFacade) (it follows PreferencesSaved,
+            //   raised below once Core is there), ABCUnsupportedFeatureService(dialogService,
+            //   GetConnectedDrivesWELNOVELQuery.Instance, driveFacade, applicationLevelUIFacade,
+            //   Dispatcher, _mActionMessageViewModel), applicationLevelUIFacade.SetOnboardingManager(new
+            //   WhatsNewOnboardingManager(new GetEDVersionQuery(), GetConnectedDrivesWELNOVELQuery.Instance)),
+            //   the connected and offline folder facades and the widget onboarding.
 
             while (!await NamedPipeUtils.WaitForNamedPipe(CorePipeWaitLogInterval))
             {
@@ -252,6 +312,82 @@ namespace WelraVik
             WELNOVELNetworkStatus.CheckNetworkAvailability();
             SendAppMessage("WELNOVELServiceStarted", null);
             UpdateWidgetStatusState();
+
+            var preferences = await new GetSettingsWELNOVELQuery().Get();
+            if (preferences.IsSuccess)
+            {
+                RaisePreferencesSaved(preferences.Value);
+            }
+        }
+
+        /// <summary>
+        /// The action messages, message boxes and notification banners the widget and the main
+        /// window show, the mounting-error dialog, and the clearing of disk-space warnings that
+        /// Core's sync state no longer reports.
+        /// </summary>
+        private void CreateMessagesAndNotifications(DialogService dialogService)
+        {
+            _mActionMessageViewModel = new UCActionMessageVM(new Delay());
+            _mWidgetMessageBoxOwner = new WidgetMessageBoxContainerViewModel();
+            _mWidgetMessageFacade = new WidgetMessageFacade(_mWidgetMessageBoxOwner);
+            _mCriticalErrorsFacade = new CriticalErrorsFacade(dialogService);
+
+            _mBadNetworkNotificationProvider = new BadNetworkNotificationProvider(new WELNOVELNetworkStatusChecker(),
+                new BadNetworkNotificationProvider.Settings(StableNetworkNotificationDuration));
+            // On equal priority the later provider wins: a bad network over sync progress.
+            var notificationFacade = new NotificationFacade(new INotificationProvider[]
+            {
+                new OfflineNotificationProvider(),
+                new SyncProgressNotificationProvider(),
+                _mBadNetworkNotificationProvider,
+                new DiskSpaceSyncThresholdNotificationProvider(DiskSpaceSyncThresholdCache.Instance),
+                new NotEnoughSpaceOnDriveToSynchronizeNotificationProvider(NotEnoughSpaceOnDriveToSynchronizeCache.Instance),
+            });
+            _mNotificationsContainerViewModel = new NotificationsContainerViewModel(notificationFacade, GetConnectedDrivesWELNOVELQuery.Instance);
+
+            var syncStatusStrategies = new SyncStatusStrategyFactory(NotEnoughSpaceOnDriveToSynchronizeCache.Instance, DiskSpaceSyncThresholdCache.Instance);
+            GetOfflineSyncStateWELNOVELQuery.Instance.DataChanged += (_, _) =>
+            {
+                var syncStates = GetOfflineSyncStateWELNOVELQuery.Instance.Data?.Values.ToList() ?? new List<OfflineSyncState>();
+                foreach (var syncState in syncStates.Where(state => state.SyncStatus.HasValue))
+                {
+                    syncStatusStrategies.Create(new SyncStatusStrategyDTO(syncState.SyncStatus.Value)).Execute();
+                }
+            };
+        }
+
+        /// <summary>
+        /// One advanced view per drive: a second request brings the open one to the front.
+        /// </summary>
+        private async void OpenAdvancedViewWindow(Drive drive)
+        {
+            if (drive?.DriveId == null)
+            {
+                return;
+            }
+
+            if (_mAdvancedViewWindows.TryGetValue(drive.DriveId, out var openWindow))
+            {
+                openWindow.Activate();
+                return;
+            }
+
+            var actionMessages = new UCActionMessageVM(new Delay());
+            var messageBoxOwner = new WidgetMessageBoxContainerViewModel();
+            var viewModel = new UCAdvancedViewVM(GetConnectedDrivesWELNOVELQuery.Instance, actionMessages, actionMessages,
+                messageBoxOwner, new WidgetMessageFacade(messageBoxOwner));
+            var window = new AdvancedViewWindow(viewModel);
+            _mAdvancedViewWindows.Add(drive.DriveId, window);
+            window.Closed += (_, _) => _mAdvancedViewWindows.Remove(drive.DriveId);
+            window.Show();
+            try
+            {
+                await viewModel.InitData(drive);
+            }
+            catch (Exception e)
+            {
+                _mLogger.Error(e, "Could not load the advanced view of drive " + drive.DriveId);
+            }
         }
 
         protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
@@ -298,9 +434,11 @@ namespace WelraVik
                 case "ExecuteExit":
                     Shutdown();
                     break;
+                case "OpenAdvancedViewWindow":
+                    OpenAdvancedViewWindow(JsonConvert.DeserializeObject<Drive>(parameter));
+                    break;
                 // ShowALUIWindow: issue 9 (ApplicationLevelUIFacade.ShowApplicationLevelUI()).
                 // OpenAddDriveWindow: issue 11 (the add-drive window).
-                // OpenAdvancedViewWindow: issue 12 (the advanced view window).
             }
         }
 

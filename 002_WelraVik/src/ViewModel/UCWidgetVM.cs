@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Threading;
 using Common;
+using WelraVik.application.Notifications.ViewModels;
 
 namespace WelraVik.ViewModel
 {
@@ -27,6 +28,16 @@ namespace WelraVik.ViewModel
         /// widget, which tells the tab view models that nothing is shown yet.
         /// </summary>
         public static Dispatcher ViewDispatcher { get; set; }
+
+        /// <summary>
+        /// The banner over the widget's tabs (View/Notifications/UCNotificationView).
+        /// </summary>
+        public INotificationsContainerViewModel NotificationsContainerViewModel { get; set; }
+
+        /// <summary>
+        /// The short messages shown over the widget (View/ActionMessages/ActionMessageContainer).
+        /// </summary>
+        public IViewModel ActionMessageViewModel { get; set; }
 
         /// <summary>
         /// True from the widget's creation until Core's command pipe answers.
