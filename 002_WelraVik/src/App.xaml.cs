@@ -12,6 +12,7 @@ using System.Windows.Interop;
 using Common;
 using Common.Dialog;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using NLog;
 using WelraVik.application.CollaborationMode.ViewModels;
 using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
@@ -20,6 +21,7 @@ using WelraVik.application.Common.ViewModels;
 using WelraVik.application.ConnectedFolders.ViewModels;
 using WelraVik.application.ConnectedFolders.ViewModels.MergeDialog;
 using WelraVik.application.CriticalErrorDialogs;
+using WelraVik.application.Drives;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.Notifications;
@@ -37,6 +39,7 @@ using WelraVik.application.WidgetMessageBox.ViewModels;
 using WelraVik.Cache;
 using WelraVik.Cache.Services;
 using WelraVik.IPC;
+using WelraVik.IPC.Commands;
 using WelraVik.IPC.Models;
 using WelraVik.IPC.Queries;
 using WelraVik.Utils;
@@ -101,18 +104,12 @@ namespace WelraVik
         public static event Action<AppModeEnum> AppModeChangedEvent;
 
         /// <summary>
-        /// Raised by the preferences tab once Core has saved the preferences (issue 11 adds the
-        /// tab and the call that raises this).
+        /// Raised (OnPreferencesSaved) with the preferences Core holds: once Core is there at the
+        /// start, then each time the preferences tab has saved them.
         /// </summary>
         public static event Action<Preferences> PreferencesSaved;
 
-        /// <summary>
-        /// Tells every PreferencesSaved subscriber the preferences Core now holds.
-        /// </summary>
-        public static void RaisePreferencesSaved(Preferences preferences)
-        {
-            PreferencesSaved?.Invoke(preferences);
-        }
+        public static void OnPreferencesSaved(Preferences preferences) => PreferencesSaved?.Invoke(preferences);
 
         /// <summary>
         /// The global search hot key and its label. No hot key is registered in this program, so
@@ -133,6 +130,11 @@ namespace WelraVik
         public static bool SessionEnds { get; private set; }
 
         public static global::App.TaskbarVM TaskbarVM { get; private set; }
+
+        /// <summary>
+        /// The add-drive windows: one per drive, or per user and domain when signing in again.
+        /// </summary>
+        public static IAddDriveFacade AddDriveFacade { get; private set; }
 
         /// <summary>
         /// Follows Core's app mode; setting a different mode tells every AppModeChangedEvent
@@ -219,6 +221,15 @@ namespace WelraVik
             TheApp.Dispatcher.Invoke(TheApp.Shutdown);
         }
 
+        /// <summary>
+        /// Opens the add-drive window for a new drive (drive null) or for the given drive, which
+        /// signs in again when isReauthentication is set; the window runs on its own.
+        /// </summary>
+        public static void OpenAddDriveWindow(Drive drive = null, string password = "", bool isReauthentication = false)
+        {
+            _ = AddDriveFacade.AddDrive(drive, password, isReauthentication);
+        }
+
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern bool GetNamedPipeServerProcessId(Microsoft.Win32.SafeHandles.SafePipeHandle pipe, out uint serverProcessId);
 
@@ -251,6 +262,8 @@ namespace WelraVik
             // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the other co-editing dialogs
             // (LimitCollaborationDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
             // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog.
+
+            AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 
             CreateMessagesAndNotifications(dialogService);
             _mWidgetViewModel = new UCWidgetVM
@@ -290,8 +303,7 @@ namespace WelraVik
             // issue 10: CollaborationModeFacade, then EventJobDistributor (with the connected-folder,
             //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM;
             //   it also waits for issue 9's AskAI window).
-            // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade,
-            //   AddDriveFacade and the add-drive window (OpenAddDriveWindow).
+            // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade.
             // issue 12, once issues 9 and 11 build: right after the main window's facade,
             //   new UploadFloatingBarManager(applicationLevelUIFacade) (it follows PreferencesSaved,
             //   raised below once Core is there), ABCUnsupportedFeatureService(dialogService,
@@ -316,7 +328,7 @@ namespace WelraVik
             var preferences = await new GetSettingsWELNOVELQuery().Get();
             if (preferences.IsSuccess)
             {
-                RaisePreferencesSaved(preferences.Value);
+                OnPreferencesSaved(preferences.Value);
             }
         }
 
@@ -438,7 +450,10 @@ namespace WelraVik
                     OpenAdvancedViewWindow(JsonConvert.DeserializeObject<Drive>(parameter));
                     break;
                 // ShowALUIWindow: issue 9 (ApplicationLevelUIFacade.ShowApplicationLevelUI()).
-                // OpenAddDriveWindow: issue 11 (the add-drive window).
+                case "OpenAddDriveWindow":
+                    // The parameter names the drive (null for a new one).
+                    OpenAddDriveWindow(string.IsNullOrEmpty(parameter) ? null : JObject.Parse(parameter)["drive"]?.ToObject<Drive>());
+                    break;
             }
         }
 
