@@ -12,15 +12,26 @@ using System.Windows.Interop;
 using Common.Dialog;
 using Newtonsoft.Json;
 using NLog;
+using WelraVik.application.CollaborationMode;
+using WelraVik.application.CollaborationMode.Factories;
+using WelraVik.application.CollaborationMode.LimitationHandlers;
+using WelraVik.application.CollaborationMode.LimitationHandlers.Handlers;
+using WelraVik.application.CollaborationMode.OfficeClosingHandlers;
+using WelraVik.application.CollaborationMode.OfficeClosingHandlers.Handlers;
+using WelraVik.application.CollaborationMode.Queries;
 using WelraVik.application.CollaborationMode.ViewModels;
 using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
+using WelraVik.application.CollaborationMode.ViewModels.Limitations;
+using WelraVik.application.Drives.Configurations.CollaborationMode.Queries;
 using WelraVik.application.Common.ViewModels;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.TrayIcons;
 using WelraVik.Cache;
 using WelraVik.Cache.Services;
+using WelraVik.FileUtils.Queries;
 using WelraVik.IPC;
+using WelraVik.IPC.Commands;
 using WelraVik.IPC.Models;
 using WelraVik.IPC.Queries;
 using WelraVik.Utils;
@@ -54,6 +65,11 @@ namespace WelraVik
         private UCWidgetVM _mWidgetViewModel;
         private EventPipeServer _mEventPipeServer;
         private bool _mWelnovelServiceStarted;
+
+        /// <summary>
+        /// Where EventJobDistributor hands Core's co-editing events.
+        /// </summary>
+        private ICollaborationModeFacade _mCollaborationModeFacade;
 
         public static App TheApp { get; private set; }
 
@@ -202,9 +218,12 @@ namespace WelraVik
             dialogService.Register<ShowCollabSetupRequiredDialogViewModel, ShowCollabSetupRequiredDialog>();
             dialogService.Register<CollaborationErrorDialogViewModelBase, CollaborationErrorDialog>();
             dialogService.Register<FileInUploadCollaborationErrorDialogViewModel, FileInUploadCollaborationErrorDialog>();
-            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the other co-editing dialogs
-            // (LimitCollaborationDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
-            // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog; issue 12
+            dialogService.Register<CollaborationDialogViewModel, StartJoinCollaborationDialog>();
+            dialogService.Register<CollaborationWithoutDefaultAppDialogViewModel, StartJoinCollaborationWithoutDefaultAppDialog>();
+            dialogService.Register<OpeningCollaborationDialogViewModel, OpeningCollaborationDialog>();
+            dialogService.Register<CollaborationCancelConfirmationViewModel, CancelCoEditingDialog>();
+            dialogService.Register<LimitCollaborationDialogViewModel, LimitCollaborationDialog>();
+            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 11 FolderPickerDialog; issue 12
             // DeleteConnectedFolderDialog and MergeConnectedFolderDialog.
 
             _mWidgetViewModel = new UCWidgetVM();
@@ -226,14 +245,16 @@ namespace WelraVik
             new LocalFeatureFlagsCacheRefresher(GetLocalFeatureFlagsWELNOVELQuery.Instance);
             new OfflineSyncStateCacheRefresher(GetOfflineSyncStateWELNOVELQuery.Instance);
 
+            _mCollaborationModeFacade = CreateCollaborationModeFacade(dialogService);
+
             // Not in the build yet, so not started here:
             // issue 9: ApplicationLevelUIFacade (with its 16 dependencies, exposed as
             //   ApplicationLevelUIFacade), WebPageStateManager, GetDynamicPagesQuery,
             //   FileLevelUIFacade (with the MediaInfoDialog action), PreviewLevelUiCoordinator,
             //   CommonWidgetAndALUIFunctionality, and the widget's menu.
-            // issue 10: CollaborationModeFacade, then EventJobDistributor (with the connected-folder,
-            //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM;
-            //   it also waits for issue 9's AskAI window).
+            // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
+            //   and file-actions facades, BadNetworkNotificationProvider and TaskbarVM; it also waits
+            //   for issue 9's AskAI window).
             // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade,
             //   AddDriveFacade and the add-drive window (OpenAddDriveWindow).
             // issue 12: UIMessagesFacade, NotificationFacade with its providers and the widget's
@@ -252,6 +273,44 @@ namespace WelraVik
             WELNOVELNetworkStatus.CheckNetworkAvailability();
             SendAppMessage("WELNOVELServiceStarted", null);
             UpdateWidgetStatusState();
+        }
+
+        /// <summary>
+        /// The co-editing facade with its dialog factories, limitation handlers (one per kind of
+        /// limit) and Office closing handlers (Word, Excel, PowerPoint).
+        /// </summary>
+        private static CollaborationModeFacade CreateCollaborationModeFacade(IDialogService dialogService)
+        {
+            var drives = GetConnectedDrivesWELNOVELQuery.Instance;
+            var getLocalPathQuery = new GetLocalPathQuery(drives);
+            var getApplicationNameQuery = new GetApplicationNameQuery();
+            var getCollaborationModeSettingsQuery = new GetCollaborationModeSettingsWELNOVELQuery(CollaborationSettingsCache.Instance);
+            var readOnlyDialogHandler = new ReadOnlyDialogHandler();
+            return new CollaborationModeFacade(dialogService,
+                new StartCollaborationDialogViewModelFactory(), new JoinCollaborationDialogViewModelFactory(),
+                new RejoinCollaborationDialogViewModelFactory(), new StartCollaborationWithoutDefaultAppDialogViewModelFactory(),
+                new JoinCollaborationWithoutDefaultAppDialogViewModelFactory(), new RejoinCollaborationWithoutDefaultAppDialogViewModelFactory(),
+                new OpeningCollaborationDialogViewModelFactory(dialogService),
+                new LimitationHandlerProvider(new ILimitationHandler[]
+                {
+                    new FileTooBigStartLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigStartFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigJoinLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigJoinFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigRejoinLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigRejoinFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new NoNetworkLimitationHandler(dialogService),
+                    new IntegrationNotAvailableLimitationHandler(dialogService),
+                }),
+                new OfficeClosingHandlerProvider(new IOfficeClosingHandler[]
+                {
+                    new WordClosingHandler(getLocalPathQuery, readOnlyDialogHandler),
+                    new ExcelClosingHandler(getLocalPathQuery, readOnlyDialogHandler),
+                    new PowerPointClosingHandler(getLocalPathQuery),
+                }),
+                getLocalPathQuery, getApplicationNameQuery, new GetCollaborationDialogDelayQuery(drives),
+                new GetApplicationsSettingsQuery(getCollaborationModeSettingsQuery, getApplicationNameQuery),
+                new SaveCollaborationSettingsWELNOVELCommand(getCollaborationModeSettingsQuery, CollaborationSettingsCache.Instance));
         }
 
         protected override void OnSessionEnding(SessionEndingCancelEventArgs e)

@@ -37,7 +37,7 @@ namespace WelraVik.View.CollaborationMode
             if (model == null)
                 return;
 
-            this.TryPositionWindowOverMSApplication(model.ProcessName, model.DocumentName);
+            this.TryPositionWindowOverMSApplication(model.ProcessName, model.DocumentName, false);
         }
     }
 }

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Security.Policy;
 using System.Windows.Input;
 using Common.Dialog;
+using WelraVik.application.Callouts.ViewModels;
+using WelraVik.application.CollaborationMode.ViewModels.Callouts;
 
 namespace WelraVik.application.CollaborationMode.ViewModels
 {
@@ -150,6 +152,73 @@ namespace WelraVik.application.CollaborationMode.ViewModels
         /// write it after the base one runs.
         /// </summary>
         public virtual string LimitMessage { get; set; }
+    }
+
+    /// <summary>
+    /// Dialog used when the drive has a default editor. The user closes it either by working alone
+    /// (false) or by co-editing in the default editor (true).
+    /// </summary>
+    public abstract class CollaborationDialogViewModel : IDialogRequestClose
+    {
+        public event EventHandler<DialogCloseRequestedEventArgs> CloseRequested;
+
+        protected CollaborationDialogViewModel(string documentName, string documentPath, string localApplicationName, string applicationName, string processName, bool userCanOverwritePolicy, bool isCollabProviderFlow, bool showCollabProviderCallout)
+        {
+            DocumentName = documentName;
+            DocumentPath = documentPath;
+            LocalApplicationName = localApplicationName;
+            ApplicationName = applicationName;
+            ProcessName = processName;
+            UserCanOverwritePolicy = userCanOverwritePolicy;
+            IsCollabProviderFlow = isCollabProviderFlow;
+            ShowCollabProviderCallout = showCollabProviderCallout;
+        }
+
+        public string DocumentName { get; }
+
+        public string DocumentPath { get; }
+
+        /// <summary>
+        /// The desktop application the document is open in; the saved setting applies to it.
+        /// </summary>
+        public string LocalApplicationName { get; }
+
+        /// <summary>
+        /// The default editor the document is co-edited in.
+        /// </summary>
+        public string ApplicationName { get; }
+
+        public string ProcessName { get; }
+
+        public bool UserCanOverwritePolicy { get; }
+
+        /// <summary>
+        /// The document was not opened from an Office window, so the dialog is centred on the screen.
+        /// </summary>
+        public bool IsCollabProviderFlow { get; }
+
+        public bool ShowCollabProviderCallout { get; }
+
+        public CalloutViewModelBase CollabProviderCallout { get; } = new MakeSureCysavikIsSourceCalloutViewModel();
+
+        public ICommand WorkOnYourOwnCommand => new RelayCommand(o => true, o => CloseRequested?.Invoke(this, new DialogCloseRequestedEventArgs(false)));
+
+        public ICommand CoEditCommand => new RelayCommand(o => true, o => CloseRequested?.Invoke(this, new DialogCloseRequestedEventArgs(true)));
+
+        /// <summary>
+        /// Set by the checkbox binding; the view model only holds the value.
+        /// </summary>
+        public bool ShouldSaveSetting { get; set; }
+
+        public string SaveSettingText => string.Format(Resources.CollabDialogSettings_Checkbox, this.LocalApplicationName);
+
+        public string CoEditButtonText => string.Format(Resources.CollabJoinDialogCoEditButton_Text, this.ApplicationName);
+
+        public abstract string Message { get; }
+
+        public abstract string CancelButtonText { get; }
+
+        public abstract string Header { get; }
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ namespace WelraVik.application.CollaborationMode.LimitationHandlers.Handlers
             // A failed path lookup is returned unchanged, so the caller sees the query's own
             // errors and no dialog is shown.
             if (getLocalPathResult.IsFailed)
-                return getLocalPathResult;
+                return getLocalPathResult.ToResult();
             var viewModel = new JoinFromContextMenuFileTooBigLimitCollaborationDialogViewModel(
                      WelnovelPath.GetFileName(limitParameters.RemoteFileName),
                         getLocalPathResult.Value,

@@ -34,7 +34,7 @@ namespace WelraVik.application.CollaborationMode.LimitationHandlers.Handlers
             var getLocalPathResult = await _mGetLocalPathQuery.Get(limitParameters.DriveId, limitParameters.RemoteFileName);
             // The path query's failure is passed straight back and no dialog is shown.
             if (getLocalPathResult.IsFailed)
-                return getLocalPathResult;
+                return getLocalPathResult.ToResult();
             var viewModel = new JoinFileTooBigLimitCollaborationDialogViewModel(
                      WelnovelPath.GetFileName(limitParameters.RemoteFileName),
                         getLocalPathResult.Value,

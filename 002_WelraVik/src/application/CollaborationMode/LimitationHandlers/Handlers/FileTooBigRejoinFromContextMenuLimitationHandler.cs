@@ -35,7 +35,7 @@ namespace WelraVik.application.CollaborationMode.LimitationHandlers.Handlers
             // On a failed path lookup the error goes back to the caller unchanged and nothing is
             // shown.
             if (getLocalPathResult.IsFailed)
-                return getLocalPathResult;
+                return getLocalPathResult.ToResult();
             var viewModel = new RejoinFromContextMenuFileTooBigLimitCollaborationDialogViewModel(
                      WelnovelPath.GetFileName(limitParameters.RemoteFileName),
                         getLocalPathResult.Value,

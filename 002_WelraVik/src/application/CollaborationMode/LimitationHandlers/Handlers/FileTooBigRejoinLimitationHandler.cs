@@ -33,7 +33,7 @@ namespace WelraVik.application.CollaborationMode.LimitationHandlers.Handlers
             var getLocalPathResult = await _mGetLocalPathQuery.Get(limitParameters.DriveId, limitParameters.RemoteFileName);
             // The query's errors are returned as they are; no dialog is shown on failure.
             if (getLocalPathResult.IsFailed)
-                return getLocalPathResult;
+                return getLocalPathResult.ToResult();
             var viewModel = new RejoinFileTooBigLimitCollaborationDialogViewModel(
                      WelnovelPath.GetFileName(limitParameters.RemoteFileName),
                         getLocalPathResult.Value,

@@ -33,7 +33,7 @@ namespace WelraVik.application.CollaborationMode.LimitationHandlers.Handlers
             var getLocalPathResult = await _mGetLocalPathQuery.Get(limitParameters.DriveId, limitParameters.RemoteFileName);
             // A failed local path lookup stops here with the query's own errors.
             if (getLocalPathResult.IsFailed)
-                return getLocalPathResult;
+                return getLocalPathResult.ToResult();
             var viewModel = new StartFromContextMenuFileTooBigLimitCollaborationDialogViewModel(
                      WelnovelPath.GetFileName(limitParameters.RemoteFileName),
                         getLocalPathResult.Value,

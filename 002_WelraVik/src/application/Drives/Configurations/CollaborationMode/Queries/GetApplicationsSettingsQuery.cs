@@ -70,7 +70,7 @@ namespace WelraVik.application.Drives.Configurations.CollaborationMode.Queries
 			var failedSettings = Result.Merge(settings.ToArray());
 			if (failedSettings.IsFailed)
 			{
-				return failedSettings;
+				return failedSettings.ToResult<CollaborationSettingsDTO>();
 			}
 
 			// Reached only when every lookup succeeded, so reading Value cannot throw here.
