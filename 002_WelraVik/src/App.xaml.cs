@@ -14,9 +14,18 @@ using Common.Dialog;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
+using WelraVik.application.CollaborationMode;
+using WelraVik.application.CollaborationMode.Factories;
+using WelraVik.application.CollaborationMode.LimitationHandlers;
+using WelraVik.application.CollaborationMode.LimitationHandlers.Handlers;
+using WelraVik.application.CollaborationMode.OfficeClosingHandlers;
+using WelraVik.application.CollaborationMode.OfficeClosingHandlers.Handlers;
+using WelraVik.application.CollaborationMode.Queries;
 using WelraVik.application.CollaborationMode.ViewModels;
 using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
 using WelraVik.application.AdvancedView.ViewModels;
+using WelraVik.application.CollaborationMode.ViewModels.Limitations;
+using WelraVik.application.Drives.Configurations.CollaborationMode.Queries;
 using WelraVik.application.Common.ViewModels;
 using WelraVik.application.ConnectedFolders.ViewModels;
 using WelraVik.application.ConnectedFolders.ViewModels.MergeDialog;
@@ -38,6 +47,7 @@ using WelraVik.application.WidgetMessageBox;
 using WelraVik.application.WidgetMessageBox.ViewModels;
 using WelraVik.Cache;
 using WelraVik.Cache.Services;
+using WelraVik.FileUtils.Queries;
 using WelraVik.IPC;
 using WelraVik.IPC.Commands;
 using WelraVik.IPC.Models;
@@ -92,6 +102,10 @@ namespace WelraVik
         private IUIMessagesFacade _mUIMessagesFacade;
         private ICriticalErrorsFacade _mCriticalErrorsFacade;
         private readonly Dictionary<string, AdvancedViewWindow> _mAdvancedViewWindows = new Dictionary<string, AdvancedViewWindow>();
+        /// <summary>
+        /// Where EventJobDistributor hands Core's co-editing events.
+        /// </summary>
+        private ICollaborationModeFacade _mCollaborationModeFacade;
 
         public static App TheApp { get; private set; }
 
@@ -259,9 +273,12 @@ namespace WelraVik
             dialogService.Register<DeleteConnectedFolderDialogViewModel, DeleteConnectedFolderDialog>();
             dialogService.Register<KeepBothConnectedFolderDialogViewModel, MergeConnectedFolderDialog>();
             dialogService.Register<MergeOrKeepBothConnectedFolderDialogViewModel, MergeConnectedFolderDialog>();
-            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the other co-editing dialogs
-            // (LimitCollaborationDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
-            // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog.
+            dialogService.Register<CollaborationDialogViewModel, StartJoinCollaborationDialog>();
+            dialogService.Register<CollaborationWithoutDefaultAppDialogViewModel, StartJoinCollaborationWithoutDefaultAppDialog>();
+            dialogService.Register<OpeningCollaborationDialogViewModel, OpeningCollaborationDialog>();
+            dialogService.Register<CollaborationCancelConfirmationViewModel, CancelCoEditingDialog>();
+            dialogService.Register<LimitCollaborationDialogViewModel, LimitCollaborationDialog>();
+            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 11 FolderPickerDialog.
 
             AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 
@@ -295,14 +312,16 @@ namespace WelraVik
             new LocalFeatureFlagsCacheRefresher(GetLocalFeatureFlagsWELNOVELQuery.Instance);
             new OfflineSyncStateCacheRefresher(GetOfflineSyncStateWELNOVELQuery.Instance);
 
+            _mCollaborationModeFacade = CreateCollaborationModeFacade(dialogService);
+
             // Not in the build yet, so not started here:
             // issue 9: ApplicationLevelUIFacade (with its 16 dependencies, exposed as
             //   ApplicationLevelUIFacade), WebPageStateManager, GetDynamicPagesQuery,
             //   FileLevelUIFacade (with the MediaInfoDialog action), PreviewLevelUiCoordinator,
             //   CommonWidgetAndALUIFunctionality, and the widget's menu.
-            // issue 10: CollaborationModeFacade, then EventJobDistributor (with the connected-folder,
-            //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM;
-            //   it also waits for issue 9's AskAI window).
+            // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
+            //   and file-actions facades, BadNetworkNotificationProvider and TaskbarVM; it also waits
+            //   for issue 9's AskAI window).
             // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade.
             // issue 12, once issues 9 and 11 build: right after the main window's facade,
             //   new UploadFloatingBarManager(applicationLevelUIFacade) (it follows PreferencesSaved,
@@ -400,6 +419,44 @@ namespace WelraVik
             {
                 _mLogger.Error(e, "Could not load the advanced view of drive " + drive.DriveId);
             }
+        }
+
+        /// <summary>
+        /// The co-editing facade with its dialog factories, limitation handlers (one per kind of
+        /// limit) and Office closing handlers (Word, Excel, PowerPoint).
+        /// </summary>
+        private static CollaborationModeFacade CreateCollaborationModeFacade(IDialogService dialogService)
+        {
+            var drives = GetConnectedDrivesWELNOVELQuery.Instance;
+            var getLocalPathQuery = new GetLocalPathQuery(drives);
+            var getApplicationNameQuery = new GetApplicationNameQuery();
+            var getCollaborationModeSettingsQuery = new GetCollaborationModeSettingsWELNOVELQuery(CollaborationSettingsCache.Instance);
+            var readOnlyDialogHandler = new ReadOnlyDialogHandler();
+            return new CollaborationModeFacade(dialogService,
+                new StartCollaborationDialogViewModelFactory(), new JoinCollaborationDialogViewModelFactory(),
+                new RejoinCollaborationDialogViewModelFactory(), new StartCollaborationWithoutDefaultAppDialogViewModelFactory(),
+                new JoinCollaborationWithoutDefaultAppDialogViewModelFactory(), new RejoinCollaborationWithoutDefaultAppDialogViewModelFactory(),
+                new OpeningCollaborationDialogViewModelFactory(dialogService),
+                new LimitationHandlerProvider(new ILimitationHandler[]
+                {
+                    new FileTooBigStartLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigStartFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigJoinLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigJoinFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigRejoinLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigRejoinFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new NoNetworkLimitationHandler(dialogService),
+                    new IntegrationNotAvailableLimitationHandler(dialogService),
+                }),
+                new OfficeClosingHandlerProvider(new IOfficeClosingHandler[]
+                {
+                    new WordClosingHandler(getLocalPathQuery, readOnlyDialogHandler),
+                    new ExcelClosingHandler(getLocalPathQuery, readOnlyDialogHandler),
+                    new PowerPointClosingHandler(getLocalPathQuery),
+                }),
+                getLocalPathQuery, getApplicationNameQuery, new GetCollaborationDialogDelayQuery(drives),
+                new GetApplicationsSettingsQuery(getCollaborationModeSettingsQuery, getApplicationNameQuery),
+                new SaveCollaborationSettingsWELNOVELCommand(getCollaborationModeSettingsQuery, CollaborationSettingsCache.Instance));
         }
 
         protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
