@@ -205,7 +205,7 @@ namespace WelraVik.application.Common.Queries
 
         private async Task<Result<JObject>> GetInternal(long userID, string domain)
         {
-            var configFilePath = $"{SettingsHelper.SettingsDirectory}\\{userID}_{domain}_config.json";
+            var configFilePath = Path.Combine(SettingsHelper.SettingsDirectory, $"{userID}_{domain}_config.json");
             // IO errors such as the file being locked mid-write are retried up to 10 times at 500
             // ms intervals, about 5 s in total; any other error fails at once.
             for(int i=0; i < 10; i++)
