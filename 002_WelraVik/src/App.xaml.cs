@@ -27,17 +27,26 @@ using WelraVik.application.AdvancedView.ViewModels;
 using WelraVik.application.CollaborationMode.ViewModels.Limitations;
 using WelraVik.application.Drives.Configurations.CollaborationMode.Queries;
 using WelraVik.application.Common.ViewModels;
+using WelraVik.application.ConnectedFolders;
+using WelraVik.application.ConnectedFolders.Commands;
+using WelraVik.application.ConnectedFolders.Factories;
+using WelraVik.application.ConnectedFolders.Services;
 using WelraVik.application.ConnectedFolders.ViewModels;
 using WelraVik.application.ConnectedFolders.ViewModels.MergeDialog;
 using WelraVik.application.CriticalErrorDialogs;
 using WelraVik.application.Drives;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
+using WelraVik.application.FolderPicker.Factories;
+using WelraVik.application.FolderPicker.Services;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.Notifications;
 using WelraVik.application.Notifications.Factory;
 using WelraVik.application.Notifications.Model;
 using WelraVik.application.Notifications.NotificationProviders;
 using WelraVik.application.Notifications.ViewModels;
+using WelraVik.application.OfflineFolders;
+using WelraVik.application.OfflineFolders.Factories;
+using WelraVik.application.Settings.Queries;
 using WelraVik.application.SyncStatusStrategy.DTOs;
 using WelraVik.application.SyncStatusStrategy.Factories;
 using WelraVik.application.TrayIcons;
@@ -329,7 +338,9 @@ namespace WelraVik
             //   GetConnectedDrivesWELNOVELQuery.Instance, driveFacade, applicationLevelUIFacade,
             //   Dispatcher, _mActionMessageViewModel), applicationLevelUIFacade.SetOnboardingManager(new
             //   WhatsNewOnboardingManager(new GetEDVersionQuery(), GetConnectedDrivesWELNOVELQuery.Instance)),
-            //   the connected and offline folder facades and the widget onboarding.
+            //   the widget onboarding. The connected and offline folder facades come from
+            //   CreateConnectedFolderFacade(...) and CreateOfflineFolderFacade() (they need the
+            //   FolderPickerDialog registered for IFolderPickerDialogViewModel).
 
             while (!await NamedPipeUtils.WaitForNamedPipe(CorePipeWaitLogInterval))
             {
@@ -385,6 +396,36 @@ namespace WelraVik
                     syncStatusStrategies.Create(new SyncStatusStrategyDTO(syncState.SyncStatus.Value)).Execute();
                 }
             };
+        }
+
+        /// <summary>
+        /// Connects a local folder to a cloud folder the user picks, and disconnects one after
+        /// asking whether to keep it in the cloud. The disconnect command tells Core where it was
+        /// asked: DisconnectConnectedFolderFromContextMenuWELNOVELCommand for Core's events
+        /// (EventJobDistributor), ...FromAdvancedViewWELNOVELCommand for the connected folders tab.
+        /// Built once the UI messages and the dialog service are there.
+        /// </summary>
+        private ConnectedFolderFacade CreateConnectedFolderFacade(IDisconnectConnectedFolderCommand disconnectCommand)
+        {
+            var dispatcher = new DispatcherWrapper();
+            var folderNameComposer = new FolderNameComposer(new GetChildFoldersPermissionsWELNOVELQuery(), GetConnectedFoldersWELNOVELQuery.Instance,
+                dispatcher, DialogService.Instance, new FolderExistsChecker());
+            return new ConnectedFolderFacadeFactory(disconnectCommand, new FolderPickerDialogViewModelFactory(), new ConnectConnectedFolderWELNOVELCommand(),
+                    new GetDriveQuery(GetConnectedDrivesWELNOVELQuery.Instance), dispatcher, new RemotePathComposer(), folderNameComposer,
+                    new TemporaryAppModeChecker(), new WELNOVELNetworkStatusChecker(), _mUIMessagesFacade)
+                .Create(new ConnectedFolderFacadeCreationParameters());
+        }
+
+        /// <summary>
+        /// Makes a folder offline in the drive the user picks, and removes offline folders while
+        /// online; for the offline folders tab.
+        /// </summary>
+        private OfflineFolderFacade CreateOfflineFolderFacade()
+        {
+            return new OfflineFolderFacadeFactory(new RemoveOfflineFoldersWELNOVELCommand(), new FolderPickerDialogViewModelFactory(),
+                    new SyncOfflineFoldersWELNOVELCommand(), new GetDriveQuery(GetConnectedDrivesWELNOVELQuery.Instance), new DispatcherWrapper(),
+                    new TemporaryAppModeChecker(), new WELNOVELNetworkStatusChecker(), _mUIMessagesFacade)
+                .Create(new OfflineFolderFacadeCreationParameters());
         }
 
         /// <summary>
