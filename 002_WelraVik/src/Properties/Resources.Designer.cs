@@ -6050,5 +6050,11 @@ namespace WelraVik.Properties {
                 return ResourceManager.GetString("Yes_Text", resourceCulture);
             }
         }
+
+        public static string MediaInfoMore_Text {
+            get {
+                return ResourceManager.GetString("MediaInfoMore_Text", resourceCulture);
+            }
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace WelraVik.application.ApplicationLevelUI.Helpers
         /// Fills the placeholders in a page URI; capabilities and lang each add their own leading
         /// "&amp;", so the template has to put them right after an existing query parameter.
         /// </summary>
-        public static string AddRuntimeParametersToALUIUri(string uri, string relativeUrl)
+        public static string AddRuntimeParametersToALUIUri(string uri, string relativeUrl = "")
         {
             return uri
                 .Replace("{capabilities}", Capabilities)

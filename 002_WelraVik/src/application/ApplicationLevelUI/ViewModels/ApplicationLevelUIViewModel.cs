@@ -275,7 +275,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
         {
             // Ignores changes while the selected profile has no mounted drive, and changes that
             // belong to another user or domain.
-            if (SelectedProfile is not { Drives: [..] drives } || !drives.Any(d => d.Mounted))
+            if (SelectedProfile is not { Drives: { } drives } || !drives.Any(d => d.Mounted))
                 return;
  
             if (SelectedProfile.Username == eventArgs.Username && SelectedProfile.ActualCysavikDomain == eventArgs.Domain)

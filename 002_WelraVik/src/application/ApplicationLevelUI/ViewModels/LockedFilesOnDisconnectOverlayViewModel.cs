@@ -20,7 +20,7 @@ using static WelraVik.IPC.PipeEventManager;
 namespace WelraVik.application.ApplicationLevelUI.ViewModels
 {
     /// <summary>
-    /// Overlay listing manually locked files before drives disconnect. It moves NoFilesSelected →
+    /// Overlay listing manually locked files before drives disconnect. It moves Idle →
     /// Unlocking → PartialFailure, or closes. It subscribes to pipe events in the constructor and
     /// unsubscribes only in Close, so every exit path must go through Close.
     /// </summary>
@@ -110,11 +110,11 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
         }
 
         /// <summary>
-        /// Enabled in NoFilesSelected (unlock) and PartialFailure (continue), and disabled while
+        /// Enabled in Idle (unlock) and PartialFailure (continue), and disabled while
         /// Unlocking, so a second click cannot start a parallel unlock pass.
         /// </summary>
         public ICommand UnlockOrContinueCommand => _unlockOrContinueCommand ??= new RelayCommand(_ => _state is
-            LockedFilesDialogState.NoFilesSelected or LockedFilesDialogState.PartialFailure, ExecuteUnlockOrContinueCommand);
+            LockedFilesDialogState.Idle or LockedFilesDialogState.PartialFailure, ExecuteUnlockOrContinueCommand);
 
         public ICommand KeepLockedCommand => _keepLockedCommand ??= new RelayCommand(_ => _state != LockedFilesDialogState.Unlocking,
             _ => Close());
@@ -155,7 +155,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
         {
             // Only apply live updates during the selection phase; once the user has
             // committed to unlocking or is viewing errors, list state is locked.
-            if (_state != LockedFilesDialogState.NoFilesSelected)
+            if (_state != LockedFilesDialogState.Idle)
             {
                 return;
             }
@@ -170,7 +170,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
         /// </summary>
         private void OnABCManuallyLockedFileRemoved(string parameters)
         {
-            if (_state != LockedFilesDialogState.NoFilesSelected)
+            if (_state != LockedFilesDialogState.Idle)
             {
                 return;
             }

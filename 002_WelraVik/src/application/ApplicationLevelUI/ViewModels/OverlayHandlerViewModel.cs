@@ -388,6 +388,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
             overlayViewModel.CloseRequested += (sender, result) => tcs.TrySetResult(result.DialogResult ?? false);
 
             ABCCacheConfigurationOverlayViewModel = overlayViewModel;
+            await overlayViewModel.Initialize();
 
             var overlayResult = await tcs.Task;
 

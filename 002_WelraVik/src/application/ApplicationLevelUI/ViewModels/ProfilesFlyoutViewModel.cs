@@ -54,7 +54,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
         private ICommand _mInstallCliCommand;
 
         public ProfilesFlyoutViewModel(IGetConnectedDrivesWELNOVELQuery getConnectedDrivesQuery,
-            Model.CommonWidgetAndALUIFunctionality commonWidgetAndALUIFunctionality, IGetAgenticCliStateWELNOVELQuery getAgenticCliStateQuery,
+            WelraVik.Model.CommonWidgetAndALUIFunctionality commonWidgetAndALUIFunctionality, IGetAgenticCliStateWELNOVELQuery getAgenticCliStateQuery,
             IInstallCysavikCliWELNOVELCommand installCysavikCliCommand, UIMessages.IUIMessagesFacade uiMessagesFacade)
         {
             _mGetConnectedDrivesQuery = getConnectedDrivesQuery;
@@ -75,7 +75,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
             }
         }
 
-        public Model.CommonWidgetAndALUIFunctionality CommonWidgetAndALUIFunctionality { get; }
+        public WelraVik.Model.CommonWidgetAndALUIFunctionality CommonWidgetAndALUIFunctionality { get; }
 
         public ICommand OpenProfilesFlyoutCommand =>
             _mOpenProfilesFlyoutCommand ??= new RelayCommand(

@@ -11,6 +11,7 @@ using WelraVik.application.ApplicationLevelUI.Services;
 using WelraVik.application.ApplicationLevelUI.ViewModels;
 using WelraVik.application.ApplicationLevelUI.ViewModels.Pages;
 using WelraVik.application.WebView.ViewModels;
+using WelraVik.IPC.Commands;
 using WelraVik.IPC.Queries;
 using WelraVik.Properties;
 using WelraVik.Utils;
