@@ -6051,6 +6051,11 @@ namespace WelraVik.Properties {
             }
         }
 
+        public static string MediaInfoMore_Text {
+            get {
+                return ResourceManager.GetString("MediaInfoMore_Text", resourceCulture);
+            }
+        }
         // Area 11: drives, home, folder picker, settings, media info
         // End of area 11
     }
