@@ -97,7 +97,7 @@ namespace Tests.Ipc
         }
 
         /// <summary>An in-test Core on the command pipe: it reads one command and answers it.</summary>
-        private static class Core
+        internal static class Core
         {
             public static NamedPipeServerStream Listen() =>
                 new NamedPipeServerStream(PipeCmdHelper.CommandPipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);

@@ -174,7 +174,7 @@ namespace WelraVik.application.CollaborationMode
                     {
                         _mLogger.Error(closing.Exception);
                     }
-                });
+                }, TaskContinuationOptions.ExecuteSynchronously);
             }
 
             viewModel.OpeningCollaborationViewModel.SetStatus(parameters.Status);
