@@ -52,7 +52,7 @@ namespace Tests.Widget
             var configuration = Configuration(50, 100);
             configuration.EvictionThreshold = "95";
 
-            var core = InTestCore.Answer("{\"ReturnCode\":0,\"Data\":{\"status\":\"EVICTION_THRESHOLD_HIGH\",\"UpdatedDriveInfo\":{\"letter\":\"D:\",\"availableGiB\":40,\"totalGiB\":80}}}");
+            var core = CorePipeTests.Core.Answer("{\"ReturnCode\":0,\"Data\":{\"status\":\"EVICTION_THRESHOLD_HIGH\",\"UpdatedDriveInfo\":{\"letter\":\"D:\",\"availableGiB\":40,\"totalGiB\":80}}}");
             var saved = await configuration.ValidateAndSaveConfiguration();
 
             Assert.Contains("\"cmd\":\"saveCacheConfiguration\"", await core);

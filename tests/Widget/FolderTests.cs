@@ -56,7 +56,7 @@ namespace Tests.Widget
         [InlineData("{\"ReturnCode\":0,\"Data\":{\"errorCode\":0}}", true, false)]
         public async Task CoreDisconnectsAFolderFromTheContextMenuOrSaysWhyNot(string reply, bool refused, bool offline)
         {
-            var core = InTestCore.Answer(reply);
+            var core = CorePipeTests.Core.Answer(reply);
             var result = await new DisconnectConnectedFolderFromContextMenuWELNOVELCommand().Execute("d1", @"C:\Team", @"\Shared\Team", true);
 
             Assert.Equal("{\"cmd\":\"disconnectFolder\",\"params\":{\"driveId\":\"d1\",\"local_path\":\"C:\\\\Team\",\"remote_path\":\"\\\\Shared\\\\Team\",\"remove_cloud_folder\":true,\"action_source\":\"context_menu\"}}", await core);
@@ -67,7 +67,7 @@ namespace Tests.Widget
         [Fact]
         public async Task AFolderIsMadeOfflineAsAListOfOne()
         {
-            var core = InTestCore.Answer("{\"ReturnCode\":0,\"Data\":null}");
+            var core = CorePipeTests.Core.Answer("{\"ReturnCode\":0,\"Data\":null}");
             var result = await new SyncOfflineFoldersWELNOVELCommand().Execute("d1", @"X:\Reports");
 
             Assert.Equal("{\"cmd\":\"subscribeOfflineFolders\",\"params\":[{\"driveId\":\"d1\",\"path\":\"X:\\\\Reports\"}]}", await core);
