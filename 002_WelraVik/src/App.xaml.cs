@@ -9,19 +9,54 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
+using Common;
 using Common.Dialog;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
+using WelraVik.application.CollaborationMode;
+using WelraVik.application.CollaborationMode.Factories;
+using WelraVik.application.CollaborationMode.LimitationHandlers;
+using WelraVik.application.CollaborationMode.LimitationHandlers.Handlers;
+using WelraVik.application.CollaborationMode.OfficeClosingHandlers;
+using WelraVik.application.CollaborationMode.OfficeClosingHandlers.Handlers;
+using WelraVik.application.CollaborationMode.Queries;
 using WelraVik.application.CollaborationMode.ViewModels;
 using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
+using WelraVik.application.AdvancedView.ViewModels;
+using WelraVik.application.CollaborationMode.ViewModels.Limitations;
+using WelraVik.application.Drives.Configurations.CollaborationMode.Queries;
 using WelraVik.application.Common.ViewModels;
+using WelraVik.application.ConnectedFolders;
+using WelraVik.application.ConnectedFolders.Commands;
+using WelraVik.application.ConnectedFolders.Factories;
+using WelraVik.application.ConnectedFolders.Services;
+using WelraVik.application.ConnectedFolders.ViewModels;
+using WelraVik.application.ConnectedFolders.ViewModels.MergeDialog;
+using WelraVik.application.CriticalErrorDialogs;
 using WelraVik.application.Drives;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
+using WelraVik.application.FolderPicker.Factories;
+using WelraVik.application.FolderPicker.Services;
 using WelraVik.application.Links.ViewModels;
+using WelraVik.application.Notifications;
+using WelraVik.application.Notifications.Factory;
+using WelraVik.application.Notifications.Model;
+using WelraVik.application.Notifications.NotificationProviders;
+using WelraVik.application.Notifications.ViewModels;
+using WelraVik.application.OfflineFolders;
+using WelraVik.application.OfflineFolders.Factories;
+using WelraVik.application.Settings.Queries;
+using WelraVik.application.SyncStatusStrategy.DTOs;
+using WelraVik.application.SyncStatusStrategy.Factories;
 using WelraVik.application.TrayIcons;
+using WelraVik.application.UIMessages;
+using WelraVik.application.Utils;
+using WelraVik.application.WidgetMessageBox;
+using WelraVik.application.WidgetMessageBox.ViewModels;
 using WelraVik.Cache;
 using WelraVik.Cache.Services;
+using WelraVik.FileUtils.Queries;
 using WelraVik.IPC;
 using WelraVik.IPC.Commands;
 using WelraVik.IPC.Models;
@@ -29,9 +64,11 @@ using WelraVik.IPC.Queries;
 using WelraVik.Utils;
 using WelraVik.Utils.MessageMediators;
 using WelraVik.View;
+using WelraVik.View.AdvancedView;
 using WelraVik.View.CollaborationMode;
 using WelraVik.View.CollaborationMode.CollaborationErrors;
 using WelraVik.View.Common;
+using WelraVik.View.ConnectedFolders;
 using WelraVik.View.CriticalErrorDialogs;
 using WelraVik.View.Links;
 using WelraVik.ViewModel;
@@ -51,12 +88,33 @@ namespace WelraVik
 
         private const int CorePipeConnectTimeoutMs = 5000;
 
+        /// <summary>
+        /// How long the "network is stable again" banner stays after an unstable network.
+        /// </summary>
+        private static readonly TimeSpan StableNetworkNotificationDuration = TimeSpan.FromSeconds(5);
+
         private readonly Logger _mLogger = LogHelper.GetLogger("App");
 
         private AppModeEnum _mAppMode;
         private UCWidgetVM _mWidgetViewModel;
         private EventPipeServer _mEventPipeServer;
         private bool _mWelnovelServiceStarted;
+
+        // The messages, message boxes and notifications the widget, the main window and
+        // EventJobDistributor share (issue 12).
+        private UCActionMessageVM _mActionMessageViewModel;
+        private WidgetMessageBoxContainerViewModel _mWidgetMessageBoxOwner;
+        private IWidgetMessageFacade _mWidgetMessageFacade;
+        private BadNetworkNotificationProvider _mBadNetworkNotificationProvider;
+        private NotificationsContainerViewModel _mNotificationsContainerViewModel;
+        private UIMessagesFacadeFactory _mUIMessagesFacadeFactory;
+        private IUIMessagesFacade _mUIMessagesFacade;
+        private ICriticalErrorsFacade _mCriticalErrorsFacade;
+        private readonly Dictionary<string, AdvancedViewWindow> _mAdvancedViewWindows = new Dictionary<string, AdvancedViewWindow>();
+        /// <summary>
+        /// Where EventJobDistributor hands Core's co-editing events.
+        /// </summary>
+        private ICollaborationModeFacade _mCollaborationModeFacade;
 
         public static App TheApp { get; private set; }
 
@@ -69,7 +127,8 @@ namespace WelraVik
         public static event Action<AppModeEnum> AppModeChangedEvent;
 
         /// <summary>
-        /// Raised by the preferences tab (OnPreferencesSaved) once Core has saved the preferences.
+        /// Raised (OnPreferencesSaved) with the preferences Core holds: once Core is there at the
+        /// start, then each time the preferences tab has saved them.
         /// </summary>
         public static event Action<Preferences> PreferencesSaved;
 
@@ -220,17 +279,33 @@ namespace WelraVik
             dialogService.Register<ShowCollabSetupRequiredDialogViewModel, ShowCollabSetupRequiredDialog>();
             dialogService.Register<CollaborationErrorDialogViewModelBase, CollaborationErrorDialog>();
             dialogService.Register<FileInUploadCollaborationErrorDialogViewModel, FileInUploadCollaborationErrorDialog>();
-            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 10 the other co-editing dialogs
-            // (LimitCollaborationDialog, OpeningCollaborationDialog, CancelCoEditingDialog,
-            // StartJoinCollaborationWithoutDefaultAppDialog); issue 11 FolderPickerDialog; issue 12
-            // DeleteConnectedFolderDialog and MergeConnectedFolderDialog.
+            dialogService.Register<DeleteConnectedFolderDialogViewModel, DeleteConnectedFolderDialog>();
+            dialogService.Register<KeepBothConnectedFolderDialogViewModel, MergeConnectedFolderDialog>();
+            dialogService.Register<MergeOrKeepBothConnectedFolderDialogViewModel, MergeConnectedFolderDialog>();
+            dialogService.Register<CollaborationDialogViewModel, StartJoinCollaborationDialog>();
+            dialogService.Register<CollaborationWithoutDefaultAppDialogViewModel, StartJoinCollaborationWithoutDefaultAppDialog>();
+            dialogService.Register<OpeningCollaborationDialogViewModel, OpeningCollaborationDialog>();
+            dialogService.Register<CollaborationCancelConfirmationViewModel, CancelCoEditingDialog>();
+            dialogService.Register<LimitCollaborationDialogViewModel, LimitCollaborationDialog>();
+            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 11 FolderPickerDialog.
 
             AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 
-            _mWidgetViewModel = new UCWidgetVM();
+            CreateMessagesAndNotifications(dialogService);
+            _mWidgetViewModel = new UCWidgetVM
+            {
+                NotificationsContainerViewModel = _mNotificationsContainerViewModel,
+                ActionMessageViewModel = _mActionMessageViewModel
+            };
             var widget = new UCWidget(_mWidgetViewModel, welnoVelServiceStarted: false);
             UCWidgetVM.ViewDispatcher = widget.Dispatcher;
             TaskbarVM = new global::App.TaskbarVM(widget, new TrayIconsFacade());
+            // The UI messages' first step: without the main window, whose facade takes them; issue 9
+            // builds the main window's facade with these, then the second step gives the cache-cleared
+            // toast the main window (_mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(
+            // TaskbarVM, applicationLevelUIFacade))) for everything built after it.
+            _mUIMessagesFacadeFactory = new UIMessagesFacadeFactory();
+            _mUIMessagesFacade = _mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(TaskbarVM));
 
             // Core's events are served from the start, so none is lost while Core comes up.
             PipeEventManager.AppModeChanged += OnCoreAppModeChanged;
@@ -246,18 +321,26 @@ namespace WelraVik
             new LocalFeatureFlagsCacheRefresher(GetLocalFeatureFlagsWELNOVELQuery.Instance);
             new OfflineSyncStateCacheRefresher(GetOfflineSyncStateWELNOVELQuery.Instance);
 
+            _mCollaborationModeFacade = CreateCollaborationModeFacade(dialogService);
+
             // Not in the build yet, so not started here:
             // issue 9: ApplicationLevelUIFacade (with its 16 dependencies, exposed as
             //   ApplicationLevelUIFacade), WebPageStateManager, GetDynamicPagesQuery,
             //   FileLevelUIFacade (with the MediaInfoDialog action), PreviewLevelUiCoordinator,
             //   CommonWidgetAndALUIFunctionality, and the widget's menu.
-            // issue 10: CollaborationModeFacade, then EventJobDistributor (with the connected-folder,
-            //   critical-errors and file-actions facades, BadNetworkNotificationProvider and TaskbarVM;
-            //   it also waits for issue 9's AskAI window).
+            // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
+            //   and file-actions facades, BadNetworkNotificationProvider and TaskbarVM; it also waits
+            //   for issue 9's AskAI window).
             // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade.
-            // issue 12: UIMessagesFacade, NotificationFacade with its providers and the widget's
-            //   notifications and action messages, UploadFloatingBarManager, ABCUnsupportedFeatureService,
-            //   the advanced view window (OpenAdvancedViewWindow), WhatsNew/widget onboarding.
+            // issue 12, once issues 9 and 11 build: right after the main window's facade,
+            //   new UploadFloatingBarManager(applicationLevelUIFacade) (it follows PreferencesSaved,
+            //   raised below once Core is there), ABCUnsupportedFeatureService(dialogService,
+            //   GetConnectedDrivesWELNOVELQuery.Instance, driveFacade, applicationLevelUIFacade,
+            //   Dispatcher, _mActionMessageViewModel), applicationLevelUIFacade.SetOnboardingManager(new
+            //   WhatsNewOnboardingManager(new GetEDVersionQuery(), GetConnectedDrivesWELNOVELQuery.Instance)),
+            //   the widget onboarding. The connected and offline folder facades come from
+            //   CreateConnectedFolderFacade(...) and CreateOfflineFolderFacade() (they need the
+            //   FolderPickerDialog registered for IFolderPickerDialogViewModel).
 
             while (!await NamedPipeUtils.WaitForNamedPipe(CorePipeWaitLogInterval))
             {
@@ -271,6 +354,150 @@ namespace WelraVik
             WELNOVELNetworkStatus.CheckNetworkAvailability();
             SendAppMessage("WELNOVELServiceStarted", null);
             UpdateWidgetStatusState();
+
+            var preferences = await new GetSettingsWELNOVELQuery().Get();
+            if (preferences.IsSuccess)
+            {
+                OnPreferencesSaved(preferences.Value);
+            }
+        }
+
+        /// <summary>
+        /// The action messages, message boxes and notification banners the widget and the main
+        /// window show, the mounting-error dialog, and the clearing of disk-space warnings that
+        /// Core's sync state no longer reports.
+        /// </summary>
+        private void CreateMessagesAndNotifications(DialogService dialogService)
+        {
+            _mActionMessageViewModel = new UCActionMessageVM(new Delay());
+            _mWidgetMessageBoxOwner = new WidgetMessageBoxContainerViewModel();
+            _mWidgetMessageFacade = new WidgetMessageFacade(_mWidgetMessageBoxOwner);
+            _mCriticalErrorsFacade = new CriticalErrorsFacade(dialogService);
+
+            _mBadNetworkNotificationProvider = new BadNetworkNotificationProvider(new WELNOVELNetworkStatusChecker(),
+                new BadNetworkNotificationProvider.Settings(StableNetworkNotificationDuration));
+            // On equal priority the later provider wins: a bad network over sync progress.
+            var notificationFacade = new NotificationFacade(new INotificationProvider[]
+            {
+                new OfflineNotificationProvider(),
+                new SyncProgressNotificationProvider(),
+                _mBadNetworkNotificationProvider,
+                new DiskSpaceSyncThresholdNotificationProvider(DiskSpaceSyncThresholdCache.Instance),
+                new NotEnoughSpaceOnDriveToSynchronizeNotificationProvider(NotEnoughSpaceOnDriveToSynchronizeCache.Instance),
+            });
+            _mNotificationsContainerViewModel = new NotificationsContainerViewModel(notificationFacade, GetConnectedDrivesWELNOVELQuery.Instance);
+
+            var syncStatusStrategies = new SyncStatusStrategyFactory(NotEnoughSpaceOnDriveToSynchronizeCache.Instance, DiskSpaceSyncThresholdCache.Instance);
+            GetOfflineSyncStateWELNOVELQuery.Instance.DataChanged += (_, _) =>
+            {
+                var syncStates = GetOfflineSyncStateWELNOVELQuery.Instance.Data?.Values.ToList() ?? new List<OfflineSyncState>();
+                foreach (var syncState in syncStates.Where(state => state.SyncStatus.HasValue))
+                {
+                    syncStatusStrategies.Create(new SyncStatusStrategyDTO(syncState.SyncStatus.Value)).Execute();
+                }
+            };
+        }
+
+        /// <summary>
+        /// Connects a local folder to a cloud folder the user picks, and disconnects one after
+        /// asking whether to keep it in the cloud. The disconnect command tells Core where it was
+        /// asked: DisconnectConnectedFolderFromContextMenuWELNOVELCommand for Core's events
+        /// (EventJobDistributor), ...FromAdvancedViewWELNOVELCommand for the connected folders tab.
+        /// Built once the UI messages and the dialog service are there.
+        /// </summary>
+        private ConnectedFolderFacade CreateConnectedFolderFacade(IDisconnectConnectedFolderCommand disconnectCommand)
+        {
+            var dispatcher = new DispatcherWrapper();
+            var folderNameComposer = new FolderNameComposer(new GetChildFoldersPermissionsWELNOVELQuery(), GetConnectedFoldersWELNOVELQuery.Instance,
+                dispatcher, DialogService.Instance, new FolderExistsChecker());
+            return new ConnectedFolderFacadeFactory(disconnectCommand, new FolderPickerDialogViewModelFactory(), new ConnectConnectedFolderWELNOVELCommand(),
+                    new GetDriveQuery(GetConnectedDrivesWELNOVELQuery.Instance), dispatcher, new RemotePathComposer(), folderNameComposer,
+                    new TemporaryAppModeChecker(), new WELNOVELNetworkStatusChecker(), _mUIMessagesFacade)
+                .Create(new ConnectedFolderFacadeCreationParameters());
+        }
+
+        /// <summary>
+        /// Makes a folder offline in the drive the user picks, and removes offline folders while
+        /// online; for the offline folders tab.
+        /// </summary>
+        private OfflineFolderFacade CreateOfflineFolderFacade()
+        {
+            return new OfflineFolderFacadeFactory(new RemoveOfflineFoldersWELNOVELCommand(), new FolderPickerDialogViewModelFactory(),
+                    new SyncOfflineFoldersWELNOVELCommand(), new GetDriveQuery(GetConnectedDrivesWELNOVELQuery.Instance), new DispatcherWrapper(),
+                    new TemporaryAppModeChecker(), new WELNOVELNetworkStatusChecker(), _mUIMessagesFacade)
+                .Create(new OfflineFolderFacadeCreationParameters());
+        }
+
+        /// <summary>
+        /// One advanced view per drive: a second request brings the open one to the front.
+        /// </summary>
+        private async void OpenAdvancedViewWindow(Drive drive)
+        {
+            if (drive?.DriveId == null)
+            {
+                return;
+            }
+
+            if (_mAdvancedViewWindows.TryGetValue(drive.DriveId, out var openWindow))
+            {
+                openWindow.Activate();
+                return;
+            }
+
+            var actionMessages = new UCActionMessageVM(new Delay());
+            var messageBoxOwner = new WidgetMessageBoxContainerViewModel();
+            var viewModel = new UCAdvancedViewVM(GetConnectedDrivesWELNOVELQuery.Instance, actionMessages, actionMessages,
+                messageBoxOwner, new WidgetMessageFacade(messageBoxOwner));
+            var window = new AdvancedViewWindow(viewModel);
+            _mAdvancedViewWindows.Add(drive.DriveId, window);
+            window.Closed += (_, _) => _mAdvancedViewWindows.Remove(drive.DriveId);
+            window.Show();
+            try
+            {
+                await viewModel.InitData(drive);
+            }
+            catch (Exception e)
+            {
+                _mLogger.Error(e, "Could not load the advanced view of drive " + drive.DriveId);
+            }
+        }
+
+        /// <summary>
+        /// The co-editing facade with its dialog factories, limitation handlers (one per kind of
+        /// limit) and Office closing handlers (Word, Excel, PowerPoint).
+        /// </summary>
+        private static CollaborationModeFacade CreateCollaborationModeFacade(IDialogService dialogService)
+        {
+            var drives = GetConnectedDrivesWELNOVELQuery.Instance;
+            var getLocalPathQuery = new GetLocalPathQuery(drives);
+            var getApplicationNameQuery = new GetApplicationNameQuery();
+            var getCollaborationModeSettingsQuery = new GetCollaborationModeSettingsWELNOVELQuery(CollaborationSettingsCache.Instance);
+            var readOnlyDialogHandler = new ReadOnlyDialogHandler();
+            return new CollaborationModeFacade(dialogService,
+                new StartCollaborationDialogViewModelFactory(), new JoinCollaborationDialogViewModelFactory(),
+                new RejoinCollaborationDialogViewModelFactory(), new StartCollaborationWithoutDefaultAppDialogViewModelFactory(),
+                new JoinCollaborationWithoutDefaultAppDialogViewModelFactory(), new RejoinCollaborationWithoutDefaultAppDialogViewModelFactory(),
+                new OpeningCollaborationDialogViewModelFactory(dialogService),
+                new LimitationHandlerProvider(new ILimitationHandler[]
+                {
+                    new FileTooBigStartLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigStartFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigJoinLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigJoinFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigRejoinLimitationHandler(dialogService, getLocalPathQuery),
+                    new FileTooBigRejoinFromContextMenuLimitationHandler(dialogService, getLocalPathQuery),
+                    new NoNetworkLimitationHandler(dialogService),
+                    new IntegrationNotAvailableLimitationHandler(dialogService),
+                }),
+                new OfficeClosingHandlerProvider(new IOfficeClosingHandler[]
+                {
+                    new WordClosingHandler(getLocalPathQuery, readOnlyDialogHandler),
+                    new ExcelClosingHandler(getLocalPathQuery, readOnlyDialogHandler),
+                    new PowerPointClosingHandler(getLocalPathQuery),
+                }),
+                getLocalPathQuery, getApplicationNameQuery, new GetCollaborationDialogDelayQuery(drives),
+                new GetApplicationsSettingsQuery(getCollaborationModeSettingsQuery, getApplicationNameQuery),
+                new SaveCollaborationSettingsWELNOVELCommand(getCollaborationModeSettingsQuery, CollaborationSettingsCache.Instance));
         }
 
         protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
@@ -317,12 +544,14 @@ namespace WelraVik
                 case "ExecuteExit":
                     Shutdown();
                     break;
+                case "OpenAdvancedViewWindow":
+                    OpenAdvancedViewWindow(JsonConvert.DeserializeObject<Drive>(parameter));
+                    break;
                 // ShowALUIWindow: issue 9 (ApplicationLevelUIFacade.ShowApplicationLevelUI()).
                 case "OpenAddDriveWindow":
                     // The parameter names the drive (null for a new one).
                     OpenAddDriveWindow(string.IsNullOrEmpty(parameter) ? null : JObject.Parse(parameter)["drive"]?.ToObject<Drive>());
                     break;
-                // OpenAdvancedViewWindow: issue 12 (the advanced view window).
             }
         }
 
