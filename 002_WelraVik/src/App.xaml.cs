@@ -38,6 +38,7 @@ using WelraVik.application.Drives;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.FolderPicker.Factories;
 using WelraVik.application.FolderPicker.Services;
+using WelraVik.application.FolderPicker.ViewModels;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.Notifications;
 using WelraVik.application.Notifications.Factory;
@@ -70,6 +71,7 @@ using WelraVik.View.CollaborationMode.CollaborationErrors;
 using WelraVik.View.Common;
 using WelraVik.View.ConnectedFolders;
 using WelraVik.View.CriticalErrorDialogs;
+using WelraVik.View.FolderPicker;
 using WelraVik.View.Links;
 using WelraVik.ViewModel;
 
@@ -287,7 +289,8 @@ namespace WelraVik
             dialogService.Register<OpeningCollaborationDialogViewModel, OpeningCollaborationDialog>();
             dialogService.Register<CollaborationCancelConfirmationViewModel, CancelCoEditingDialog>();
             dialogService.Register<LimitCollaborationDialogViewModel, LimitCollaborationDialog>();
-            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 11 FolderPickerDialog.
+            dialogService.Register<IFolderPickerDialogViewModel, FolderPickerDialog>();
+            // Issue 9 registers AbcUnsupportedFeatureDialog.
 
             AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 

@@ -6058,6 +6058,11 @@ namespace WelraVik.Properties {
         }
 
         // Area 11: drives, home, folder picker, settings, media info
+        public static string ConfigureDriveCoEditingTab_Text {
+            get {
+                return ResourceManager.GetString("ConfigureDriveCoEditingTab_Text", resourceCulture);
+            }
+        }
         // End of area 11
     }
 }

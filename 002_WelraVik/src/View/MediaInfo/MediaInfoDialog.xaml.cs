@@ -3,6 +3,7 @@ using System.Windows.Input;
 using System.Windows;
 using System.Windows.Media;
 using WelraVik.application.MediaInfo;
+using WelraVik.application.MediaInfo.Presentation;
 using Microsoft.Win32;
 
 namespace WelraVik.View.MediaInfo

@@ -241,7 +241,7 @@ namespace WelraVik.application.Drives
                     var res = await ConnectDrive(reconnectingDrive);
                     if (res.IsFailed)
                     {
-                        return res;
+                        return res.ToResult();
                     }
                 }
 
@@ -252,7 +252,7 @@ namespace WelraVik.application.Drives
                 {
                     return Result.Ok();
                 }
-                return configurationResult;
+                return configurationResult.ToResult();
             }
 
             // From here on the dialog succeeded and the user either agreed to remove the
@@ -286,7 +286,7 @@ namespace WelraVik.application.Drives
                 var res = await ConnectDrive(reconnectingDrive);
                 if (res.IsFailed)
                 {
-                    return res;
+                    return res.ToResult();
                 }
             }
             else
@@ -350,7 +350,7 @@ namespace WelraVik.application.Drives
             var connectResult = await ConnectDrive(drive);
             if (connectResult.IsFailed)
             {
-                return connectResult;
+                return connectResult.ToResult();
             }
 
             var connectDriveResponse = connectResult.Value;
@@ -405,7 +405,7 @@ namespace WelraVik.application.Drives
             var pendingSyncResult = await _mGetNumberOfPendingSyncQuery.Get(drive);
             if (pendingSyncResult.IsFailed)
             {
-                return pendingSyncResult;
+                return pendingSyncResult.ToResult();
             }
 
             // The user is asked to confirm only when uploads are still pending. With zero pending
@@ -446,7 +446,7 @@ namespace WelraVik.application.Drives
             var pendingSyncResult = await _mGetNumberOfPendingSyncQuery.Get(drive);
             if (pendingSyncResult.IsFailed)
             {
-                return pendingSyncResult;
+                return pendingSyncResult.ToResult();
             }
 
             // Removing a drive always needs confirmation. The dialog that mentions pending uploads
@@ -487,7 +487,7 @@ namespace WelraVik.application.Drives
 
             if (pendingSyncResult.IsFailed)
             {
-                return pendingSyncResult;
+                return pendingSyncResult.ToResult();
             }
 
             // For a smart-cache drive, the pending-upload warning is shown only when the query
@@ -526,7 +526,7 @@ namespace WelraVik.application.Drives
                 var pendingSyncResult = await _mGetNumberOfPendingSyncQuery.Get(drive);
                 if (pendingSyncResult.IsFailed)
                 {
-                    return pendingSyncResult;
+                    return pendingSyncResult.ToResult();
                 }
 
                 var shouldDisconnect = (pendingSyncResult.Value > 0)

@@ -61,11 +61,13 @@ namespace WelraVik.application.FolderPicker.Factories
             var driveQuery = new GetDriveQuery(_mGetConnectedDrivesWELNOVELQuery);
             var mountingPointQuery = new GetDriveMountingPointQuery(_mGetConnectedDrivesWELNOVELQuery);
 
-            // Order matters: the first refusal decides how a folder is shown.
+            // Order matters: the first refusal decides how a folder is shown. Shared comes first, so
+            // unless the drive allows connected folders in Shared it is a plain entry and Private
+            // is the one folder to browse.
             IReadOnlyCollection<IFolderSelectionValidator> validators = new List<IFolderSelectionValidator>
             {
-                new CannotSelectPrivateSharedRootSelectionValidator(mountingPointQuery),
                 new CannotSelectSharedFolderSelectionValidator(new GetDriveConnectedFoldersInSharedQuery(_mGetConnectedDrivesWELNOVELQuery), mountingPointQuery),
+                new CannotSelectPrivateSharedRootSelectionValidator(mountingPointQuery),
                 new CannotSelectFolderInsufficientPermissionsSelectionValidator()
             };
 

@@ -5,9 +5,8 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Common;
 using WelraVik.Utils;
-using WelraVik.application.MediaInfo.Presentation;
 
-namespace WelraVik.application.MediaInfo;
+namespace WelraVik.application.MediaInfo.Presentation;
 
 /// <summary>
 /// Drives <c>MediaInfoDialog</c>. Exposes the close command and human-readable string-formatted

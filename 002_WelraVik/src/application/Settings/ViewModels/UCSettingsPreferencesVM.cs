@@ -182,9 +182,16 @@ namespace WelraVik.application.Settings.ViewModels
             _mUnchanged = EditedValues();
             OnPropertyChanged(nameof(IsChanged));
             StatusMessage = Resources.SettingsPreferencesPreferencesSavedMessage_Text;
-            App.OnPreferencesSaved(preferences);
+            TellTheProgram(preferences);
             return true;
         }
+
+        /// <summary>
+        /// Apart from Save, so that Save runs where the program's WPF application type cannot be
+        /// loaded.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void TellTheProgram(IPC.Models.Preferences preferences) => App.OnPreferencesSaved(preferences);
 
         private void Show(IPC.Models.Preferences preferences)
         {
