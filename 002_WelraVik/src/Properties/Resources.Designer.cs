@@ -6063,6 +6063,18 @@ namespace WelraVik.Properties {
                 return ResourceManager.GetString("ConfigureDriveCoEditingTab_Text", resourceCulture);
             }
         }
+
+        public static string WidgetHomeTab_Text {
+            get {
+                return ResourceManager.GetString("WidgetHomeTab_Text", resourceCulture);
+            }
+        }
+
+        public static string WidgetSettingsTab_Text {
+            get {
+                return ResourceManager.GetString("WidgetSettingsTab_Text", resourceCulture);
+            }
+        }
         // End of area 11
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Windows.Threading;
 using Common;
+using WelraVik.application.Home.ViewModels;
+using WelraVik.application.Settings.ViewModels;
 using WelraVik.application.Notifications.ViewModels;
 
 namespace WelraVik.ViewModel
@@ -20,8 +22,20 @@ namespace WelraVik.ViewModel
         private bool _mIsStartingUp;
         private bool _mIsVisible;
 
-        // Issue 11 adds the tabs' view models: SettingsTabViewModel (a SettingsViewModelBase, which
-        // the widget onboarding reads) and the home tab's UCHomeVM.
+        public UCWidgetVM()
+        {
+            TabChangedEvent += _ => UpdateShownPages();
+        }
+
+        /// <summary>
+        /// The home tab: its search and recent activity are refreshed while it is shown.
+        /// </summary>
+        public UCHomeVM HomeTabViewModel { get; set; }
+
+        /// <summary>
+        /// The settings tab; its selected tab is opened again each time the tab is shown.
+        /// </summary>
+        public SettingsViewModelBase SettingsTabViewModel { get; set; }
 
         /// <summary>
         /// The widget window's dispatcher, set when the widget is created; null while there is no
@@ -82,6 +96,32 @@ namespace WelraVik.ViewModel
         public void OnWidgetIsVisibleChanged(bool isVisible)
         {
             IsVisible = isVisible;
+            UpdateShownPages();
+        }
+
+        /// <summary>
+        /// The home page is entered while the widget shows it and left otherwise; the settings
+        /// tab shown reloads its data.
+        /// </summary>
+        private void UpdateShownPages()
+        {
+            if (HomeTabViewModel != null)
+            {
+                if (IsVisible && HomeTabChecked)
+                {
+                    HomeTabViewModel.FireEnterPageEvent();
+                    HomeTabViewModel.InitData();
+                }
+                else
+                {
+                    HomeTabViewModel.FireExitPageEvent();
+                }
+            }
+
+            if (IsVisible && SettingsTabChecked && SettingsTabViewModel?.SelectedTab != null)
+            {
+                _ = SettingsTabViewModel.SelectedTab.OnTabOpened();
+            }
         }
 
         public void RequestTab(Tabs tab)
