@@ -346,7 +346,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
                     // One profile per username and domain pair; the domain shown is the first
                     // non-blank one in the group, or empty if none.
                     var drivesViewModels = drives.GroupBy(
-                        (drive) => new { drive.Username, drive.Domain },
+                        (drive) => new { drive.Username, drive.Domain }).Select(
                         (group) => new ProfileViewModel(
                             group.Key.Username,
                             group.Key.Domain,

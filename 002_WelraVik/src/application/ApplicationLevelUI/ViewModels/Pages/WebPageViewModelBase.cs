@@ -153,7 +153,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages
                 // createdVm has been assigned by then. The instance is passed in so that a failed
                 // lookup disposes this exact view model and no other.
                 createdVm = new GenericWebViewViewModel(
-                    getURL: async () => await ResolveUrlAndPrepareCefAsync(relativeUrl, createdVm!),
+                    urlProvider: async () => await ResolveUrlAndPrepareCefAsync(relativeUrl, createdVm!),
                     getCauAvailabilityWELNOVELQuery: _mGetCauAvailabilityWELNOVELQuery)
                 {
                     WebMessageReceived = OnWebMessageReceived,
