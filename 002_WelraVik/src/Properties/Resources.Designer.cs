@@ -6056,6 +6056,7 @@ namespace WelraVik.Properties {
                 return ResourceManager.GetString("MediaInfoMore_Text", resourceCulture);
             }
         }
+
         // Area 11: drives, home, folder picker, settings, media info
         // End of area 11
     }
