@@ -44,6 +44,7 @@ using WelraVik.application.Notifications.Factory;
 using WelraVik.application.Notifications.Model;
 using WelraVik.application.Notifications.NotificationProviders;
 using WelraVik.application.Notifications.ViewModels;
+using WelraVik.application.PreviewLevelUi;
 using WelraVik.application.OfflineFolders;
 using WelraVik.application.OfflineFolders.Factories;
 using WelraVik.application.Settings.Queries;
@@ -115,6 +116,7 @@ namespace WelraVik
         /// Where EventJobDistributor hands Core's co-editing events.
         /// </summary>
         private ICollaborationModeFacade _mCollaborationModeFacade;
+        private PreviewLevelUiCoordinator _mPreviewLevelUiCoordinator;
 
         public static App TheApp { get; private set; }
 
@@ -323,10 +325,16 @@ namespace WelraVik
 
             _mCollaborationModeFacade = CreateCollaborationModeFacade(dialogService);
 
+            // The panel beside Explorer windows follows Core's drives once Core is there; it
+            // pauses while the app is offline.
+            _mPreviewLevelUiCoordinator = new PreviewLevelUiCoordinator(GetConnectedDrivesWELNOVELQuery.Instance,
+                new GetNavigateServicesUrlWELNOVELQuery(), GetLocalFeatureFlagsWELNOVELQuery.Instance, new GetCloudItemsInfoWELNOVELQuery());
+            AppModeChangedEvent += mode => { if (mode.isOffline()) _mPreviewLevelUiCoordinator.Pause(); else _mPreviewLevelUiCoordinator.Start(); };
+
             // Not in the build yet, so not started here:
             // issue 9: ApplicationLevelUIFacade (with its 16 dependencies, exposed as
             //   ApplicationLevelUIFacade), WebPageStateManager, GetDynamicPagesQuery,
-            //   FileLevelUIFacade (with the MediaInfoDialog action), PreviewLevelUiCoordinator,
+            //   FileLevelUIFacade (with the MediaInfoDialog action),
             //   CommonWidgetAndALUIFunctionality, and the widget's menu.
             // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
             //   and file-actions facades, BadNetworkNotificationProvider and TaskbarVM; it also waits
@@ -354,6 +362,10 @@ namespace WelraVik
             WELNOVELNetworkStatus.CheckNetworkAvailability();
             SendAppMessage("WELNOVELServiceStarted", null);
             UpdateWidgetStatusState();
+            if (!AppMode.isOffline())
+            {
+                _mPreviewLevelUiCoordinator.Start();
+            }
 
             var preferences = await new GetSettingsWELNOVELQuery().Get();
             if (preferences.IsSuccess)
@@ -514,6 +526,7 @@ namespace WelraVik
         {
             WELNOVELCommands.Exiting = true;
             _mEventPipeServer?.Stop();
+            _mPreviewLevelUiCoordinator?.Stop();
             CefLazyInitializer.Shutdown();
             TaskbarVM?.Dispose();
             base.OnExit(e);
