@@ -73,6 +73,18 @@ using WelraVik.View.ConnectedFolders;
 using WelraVik.View.CriticalErrorDialogs;
 using WelraVik.View.Links;
 using WelraVik.ViewModel;
+using WelraVik.application.ApplicationLevelUI;
+using WelraVik.application.ApplicationLevelUI.ViewModels;
+using WelraVik.application.Common.Queries;
+using WelraVik.application.CysavikActions;
+using WelraVik.application.CysavikActions.Factories;
+using WelraVik.application.CysavikActions.Services;
+using WelraVik.application.CysavikActions.ViewModels;
+using WelraVik.application.MediaInfo;
+using WelraVik.application.MediaInfo.Native;
+using WelraVik.View.ApplicationLevelUI.Dialogs;
+using WelraVik.View.CysavikActions;
+using WelraVik.View.MediaInfo;
 
 namespace WelraVik
 {
@@ -117,6 +129,10 @@ namespace WelraVik
         /// </summary>
         private ICollaborationModeFacade _mCollaborationModeFacade;
         private PreviewLevelUiCoordinator _mPreviewLevelUiCoordinator;
+        /// <summary>
+        /// Where EventJobDistributor hands Core's request for the file actions popup.
+        /// </summary>
+        private IFileLevelUIFacade _mFileLevelUIFacade;
 
         public static App TheApp { get; private set; }
 
@@ -160,6 +176,11 @@ namespace WelraVik
         /// The add-drive windows: one per drive, or per user and domain when signing in again.
         /// </summary>
         public static IAddDriveFacade AddDriveFacade { get; private set; }
+
+        /// <summary>
+        /// The main window (Core's ShowWidgetWindowEvent, the file actions, the widget).
+        /// </summary>
+        public ApplicationLevelUIFacade ApplicationLevelUIFacade { get; private set; }
 
         /// <summary>
         /// Follows Core's app mode; setting a different mode tells every AppModeChangedEvent
@@ -289,7 +310,9 @@ namespace WelraVik
             dialogService.Register<OpeningCollaborationDialogViewModel, OpeningCollaborationDialog>();
             dialogService.Register<CollaborationCancelConfirmationViewModel, CancelCoEditingDialog>();
             dialogService.Register<LimitCollaborationDialogViewModel, LimitCollaborationDialog>();
-            // Issue 9 registers AbcUnsupportedFeatureDialog; issue 11 FolderPickerDialog.
+            dialogService.Register<AbcUnsupportedFeatureDialogViewModel, AbcUnsupportedFeatureDialog>();
+            dialogService.Register<CysavikActionsDialogViewModel, CysavikActionsDialog>();
+            // Issue 11 registers FolderPickerDialog.
 
             AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 
@@ -308,6 +331,14 @@ namespace WelraVik
             // TaskbarVM, applicationLevelUIFacade))) for everything built after it.
             _mUIMessagesFacadeFactory = new UIMessagesFacadeFactory();
             _mUIMessagesFacade = _mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(TaskbarVM));
+
+            // The file actions popup; the menus Core writes (Menu_<user>_<domain>.json) are read
+            // from the settings directory, where Core puts its files for the UI.
+            var fluiStructureProvider = new FLUIStructureProvider(SettingsHelper.SettingsDirectory);
+            _mFileLevelUIFacade = new FileLevelUIFacade(new DispatcherWrapper(), dialogService, fluiStructureProvider,
+                new FLUIContextObjectFactory(GetFullCloudConfigFromFileQuery.Instance), GetConnectedDrivesWELNOVELQuery.Instance, _mUIMessagesFacade,
+                new MediaMetadataService(new MediaInfoHandleFactory(), new FileStreamProvider(), new MediaMetadataServiceOptions()),
+                GetCauAvailabilityWELNOVELQuery.Instance, mediaInfoDialogViewModel => new MediaInfoDialog(mediaInfoDialogViewModel).Show());
 
             // Core's events are served from the start, so none is lost while Core comes up.
             PipeEventManager.AppModeChanged += OnCoreAppModeChanged;
@@ -560,11 +591,25 @@ namespace WelraVik
                 case "OpenAdvancedViewWindow":
                     OpenAdvancedViewWindow(JsonConvert.DeserializeObject<Drive>(parameter));
                     break;
-                // ShowALUIWindow: issue 9 (ApplicationLevelUIFacade.ShowApplicationLevelUI()).
+                case "ShowALUIWindow":
+                    ShowApplicationLevelUI();
+                    break;
                 case "OpenAddDriveWindow":
                     // The parameter names the drive (null for a new one).
                     OpenAddDriveWindow(string.IsNullOrEmpty(parameter) ? null : JObject.Parse(parameter)["drive"]?.ToObject<Drive>());
                     break;
+            }
+        }
+
+        private async void ShowApplicationLevelUI()
+        {
+            try
+            {
+                await ApplicationLevelUIFacade.ShowApplicationLevelUI();
+            }
+            catch (Exception e)
+            {
+                _mLogger.Error(e, "Could not show the main window.");
             }
         }
 
