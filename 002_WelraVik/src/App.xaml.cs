@@ -38,6 +38,7 @@ using WelraVik.application.Drives;
 using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.FolderPicker.Factories;
 using WelraVik.application.FolderPicker.Services;
+using WelraVik.application.FolderPicker.ViewModels;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.Notifications;
 using WelraVik.application.Notifications.Factory;
@@ -71,6 +72,7 @@ using WelraVik.View.CollaborationMode.CollaborationErrors;
 using WelraVik.View.Common;
 using WelraVik.View.ConnectedFolders;
 using WelraVik.View.CriticalErrorDialogs;
+using WelraVik.View.FolderPicker;
 using WelraVik.View.Links;
 using WelraVik.ViewModel;
 using WelraVik.application.ApplicationLevelUI;
@@ -312,7 +314,7 @@ namespace WelraVik
             dialogService.Register<LimitCollaborationDialogViewModel, LimitCollaborationDialog>();
             dialogService.Register<AbcUnsupportedFeatureDialogViewModel, AbcUnsupportedFeatureDialog>();
             dialogService.Register<CysavikActionsDialogViewModel, CysavikActionsDialog>();
-            // Issue 11 registers FolderPickerDialog.
+            dialogService.Register<IFolderPickerDialogViewModel, FolderPickerDialog>();
 
             AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 
