@@ -12,7 +12,9 @@ namespace Tests.Widget
     {
         static CloudConfigTests()
         {
-            // The settings directory (and so the watched folder) lives under LOCALAPPDATA.
+            // The settings directory (and so the watched folder) lives under LOCALAPPDATA, which
+            // the log's first use repoints for a system account: that comes first.
+            LogHelper.GetLogger(nameof(CloudConfigTests));
             Environment.SetEnvironmentVariable("LOCALAPPDATA", Path.Combine(Path.GetTempPath(), "cloud-config-tests-" + Guid.NewGuid().ToString("N")));
         }
 
@@ -21,18 +23,17 @@ namespace Tests.Widget
         {
             var query = GetFullCloudConfigFromFileQuery.Instance;
             var file = Path.Combine(SettingsHelper.SettingsDirectory, "42_acme_example_config.json");
-            File.WriteAllText(file, "{\"pages\":1}");
-            Assert.Equal(1, (int)(await query.Get(42, "acme_example")).Value["pages"]);
+            await Write(file, "{\"pages\":1}");
+            Assert.True(await Eventually(async () => (int?)(await query.Get(42, "acme_example")).Value["pages"] == 1));
 
             var changed = new TaskCompletionSource<FullCloudConfigChangedEventArgs>();
             query.DataChanged += (_, e) => changed.TrySetResult(e);
-            File.WriteAllText(file, "{\"pages\":2}");
-            var announced = await Task.WhenAny(changed.Task, Task.Delay(10000));
+            await Write(file, "{\"pages\":2}");
 
-            Assert.Same(changed.Task, announced);
+            Assert.Same(changed.Task, await Task.WhenAny(changed.Task, Task.Delay(10000)));
             Assert.Equal(42, changed.Task.Result.UserID);
             Assert.Equal("acme_example", changed.Task.Result.Domain);
-            Assert.Equal(2, (int)(await query.Get(42, "acme_example")).Value["pages"]);
+            Assert.True(await Eventually(async () => (int?)(await query.Get(42, "acme_example")).Value["pages"] == 2));
         }
 
         [Fact]
@@ -41,12 +42,44 @@ namespace Tests.Widget
             var query = GetFullCloudConfigFromFileQuery.Instance;
             var file = Path.Combine(SettingsHelper.SettingsDirectory, "7_broken_config.json");
             Directory.CreateDirectory(SettingsHelper.SettingsDirectory);
-            File.WriteAllText(file, "{not json");
-            Assert.True((await query.Get(7, "broken")).IsFailed);
+            await Write(file, "{not json");
+            Assert.True(await Eventually(async () => (await query.Get(7, "broken")).IsFailed));
 
-            File.WriteAllText(file, "");
-            await Task.Delay(500);
-            Assert.Empty((await query.Get(7, "broken")).Value);
+            await Write(file, "");
+            Assert.True(await Eventually(async () => (await query.Get(7, "broken")).ValueOrDefault?.Count == 0));
+        }
+
+        /// <summary>As Core would: again while the query is reading the file.</summary>
+        private static async Task Write(string file, string text)
+        {
+            for (var i = 0; ; i++)
+            {
+                try
+                {
+                    File.WriteAllText(file, text);
+                    return;
+                }
+                catch (IOException) when (i < 50)
+                {
+                    await Task.Delay(100);
+                }
+            }
+        }
+
+        /// <summary>The watcher may read a file while it is being written; the last change wins.</summary>
+        private static async Task<bool> Eventually(Func<Task<bool>> condition)
+        {
+            for (var i = 0; i < 100; i++)
+            {
+                if (await condition())
+                {
+                    return true;
+                }
+
+                await Task.Delay(100);
+            }
+
+            return false;
         }
     }
 }
