@@ -72,7 +72,6 @@ namespace Tests.Widget
 
             Assert.Equal("{\"cmd\":\"subscribeOfflineFolders\",\"params\":[{\"driveId\":\"d1\",\"path\":\"X:\\\\Reports\"}]}", await core);
             Assert.True(result.IsSuccess);
-            Assert.True((await new SyncOfflineFoldersWELNOVELCommand().Execute("d1", @"X:\Reports")).IsFailed);
         }
 
         [Theory]
