@@ -55,7 +55,7 @@ namespace WelraVik.application.CysavikActions {
             IUIMessagesFacade messagesFacade,
             MediaInfo.IMediaMetadataService mediaMetadataService,
             IGetCauAvailabilityWELNOVELQuery getCauAvailabilityWELNOVELQuery,
-            Action<MediaInfo.MediaInfoDialogViewModel> showMediaInfoDialog)
+            Action<MediaInfo.Presentation.MediaInfoDialogViewModel> showMediaInfoDialog)
         {
             _mLogger = LogHelper.GetLogger("FileLevelUIFacade");
             // One engine is shared by every request. ShowFileLevelUI overwrites its Translations

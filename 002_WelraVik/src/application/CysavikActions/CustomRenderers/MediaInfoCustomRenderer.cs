@@ -4,6 +4,7 @@ using WelraVik.application.CysavikActions.Model;
 using WelraVik.application.CysavikActions.ViewModels;
 using WelraVik.application.MediaInfo;
 using WelraVik.application.MediaInfo.Errors;
+using WelraVik.application.MediaInfo.Presentation;
 using WelraVik.IPC.Queries;
 using WelraVik.Utils;
 using NLog;
