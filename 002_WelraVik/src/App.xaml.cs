@@ -74,6 +74,7 @@ using WelraVik.View.ConnectedFolders;
 using WelraVik.View.CriticalErrorDialogs;
 using WelraVik.View.FolderPicker;
 using WelraVik.View.Links;
+using WelraVik.Model;
 using WelraVik.ViewModel;
 using WelraVik.application.ApplicationLevelUI;
 using WelraVik.application.ApplicationLevelUI.ViewModels;
@@ -135,6 +136,7 @@ namespace WelraVik
         /// Where EventJobDistributor hands Core's request for the file actions popup.
         /// </summary>
         private IFileLevelUIFacade _mFileLevelUIFacade;
+        private CommonWidgetAndALUIFunctionality _mCommonWidgetAndALUIFunctionality;
 
         public static App TheApp { get; private set; }
 
@@ -333,6 +335,8 @@ namespace WelraVik
             // TaskbarVM, applicationLevelUIFacade))) for everything built after it.
             _mUIMessagesFacadeFactory = new UIMessagesFacadeFactory();
             _mUIMessagesFacade = _mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(TaskbarVM));
+            _mCommonWidgetAndALUIFunctionality = new CommonWidgetAndALUIFunctionality(_mWidgetMessageFacade, _mUIMessagesFacade);
+            _mWidgetViewModel.CommonWidgetAndALUIFunctionality = _mCommonWidgetAndALUIFunctionality;
 
             // The file actions popup; the menus Core writes (Menu_<user>_<domain>.json) are read
             // from the settings directory, where Core puts its files for the UI.
@@ -689,6 +693,7 @@ namespace WelraVik
             }
 
             TaskbarVM.UpdateIcon();
+            _mCommonWidgetAndALUIFunctionality.OnWidgetStatusChanged();
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 using Common;
 using WelraVik.application.Notifications.ViewModels;
+using WelraVik.Model;
 
 namespace WelraVik.ViewModel
 {
@@ -38,6 +39,12 @@ namespace WelraVik.ViewModel
         /// The short messages shown over the widget (View/ActionMessages/ActionMessageContainer).
         /// </summary>
         public IViewModel ActionMessageViewModel { get; set; }
+
+        /// <summary>
+        /// The widget's menu (about, the offline switch, new features, upgrade, exit), shared with
+        /// the main window's profiles flyout.
+        /// </summary>
+        public CommonWidgetAndALUIFunctionality CommonWidgetAndALUIFunctionality { get; set; }
 
         /// <summary>
         /// True from the widget's creation until Core's command pipe answers.
