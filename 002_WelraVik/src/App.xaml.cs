@@ -45,6 +45,7 @@ using WelraVik.application.Notifications.Factory;
 using WelraVik.application.Notifications.Model;
 using WelraVik.application.Notifications.NotificationProviders;
 using WelraVik.application.Notifications.ViewModels;
+using WelraVik.application.PreviewLevelUi;
 using WelraVik.application.OfflineFolders;
 using WelraVik.application.OfflineFolders.Factories;
 using WelraVik.application.Settings.Queries;
@@ -73,7 +74,20 @@ using WelraVik.View.ConnectedFolders;
 using WelraVik.View.CriticalErrorDialogs;
 using WelraVik.View.FolderPicker;
 using WelraVik.View.Links;
+using WelraVik.Model;
 using WelraVik.ViewModel;
+using WelraVik.application.ApplicationLevelUI;
+using WelraVik.application.ApplicationLevelUI.ViewModels;
+using WelraVik.application.Common.Queries;
+using WelraVik.application.CysavikActions;
+using WelraVik.application.CysavikActions.Factories;
+using WelraVik.application.CysavikActions.Services;
+using WelraVik.application.CysavikActions.ViewModels;
+using WelraVik.application.MediaInfo;
+using WelraVik.application.MediaInfo.Native;
+using WelraVik.View.ApplicationLevelUI.Dialogs;
+using WelraVik.View.CysavikActions;
+using WelraVik.View.MediaInfo;
 
 namespace WelraVik
 {
@@ -117,6 +131,12 @@ namespace WelraVik
         /// Where EventJobDistributor hands Core's co-editing events.
         /// </summary>
         private ICollaborationModeFacade _mCollaborationModeFacade;
+        private PreviewLevelUiCoordinator _mPreviewLevelUiCoordinator;
+        /// <summary>
+        /// Where EventJobDistributor hands Core's request for the file actions popup.
+        /// </summary>
+        private IFileLevelUIFacade _mFileLevelUIFacade;
+        private CommonWidgetAndALUIFunctionality _mCommonWidgetAndALUIFunctionality;
 
         public static App TheApp { get; private set; }
 
@@ -160,6 +180,11 @@ namespace WelraVik
         /// The add-drive windows: one per drive, or per user and domain when signing in again.
         /// </summary>
         public static IAddDriveFacade AddDriveFacade { get; private set; }
+
+        /// <summary>
+        /// The main window (Core's ShowWidgetWindowEvent, the file actions, the widget).
+        /// </summary>
+        public ApplicationLevelUIFacade ApplicationLevelUIFacade { get; private set; }
 
         /// <summary>
         /// Follows Core's app mode; setting a different mode tells every AppModeChangedEvent
@@ -289,8 +314,9 @@ namespace WelraVik
             dialogService.Register<OpeningCollaborationDialogViewModel, OpeningCollaborationDialog>();
             dialogService.Register<CollaborationCancelConfirmationViewModel, CancelCoEditingDialog>();
             dialogService.Register<LimitCollaborationDialogViewModel, LimitCollaborationDialog>();
+            dialogService.Register<AbcUnsupportedFeatureDialogViewModel, AbcUnsupportedFeatureDialog>();
+            dialogService.Register<CysavikActionsDialogViewModel, CysavikActionsDialog>();
             dialogService.Register<IFolderPickerDialogViewModel, FolderPickerDialog>();
-            // Issue 9 registers AbcUnsupportedFeatureDialog.
 
             AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 
@@ -309,6 +335,16 @@ namespace WelraVik
             // TaskbarVM, applicationLevelUIFacade))) for everything built after it.
             _mUIMessagesFacadeFactory = new UIMessagesFacadeFactory();
             _mUIMessagesFacade = _mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(TaskbarVM));
+            _mCommonWidgetAndALUIFunctionality = new CommonWidgetAndALUIFunctionality(_mWidgetMessageFacade, _mUIMessagesFacade);
+            _mWidgetViewModel.CommonWidgetAndALUIFunctionality = _mCommonWidgetAndALUIFunctionality;
+
+            // The file actions popup; the menus Core writes (Menu_<user>_<domain>.json) are read
+            // from the settings directory, where Core puts its files for the UI.
+            var fluiStructureProvider = new FLUIStructureProvider(SettingsHelper.SettingsDirectory);
+            _mFileLevelUIFacade = new FileLevelUIFacade(new DispatcherWrapper(), dialogService, fluiStructureProvider,
+                new FLUIContextObjectFactory(GetFullCloudConfigFromFileQuery.Instance), GetConnectedDrivesWELNOVELQuery.Instance, _mUIMessagesFacade,
+                new MediaMetadataService(new MediaInfoHandleFactory(), new FileStreamProvider(), new MediaMetadataServiceOptions()),
+                GetCauAvailabilityWELNOVELQuery.Instance, mediaInfoDialogViewModel => new MediaInfoDialog(mediaInfoDialogViewModel).Show());
 
             // Core's events are served from the start, so none is lost while Core comes up.
             PipeEventManager.AppModeChanged += OnCoreAppModeChanged;
@@ -326,10 +362,16 @@ namespace WelraVik
 
             _mCollaborationModeFacade = CreateCollaborationModeFacade(dialogService);
 
+            // The panel beside Explorer windows follows Core's drives once Core is there; it
+            // pauses while the app is offline.
+            _mPreviewLevelUiCoordinator = new PreviewLevelUiCoordinator(GetConnectedDrivesWELNOVELQuery.Instance,
+                new GetNavigateServicesUrlWELNOVELQuery(), GetLocalFeatureFlagsWELNOVELQuery.Instance, new GetCloudItemsInfoWELNOVELQuery());
+            AppModeChangedEvent += mode => { if (mode.isOffline()) _mPreviewLevelUiCoordinator.Pause(); else _mPreviewLevelUiCoordinator.Start(); };
+
             // Not in the build yet, so not started here:
             // issue 9: ApplicationLevelUIFacade (with its 16 dependencies, exposed as
             //   ApplicationLevelUIFacade), WebPageStateManager, GetDynamicPagesQuery,
-            //   FileLevelUIFacade (with the MediaInfoDialog action), PreviewLevelUiCoordinator,
+            //   FileLevelUIFacade (with the MediaInfoDialog action),
             //   CommonWidgetAndALUIFunctionality, and the widget's menu.
             // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
             //   and file-actions facades, BadNetworkNotificationProvider and TaskbarVM; it also waits
@@ -357,6 +399,10 @@ namespace WelraVik
             WELNOVELNetworkStatus.CheckNetworkAvailability();
             SendAppMessage("WELNOVELServiceStarted", null);
             UpdateWidgetStatusState();
+            if (!AppMode.isOffline())
+            {
+                _mPreviewLevelUiCoordinator.Start();
+            }
 
             var preferences = await new GetSettingsWELNOVELQuery().Get();
             if (preferences.IsSuccess)
@@ -517,6 +563,7 @@ namespace WelraVik
         {
             WELNOVELCommands.Exiting = true;
             _mEventPipeServer?.Stop();
+            _mPreviewLevelUiCoordinator?.Stop();
             CefLazyInitializer.Shutdown();
             TaskbarVM?.Dispose();
             base.OnExit(e);
@@ -550,11 +597,25 @@ namespace WelraVik
                 case "OpenAdvancedViewWindow":
                     OpenAdvancedViewWindow(JsonConvert.DeserializeObject<Drive>(parameter));
                     break;
-                // ShowALUIWindow: issue 9 (ApplicationLevelUIFacade.ShowApplicationLevelUI()).
+                case "ShowALUIWindow":
+                    ShowApplicationLevelUI();
+                    break;
                 case "OpenAddDriveWindow":
                     // The parameter names the drive (null for a new one).
                     OpenAddDriveWindow(string.IsNullOrEmpty(parameter) ? null : JObject.Parse(parameter)["drive"]?.ToObject<Drive>());
                     break;
+            }
+        }
+
+        private async void ShowApplicationLevelUI()
+        {
+            try
+            {
+                await ApplicationLevelUIFacade.ShowApplicationLevelUI();
+            }
+            catch (Exception e)
+            {
+                _mLogger.Error(e, "Could not show the main window.");
             }
         }
 
@@ -632,6 +693,7 @@ namespace WelraVik
             }
 
             TaskbarVM.UpdateIcon();
+            _mCommonWidgetAndALUIFunctionality.OnWidgetStatusChanged();
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using Common;
 using WelraVik.application.Home.ViewModels;
 using WelraVik.application.Settings.ViewModels;
 using WelraVik.application.Notifications.ViewModels;
+using WelraVik.Model;
 
 namespace WelraVik.ViewModel
 {
@@ -52,6 +53,12 @@ namespace WelraVik.ViewModel
         /// The short messages shown over the widget (View/ActionMessages/ActionMessageContainer).
         /// </summary>
         public IViewModel ActionMessageViewModel { get; set; }
+
+        /// <summary>
+        /// The widget's menu (about, the offline switch, new features, upgrade, exit), shared with
+        /// the main window's profiles flyout.
+        /// </summary>
+        public CommonWidgetAndALUIFunctionality CommonWidgetAndALUIFunctionality { get; set; }
 
         /// <summary>
         /// True from the widget's creation until Core's command pipe answers.
