@@ -49,6 +49,16 @@ using WelraVik.application.PreviewLevelUi;
 using WelraVik.application.OfflineFolders;
 using WelraVik.application.OfflineFolders.Factories;
 using WelraVik.application.Settings.Queries;
+using WelraVik.ShellUtils;
+using WelraVik.Onboarding.OnboardingManagers;
+using WelraVik.application.AdvancedView;
+using WelraVik.application.ConnectedFolders.EventLogger;
+using WelraVik.application.Drives.Configurations.CollaborationMode.Factories;
+using WelraVik.application.Drives.Queries;
+using WelraVik.application.Drives.Factories;
+using WelraVik.application.Home.ViewModels;
+using WelraVik.application.Settings.Factories;
+using WelraVik.application.Settings.ViewModels;
 using WelraVik.application.SyncStatusStrategy.DTOs;
 using WelraVik.application.SyncStatusStrategy.Factories;
 using WelraVik.application.TrayIcons;
@@ -121,6 +131,8 @@ namespace WelraVik
         private UCActionMessageVM _mActionMessageViewModel;
         private WidgetMessageBoxContainerViewModel _mWidgetMessageBoxOwner;
         private IWidgetMessageFacade _mWidgetMessageFacade;
+        private DriveFacade _mDriveFacade;
+        private SettingsViewModel _mSettingsViewModel;
         private BadNetworkNotificationProvider _mBadNetworkNotificationProvider;
         private NotificationsContainerViewModel _mNotificationsContainerViewModel;
         private UIMessagesFacadeFactory _mUIMessagesFacadeFactory;
@@ -324,7 +336,8 @@ namespace WelraVik
             _mWidgetViewModel = new UCWidgetVM
             {
                 NotificationsContainerViewModel = _mNotificationsContainerViewModel,
-                ActionMessageViewModel = _mActionMessageViewModel
+                ActionMessageViewModel = _mActionMessageViewModel,
+                WidgetMessageBoxOwner = _mWidgetMessageBoxOwner
             };
             var widget = new UCWidget(_mWidgetViewModel, welnoVelServiceStarted: false);
             UCWidgetVM.ViewDispatcher = widget.Dispatcher;
@@ -356,11 +369,19 @@ namespace WelraVik
 
             // These act on Core's events and, the first two, on WELNOVELServiceStarted.
             new CauAvailabilityStateHandler(GetCauAvailabilityWELNOVELQuery.Instance);
-            new CollaborationSettingsCacheRefresher(CollaborationSettingsCache.Instance, MessageMediator, new AppMessageCracker());
+            var collaborationSettingsRefresher = new CollaborationSettingsCacheRefresher(CollaborationSettingsCache.Instance, MessageMediator, new AppMessageCracker());
             new LocalFeatureFlagsCacheRefresher(GetLocalFeatureFlagsWELNOVELQuery.Instance);
             new OfflineSyncStateCacheRefresher(GetOfflineSyncStateWELNOVELQuery.Instance);
 
             _mCollaborationModeFacade = CreateCollaborationModeFacade(dialogService);
+
+            // The widget's Home and Settings tabs; the drives' actions go through DriveFacade, and
+            // a drive configured without reconnecting refreshes the co-editing settings.
+            _mDriveFacade = CreateDriveFacade();
+            _mDriveFacade.Subscribe(collaborationSettingsRefresher);
+            _mSettingsViewModel = CreateSettingsViewModel(_mDriveFacade);
+            _mWidgetViewModel.SettingsTabViewModel = _mSettingsViewModel;
+            _mWidgetViewModel.HomeTabViewModel = new UCHomeVM(new UCHomeOnboardingManager(), GetConnectedDrivesWELNOVELQuery.Instance, _mWidgetViewModel, _mSettingsViewModel);
 
             // The panel beside Explorer windows follows Core's drives once Core is there; it
             // pauses while the app is offline.
@@ -376,7 +397,6 @@ namespace WelraVik
             // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
             //   and file-actions facades, BadNetworkNotificationProvider and TaskbarVM; it also waits
             //   for issue 9's AskAI window).
-            // issue 11: the widget's Home and Settings tabs (UCHomeVM, SettingsViewModel), DriveFacade.
             // issue 12, once issues 9 and 11 build: right after the main window's facade,
             //   new UploadFloatingBarManager(applicationLevelUIFacade) (it follows PreferencesSaved,
             //   raised below once Core is there), ABCUnsupportedFeatureService(dialogService,
@@ -463,6 +483,46 @@ namespace WelraVik
                     new GetDriveQuery(GetConnectedDrivesWELNOVELQuery.Instance), dispatcher, new RemotePathComposer(), folderNameComposer,
                     new TemporaryAppModeChecker(), new WELNOVELNetworkStatusChecker(), _mUIMessagesFacade)
                 .Create(new ConnectedFolderFacadeCreationParameters());
+        }
+
+        /// <summary>
+        /// Connects, disconnects, configures and removes drives, and turns their smart cache on and
+        /// off, with the message boxes these need in the widget.
+        /// </summary>
+        private DriveFacade CreateDriveFacade()
+        {
+            var drives = GetConnectedDrivesWELNOVELQuery.Instance;
+            var getCollaborationModeSettingsQuery = new GetCollaborationModeSettingsWELNOVELQuery(CollaborationSettingsCache.Instance);
+            var collaborationSettingsViewModelFactory = new CollaborationSettingsViewModelFactory(
+                new GetApplicationsSettingsQuery(getCollaborationModeSettingsQuery, new GetApplicationNameQuery()),
+                new SaveCollaborationSettingsWELNOVELCommand(getCollaborationModeSettingsQuery, CollaborationSettingsCache.Instance),
+                CollaborationSettingsCache.Instance, new GetDrivesWithSameUserAndDomainQuery(drives));
+            return new DriveFacade(_mWidgetMessageFacade, new DisconnectDriveWELNOVELCommand(), new ConnectDriveWELNOVELCommand(),
+                new UpdateDriveWELNOVELCommand(), new GetNumberOfPendingSyncQuery(GetOfflineSyncStateWELNOVELQuery.Instance),
+                new RemoveDriveWELNOVELCommand(), new ConfigureDriveViewModelFactory(_mActionMessageViewModel, drives, collaborationSettingsViewModelFactory),
+                drives, AddDriveFacade, new List<IObserver<DriveConfiguredDTO>>(), new TemporaryAppModeChecker(),
+                new RemoveOfflineFoldersWELNOVELCommand(), new GetOfflineFoldersWELNOVELQuery(), new DisconnectConnectedFolderFromAdvancedViewWELNOVELCommand(),
+                GetConnectedFoldersWELNOVELQuery.Instance, new DisableSCDACommand(), new EnableSCDACommand(), new GetSCDADriveQuery(),
+                new GetCacheConfigurationWELNOVELQuery(), new GetManuallyLockedFilesWELNOVELQuery(), new UnlockFileWELNOVELCommand());
+        }
+
+        /// <summary>
+        /// The settings' tabs: drives, offline folders, connected folders, preferences and help.
+        /// </summary>
+        private SettingsViewModel CreateSettingsViewModel(IDriveFacade driveFacade)
+        {
+            var drives = GetConnectedDrivesWELNOVELQuery.Instance;
+            var explorer = OpenFolderInExplorerShell.Instance;
+            var connectedFolderFacade = CreateConnectedFolderFacade(new DisconnectConnectedFolderFromAdvancedViewWELNOVELCommand());
+            var offlineFolderFacade = CreateOfflineFolderFacade();
+            var connectedFoldersEventLogger = new ConnectedFoldersEventLogger();
+            return new SettingsViewModel(connectedFolderFacade,
+                new GetConnectedFoldersQuery(GetConnectedFoldersWELNOVELQuery.Instance, drives,
+                    new ConnectedFolderViewModelFactory(explorer, connectedFolderFacade, connectedFoldersEventLogger, new ViewInCloudWELNOVELCommand(drives), _mActionMessageViewModel)),
+                offlineFolderFacade,
+                new GetOfflineFoldersQuery(new GetOfflineFoldersWELNOVELQuery(), drives, new OfflineFolderViewModelFactory(explorer, offlineFolderFacade, _mActionMessageViewModel)),
+                connectedFoldersEventLogger, _mActionMessageViewModel, _mWidgetMessageFacade,
+                new GetDrivesQuery(drives, new DriveViewModelFactory(driveFacade, explorer, _mActionMessageViewModel, new TemporaryAdvancedViewFacade(), new ClearABCCacheWELNOVELCommand())));
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Windows.Threading;
 using Common;
 using WelraVik.application.Home.ViewModels;
 using WelraVik.application.Settings.ViewModels;
+using WelraVik.application.WidgetMessageBox;
 using WelraVik.application.Notifications.ViewModels;
 using WelraVik.Model;
 
@@ -27,6 +28,11 @@ namespace WelraVik.ViewModel
         {
             TabChangedEvent += _ => UpdateShownPages();
         }
+
+        /// <summary>
+        /// The message boxes the widget's tabs ask their questions with (drives, preferences).
+        /// </summary>
+        public IWidgetMessageBoxOwner WidgetMessageBoxOwner { get; set; }
 
         /// <summary>
         /// The home tab: its search and recent activity are refreshed while it is shown.
