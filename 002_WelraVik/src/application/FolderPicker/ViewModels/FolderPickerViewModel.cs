@@ -76,7 +76,8 @@ namespace WelraVik.application.FolderPicker.ViewModels
             RetryCommand = new RelayCommand(o => !IsLoading, o => Initialization = LoadFolders());
             ProceedCommand = new RelayCommand(o => CanProceed, o => _mProceedCommand.Proceeed(_mSelectedFolder.Path));
 
-            Initialization = LoadFolders();
+            // The tree is loaded and grown on the UI thread, whose bindings watch its collections.
+            Initialization = _mDispatcher == null ? LoadFolders() : _mDispatcher.Invoke(LoadFolders);
         }
 
         /// <summary>
