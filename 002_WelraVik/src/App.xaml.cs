@@ -346,7 +346,9 @@ namespace WelraVik
             //   GetConnectedDrivesWELNOVELQuery.Instance, driveFacade, applicationLevelUIFacade,
             //   Dispatcher, _mActionMessageViewModel), applicationLevelUIFacade.SetOnboardingManager(new
             //   WhatsNewOnboardingManager(new GetEDVersionQuery(), GetConnectedDrivesWELNOVELQuery.Instance)),
-            //   the widget onboarding. The connected and offline folder facades come from
+            //   the widget onboarding (WidgetOnboardingManager, once UCWidgetVM has its settings tab).
+            //   The home tab's UCHomeVM takes new UCHomeOnboardingManager() as its onboarding
+            //   manager. The connected and offline folder facades come from
             //   CreateConnectedFolderFacade(...) and CreateOfflineFolderFacade() (they need the
             //   FolderPickerDialog registered for IFolderPickerDialogViewModel).
 
