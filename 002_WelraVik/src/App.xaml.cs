@@ -87,7 +87,11 @@ using WelraVik.View.Links;
 using WelraVik.Model;
 using WelraVik.ViewModel;
 using WelraVik.application.ApplicationLevelUI;
+using WelraVik.application.ApplicationLevelUI.Queries;
+using WelraVik.application.ApplicationLevelUI.Services;
 using WelraVik.application.ApplicationLevelUI.ViewModels;
+using WelraVik.application.CysavikActions.Adapters;
+using WelraVik.application.CysavikActions.Model;
 using WelraVik.application.Common.Queries;
 using WelraVik.application.CysavikActions;
 using WelraVik.application.CysavikActions.Factories;
@@ -133,6 +137,7 @@ namespace WelraVik
         private IWidgetMessageFacade _mWidgetMessageFacade;
         private DriveFacade _mDriveFacade;
         private SettingsViewModel _mSettingsViewModel;
+        private IGetOfflineFoldersQuery _mGetOfflineFoldersQuery;
         private BadNetworkNotificationProvider _mBadNetworkNotificationProvider;
         private NotificationsContainerViewModel _mNotificationsContainerViewModel;
         private UIMessagesFacadeFactory _mUIMessagesFacadeFactory;
@@ -342,10 +347,8 @@ namespace WelraVik
             var widget = new UCWidget(_mWidgetViewModel, welnoVelServiceStarted: false);
             UCWidgetVM.ViewDispatcher = widget.Dispatcher;
             TaskbarVM = new global::App.TaskbarVM(widget, new TrayIconsFacade());
-            // The UI messages' first step: without the main window, whose facade takes them; issue 9
-            // builds the main window's facade with these, then the second step gives the cache-cleared
-            // toast the main window (_mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(
-            // TaskbarVM, applicationLevelUIFacade))) for everything built after it.
+            // The UI messages' first step: without the main window, whose facade takes them (the
+            // second step follows the main window's facade below).
             _mUIMessagesFacadeFactory = new UIMessagesFacadeFactory();
             _mUIMessagesFacade = _mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(TaskbarVM));
             _mCommonWidgetAndALUIFunctionality = new CommonWidgetAndALUIFunctionality(_mWidgetMessageFacade, _mUIMessagesFacade);
@@ -383,6 +386,23 @@ namespace WelraVik
             _mWidgetViewModel.SettingsTabViewModel = _mSettingsViewModel;
             _mWidgetViewModel.HomeTabViewModel = new UCHomeVM(new UCHomeOnboardingManager(), GetConnectedDrivesWELNOVELQuery.Instance, _mWidgetViewModel, _mSettingsViewModel);
 
+            // The main window, with the widget's settings, message boxes, action messages, banners
+            // and menu. Its pages share one page state; the server's pages come from the menu files
+            // the file actions read. The UI messages' second step then gives the main window to
+            // everything built after it.
+            var webPageStateManager = new WebPageStateManager();
+            var navigateServicesUrlQuery = new GetNavigateServicesUrlWELNOVELQuery();
+            var getDynamicPagesQuery = new GetDynamicPagesQuery(
+                new ApplicationLevelUIPagesAdapter(new FileLevelUILangEngine(false),
+                    new ALUIPagesContextObjectFactory(GetFullCloudConfigFromFileQuery.Instance, GetCauAvailabilityWELNOVELQuery.Instance),
+                    webPageStateManager, navigateServicesUrlQuery, GetCauAvailabilityWELNOVELQuery.Instance),
+                fluiStructureProvider, GetFullCloudConfigFromFileQuery.Instance, new GetUsernameQuery(GetConnectedDrivesWELNOVELQuery.Instance));
+            ApplicationLevelUIFacade = new ApplicationLevelUIFacade(GetConnectedDrivesWELNOVELQuery.Instance, GetConnectedFoldersWELNOVELQuery.Instance,
+                _mGetOfflineFoldersQuery, navigateServicesUrlQuery, _mSettingsViewModel, _mWidgetMessageBoxOwner, _mCommonWidgetAndALUIFunctionality,
+                _mActionMessageViewModel, _mWidgetMessageFacade, _mNotificationsContainerViewModel, webPageStateManager, getDynamicPagesQuery,
+                GetLocalFeatureFlagsWELNOVELQuery.Instance, new GetAbcCacheStatsWELNOVELQuery(), GetCauAvailabilityWELNOVELQuery.Instance, _mUIMessagesFacade);
+            _mUIMessagesFacade = _mUIMessagesFacadeFactory.Create(new UIMessagesCreationParameters(TaskbarVM, ApplicationLevelUIFacade));
+
             // The panel beside Explorer windows follows Core's drives once Core is there; it
             // pauses while the app is offline.
             _mPreviewLevelUiCoordinator = new PreviewLevelUiCoordinator(GetConnectedDrivesWELNOVELQuery.Instance,
@@ -390,13 +410,9 @@ namespace WelraVik
             AppModeChangedEvent += mode => { if (mode.isOffline()) _mPreviewLevelUiCoordinator.Pause(); else _mPreviewLevelUiCoordinator.Start(); };
 
             // Not in the build yet, so not started here:
-            // issue 9: ApplicationLevelUIFacade (with its 16 dependencies, exposed as
-            //   ApplicationLevelUIFacade), WebPageStateManager, GetDynamicPagesQuery,
-            //   FileLevelUIFacade (with the MediaInfoDialog action),
-            //   CommonWidgetAndALUIFunctionality, and the widget's menu.
             // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
-            //   and file-actions facades, BadNetworkNotificationProvider and TaskbarVM; it also waits
-            //   for issue 9's AskAI window).
+            //   and file-actions (_mFileLevelUIFacade) facades, BadNetworkNotificationProvider and
+            //   TaskbarVM).
             // issue 12, once issues 9 and 11 build: right after the main window's facade,
             //   new UploadFloatingBarManager(applicationLevelUIFacade) (it follows PreferencesSaved,
             //   raised below once Core is there), ABCUnsupportedFeatureService(dialogService,
@@ -522,7 +538,7 @@ namespace WelraVik
                 new GetConnectedFoldersQuery(GetConnectedFoldersWELNOVELQuery.Instance, drives,
                     new ConnectedFolderViewModelFactory(explorer, connectedFolderFacade, connectedFoldersEventLogger, new ViewInCloudWELNOVELCommand(drives), _mActionMessageViewModel)),
                 offlineFolderFacade,
-                new GetOfflineFoldersQuery(new GetOfflineFoldersWELNOVELQuery(), drives, new OfflineFolderViewModelFactory(explorer, offlineFolderFacade, _mActionMessageViewModel)),
+                _mGetOfflineFoldersQuery = new GetOfflineFoldersQuery(new GetOfflineFoldersWELNOVELQuery(), drives, new OfflineFolderViewModelFactory(explorer, offlineFolderFacade, _mActionMessageViewModel)),
                 connectedFoldersEventLogger, _mActionMessageViewModel, _mWidgetMessageFacade,
                 new GetDrivesQuery(drives, new DriveViewModelFactory(driveFacade, explorer, _mActionMessageViewModel, new TemporaryAdvancedViewFacade(), new ClearABCCacheWELNOVELCommand())));
         }
