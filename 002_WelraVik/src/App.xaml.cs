@@ -102,6 +102,9 @@ using WelraVik.application.MediaInfo.Native;
 using WelraVik.View.ApplicationLevelUI.Dialogs;
 using WelraVik.View.CysavikActions;
 using WelraVik.View.MediaInfo;
+using WelraVik.application.AbcUnsupportedFeature;
+using WelraVik.application.UploadFloatingBar;
+using WelraVik.Registry.Queries;
 
 namespace WelraVik
 {
@@ -409,21 +412,15 @@ namespace WelraVik
                 new GetNavigateServicesUrlWELNOVELQuery(), GetLocalFeatureFlagsWELNOVELQuery.Instance, new GetCloudItemsInfoWELNOVELQuery());
             AppModeChangedEvent += mode => { if (mode.isOffline()) _mPreviewLevelUiCoordinator.Pause(); else _mPreviewLevelUiCoordinator.Start(); };
 
-            // Not in the build yet, so not started here:
-            // EventJobDistributor (with _mCollaborationModeFacade, the connected-folder, critical-errors
-            //   and file-actions (_mFileLevelUIFacade) facades, BadNetworkNotificationProvider and
-            //   TaskbarVM).
-            // issue 12, once issues 9 and 11 build: right after the main window's facade,
-            //   new UploadFloatingBarManager(applicationLevelUIFacade) (it follows PreferencesSaved,
-            //   raised below once Core is there), ABCUnsupportedFeatureService(dialogService,
-            //   GetConnectedDrivesWELNOVELQuery.Instance, driveFacade, applicationLevelUIFacade,
-            //   Dispatcher, _mActionMessageViewModel), applicationLevelUIFacade.SetOnboardingManager(new
-            //   WhatsNewOnboardingManager(new GetEDVersionQuery(), GetConnectedDrivesWELNOVELQuery.Instance)),
-            //   the widget onboarding (WidgetOnboardingManager, once UCWidgetVM has its settings tab).
-            //   The home tab's UCHomeVM takes new UCHomeOnboardingManager() as its onboarding
-            //   manager. The connected and offline folder facades come from
-            //   CreateConnectedFolderFacade(...) and CreateOfflineFolderFacade() (they need the
-            //   FolderPickerDialog registered for IFolderPickerDialogViewModel).
+            // The main window's onboarding (what's new), the upload floating bar, the "not
+            // supported in smart-cache mode" prompt, and Core's events for the co-editing,
+            // connected-folder, mounting-error, file-actions and network parts.
+            ApplicationLevelUIFacade.SetOnboardingManager(new WhatsNewOnboardingManager(new GetEDVersionFromRegistryQuery(), GetConnectedDrivesWELNOVELQuery.Instance));
+            new UploadFloatingBarManager(ApplicationLevelUIFacade);
+            new ABCUnsupportedFeatureService(dialogService, GetConnectedDrivesWELNOVELQuery.Instance, _mDriveFacade, ApplicationLevelUIFacade,
+                Dispatcher, _mActionMessageViewModel);
+            new EventJobDistributor(_mCollaborationModeFacade, CreateConnectedFolderFacade(new DisconnectConnectedFolderFromContextMenuWELNOVELCommand()),
+                _mCriticalErrorsFacade, _mFileLevelUIFacade, _mBadNetworkNotificationProvider, TaskbarVM);
 
             while (!await NamedPipeUtils.WaitForNamedPipe(CorePipeWaitLogInterval))
             {

@@ -32,9 +32,11 @@ namespace WelraVik.IPC
         public static event Action<string> OnCollaborationFileCloseRequestedEvent;
         public static event Action<string> OnCollaborationLimitEvent;
         public static event Action<string> OnCollaborationStartEvent;
+        public static event Action<string> OnlineUploadProgressEvent;
         public static event Action<string> OpenAskAIEvent;
         public static event Action<string> OpenShareLinkWindowEvent;
         public static event Action<string> ProxySettingsChangedEvent;
+        public static event Action<string> RemainingBytesToUploadEvent;
         public static event Action<string> SCDADriveUpgradeAvailableEvent;
         public static event Action<string> SetTurboDiscoveryEvent;
         public static event Action<string> ShowABCUpgradeAvailableOverlayEvent;
@@ -75,9 +77,11 @@ namespace WelraVik.IPC
                 { "onCollaborationFileCloseRequestedEvent", () => OnCollaborationFileCloseRequestedEvent },
                 { "onCollaborationLimitEvent", () => OnCollaborationLimitEvent },
                 { "onCollaborationStartEvent", () => OnCollaborationStartEvent },
+                { "onlineUploadProgressEvent", () => OnlineUploadProgressEvent },
                 { "openAskAIEvent", () => OpenAskAIEvent },
                 { "openShareLinkWindowEvent", () => OpenShareLinkWindowEvent },
                 { "proxySettingsChangedEvent", () => ProxySettingsChangedEvent },
+                { "remainingBytesToUploadEvent", () => RemainingBytesToUploadEvent },
                 { "scdaDriveUpgradeAvailableEvent", () => SCDADriveUpgradeAvailableEvent },
                 { "setTurboDiscoveryEvent", () => SetTurboDiscoveryEvent },
                 { "showABCUpgradeAvailableOverlayEvent", () => ShowABCUpgradeAvailableOverlayEvent },

@@ -1,17 +1,37 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using WelraVik.IPC;
 
 namespace WelraVik.Utils
 {
     /// <summary>
     /// The transfers Core reports, kept for the views: the files in progress, the files uploaded
     /// since the recent-activity list was last read from Core, and the totals of the offline
-    /// folders' queue. Core's reports come in through the Update methods; the events are raised
-    /// on the reporting thread.
+    /// folders' queue. Core's reports come in through the Update methods, which Core's
+    /// onlineUploadProgressEvent and remainingBytesToUploadEvent call; the events are raised on
+    /// the reporting thread.
     /// </summary>
     internal static class TransferProgressManager
     {
+        static TransferProgressManager()
+        {
+            PipeEventManager.OnlineUploadProgressEvent += parameters =>
+            {
+                if (JsonUtils.TryDeserializeJson(parameters, out ECDEventParameter<List<OnlineUploadProgressDetailsData>> progress) && progress?.Data != null)
+                {
+                    UpdateOnlineUploadProgress(progress.Data);
+                }
+            };
+            PipeEventManager.RemainingBytesToUploadEvent += parameters =>
+            {
+                if (JsonUtils.TryDeserializeJson(parameters, out ECDEventParameter<RemainingBytesToUploadData> counts) && counts?.Data != null)
+                {
+                    UpdateOfflineTransferCounts(counts.Data);
+                }
+            };
+        }
+
         /// <summary>
         /// Only the newest uploads are kept; older ones are in Core's recent-activity list by then.
         /// </summary>
