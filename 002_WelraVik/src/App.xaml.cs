@@ -39,6 +39,7 @@ using WelraVik.application.CriticalErrorDialogs.ViewModels;
 using WelraVik.application.FolderPicker.Factories;
 using WelraVik.application.FolderPicker.Services;
 using WelraVik.application.FolderPicker.ViewModels;
+using WelraVik.application.Links;
 using WelraVik.application.Links.ViewModels;
 using WelraVik.application.Notifications;
 using WelraVik.application.Notifications.Factory;
@@ -131,6 +132,7 @@ namespace WelraVik
         private AppModeEnum _mAppMode;
         private UCWidgetVM _mWidgetViewModel;
         private EventPipeServer _mEventPipeServer;
+        private CoreToClientCommandPipeServer _mCommandPipeServer;
         private bool _mWelnovelServiceStarted;
 
         // The messages, message boxes and notifications the widget, the main window and
@@ -381,6 +383,12 @@ namespace WelraVik
 
             _mCollaborationModeFacade = CreateCollaborationModeFacade(dialogService);
 
+            // Core's commands to the UI (co-editing errors and decisions, the open-link prompt),
+            // served beside its events once their facades are there.
+            _mCommandPipeServer = new CoreToClientCommandPipeServer(new CoreToClientCommandDispatcher(_mCollaborationModeFacade,
+                new LinksFacade(dialogService), new DispatcherWrapper()));
+            _mCommandPipeServer.Start();
+
             // The widget's Home and Settings tabs; the drives' actions go through DriveFacade, and
             // a drive configured without reconnecting refreshes the co-editing settings.
             _mDriveFacade = CreateDriveFacade();
@@ -621,7 +629,9 @@ namespace WelraVik
                 }),
                 getLocalPathQuery, getApplicationNameQuery, new GetCollaborationDialogDelayQuery(drives),
                 new GetApplicationsSettingsQuery(getCollaborationModeSettingsQuery, getApplicationNameQuery),
-                new SaveCollaborationSettingsWELNOVELCommand(getCollaborationModeSettingsQuery, CollaborationSettingsCache.Instance));
+                new SaveCollaborationSettingsWELNOVELCommand(getCollaborationModeSettingsQuery, CollaborationSettingsCache.Instance),
+                new CollaborationErrorDialogViewModelFactory(new GetCollabDetailsForFileWELNOVELQuery()),
+                new ShowCollabSetupRequiredDialogViewModelFactory(), CollabUserDecisionCache.Instance);
         }
 
         protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
@@ -638,6 +648,7 @@ namespace WelraVik
         {
             WELNOVELCommands.Exiting = true;
             _mEventPipeServer?.Stop();
+            _mCommandPipeServer?.Stop();
             _mPreviewLevelUiCoordinator?.Stop();
             CefLazyInitializer.Shutdown();
             TaskbarVM?.Dispose();

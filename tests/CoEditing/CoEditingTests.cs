@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using FluentResults;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Tests.Ipc;
 using WelraVik.application.CollaborationMode;
@@ -16,10 +17,12 @@ using WelraVik.application.CollaborationMode.OfficeClosingHandlers;
 using WelraVik.application.CollaborationMode.OfficeClosingHandlers.Handlers;
 using WelraVik.application.CollaborationMode.Queries;
 using WelraVik.application.CollaborationMode.ViewModels;
+using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
 using WelraVik.application.Drives.Configurations.CollaborationMode.Factories;
 using WelraVik.application.Drives.Configurations.CollaborationMode.Queries;
 using WelraVik.Cache;
 using WelraVik.FileUtils.Queries;
+using WelraVik.IPC;
 using WelraVik.IPC.Commands;
 using WelraVik.IPC.Models;
 using WelraVik.IPC.Models.CollaborationMode;
@@ -31,7 +34,7 @@ using Xunit;
 namespace Tests.CoEditing
 {
     /// <summary>
-    /// Core's co-editing events through CollaborationModeFacade built as App builds it; Core's
+    /// Core's co-editing events and commands through CollaborationModeFacade built as App builds it; Core's
     /// settings come from the test, the user's answer to a dialog too.
     /// </summary>
     [Collection(CoreEvents.Name)]
@@ -184,6 +187,57 @@ namespace Tests.CoEditing
             Assert.Empty(facade.Shown);
         }
 
+        [Theory]
+        [InlineData("showCollabErrorDialog", "{'errorDialogType':'noInternet'}", typeof(NetworkFailureCollaborationErrorDialogViewModel), "", "false")]
+        [InlineData("showCollabErrorDialog", "{'errorDialogType':'fileIsLocked','lockOwnerName':'Bo','lockOwnerMail':'bo@acme.example'}", typeof(FileIsLockedCollaborationErrorDialogViewModel), "Bo (bo@acme.example)", "false")]
+        [InlineData("showCollabErrorDialog", "{'errorDialogType':'limitationEncountered','limitationData':{'limitationType':'SizeKB','limitValueInKB':20480}}", typeof(FileIsTooLargeCollaborationErrorDialogViewModel), "20MB", "false")]
+        [InlineData("showCollabErrorDialog", "{'errorDialogType':'limitationEncountered','limitationData':{'limitationType':'NoNetwork'}}", null, null, "null")]
+        [InlineData("showCollabErrorDialog", "{'errorDialogType':'dontSend'}", null, null, "null")]
+        [InlineData("showCollabSetupRequired", "{'localFileNameWithPath':'/home/ann/X/Docs/plan.docx'}", typeof(ShowCollabSetupRequiredDialogViewModel), "plan.docx|/home/ann/X/Docs/", "null")]
+        public void CoresCommandShowsTheDialogOfItsErrorAndAnswersWithIt(string command, string parameters, Type dialog, string text, string data)
+        {
+            var facade = new AnsweringFacade(_ => Task.FromResult<bool?>(false));
+
+            var reply = Command(facade, command, parameters);
+
+            Assert.Equal(0, (int)reply["error"]);
+            Assert.Equal(data, reply["data"].ToString(Formatting.None));
+            Assert.Equal(dialog, facade.Shown.SingleOrDefault()?.GetType());
+            if (dialog != null)
+            {
+                Assert.Contains(text, string.Join("|", dialog.GetProperties().Where(p => p.PropertyType == typeof(string)).Select(p => p.GetValue(facade.Shown[0]))));
+            }
+        }
+
+        [Theory]
+        [InlineData("getStartCollabUserDecision", 1, 30, "true", typeof(StartCollaborationDialogViewModel))]
+        [InlineData("getJoinCollabUserDecision", 2, 0, "null", typeof(RejoinCollaborationDialogViewModel))]
+        public void TheUsersDecisionAnswersCoreWithinItsTimeoutAndIsKeptThatLong(string command, int asked, int timeoutInSeconds, string data, Type prompt)
+        {
+            // The user answers the start prompt at once and never the rejoin prompt.
+            var facade = new AnsweringFacade(viewModel => viewModel is StartCollaborationDialogViewModel
+                ? Task.FromResult<bool?>(true)
+                : new TaskCompletionSource<bool?>().Task);
+            var parameters = JsonConvert.SerializeObject(new
+            {
+                driveId = "d1", localFileNameWithPath = "/home/ann/X/Docs/" + command + ".docx", processName = "WINWORD.EXE", applicationName = "Word Online",
+                isOfficeStorageAdded = true, timeoutInSeconds, fullName = "Bo", email = "bo@acme.example", isSelfCollab = true,
+            });
+
+            var replies = new[] { Command(facade, command, parameters), Command(facade, command, parameters) };
+
+            Assert.All(replies, reply => Assert.Equal(data, reply["data"].ToString(Formatting.None)));
+            Assert.Equal(asked, facade.Shown.Count);
+            Assert.IsType(prompt, facade.Shown[0]);
+            var shown = (CollaborationDialogViewModel)facade.Shown[0];
+            Assert.Equal(new object[] { command + ".docx", "/home/ann/X/Docs/", "Microsoft Word", "Word Online", true },
+                new object[] { shown.DocumentName, shown.DocumentPath, shown.LocalApplicationName, shown.ApplicationName, shown.ShowCollabProviderCallout });
+        }
+
+        private static JObject Command(ICollaborationModeFacade facade, string command, string parameters) =>
+            JObject.Parse(new CoreToClientCommandDispatcher(facade, null, new UiThread()).Execute(
+                "{\"cmd\":\"" + command + "\",\"params\":" + parameters.Replace('\'', '"') + "}"));
+
         private static Task<Result> Raise(ICollaborationModeFacade facade, string kind, string driveId, string processName)
         {
             var integrations = new List<IntegrationDTO>
@@ -246,17 +300,26 @@ namespace Tests.CoEditing
                     new JoinCollaborationWithoutDefaultAppDialogViewModelFactory(), new RejoinCollaborationWithoutDefaultAppDialogViewModelFactory(),
                     new OpeningCollaborationDialogViewModelFactory(null), LimitationHandlers(), ClosingHandlers(localPath), localPath, names,
                     new GetCollaborationDialogDelayQuery(Drives), new GetApplicationsSettingsQuery(settings, names),
-                    new SaveCollaborationSettingsWELNOVELCommand(settings, new EmptyCache()))
+                    new SaveCollaborationSettingsWELNOVELCommand(settings, new EmptyCache()),
+                    new CollaborationErrorDialogViewModelFactory(new GetCollabDetailsForFileWELNOVELQuery()),
+                    new ShowCollabSetupRequiredDialogViewModelFactory(), CollabUserDecisionCache.Instance)
             {
                 _mAnswer = answer;
             }
 
             public List<object> Shown { get; } = new List<object>();
 
-            protected override Task<bool?> ShowDialog<TViewModel>(TViewModel viewModel)
+            /// <summary>As the dialog service: past its timeout the dialog closes with TimeoutException.</summary>
+            protected override async Task<bool?> ShowDialog<TViewModel>(TViewModel viewModel, TimeSpan? timeout)
             {
                 Shown.Add(viewModel);
-                return _mAnswer(viewModel);
+                var answer = _mAnswer(viewModel);
+                if (timeout.HasValue && await Task.WhenAny(answer, Task.Delay(timeout.Value)) != answer)
+                {
+                    throw new TimeoutException();
+                }
+
+                return await answer;
             }
         }
 

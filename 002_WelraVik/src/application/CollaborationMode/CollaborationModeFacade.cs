@@ -8,11 +8,14 @@ using WelraVik.application.CollaborationMode.Models;
 using WelraVik.application.CollaborationMode.OfficeClosingHandlers;
 using WelraVik.application.CollaborationMode.Queries;
 using WelraVik.application.CollaborationMode.ViewModels;
+using WelraVik.application.CollaborationMode.ViewModels.CollaborationErrors;
 using WelraVik.application.Drives.Configurations.CollaborationMode.Queries;
+using WelraVik.Cache;
 using WelraVik.IPC.Models.CollaborationMode;
 using WelraVik.Utils;
 using FluentResults;
 using NLog;
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -42,6 +45,13 @@ namespace WelraVik.application.CollaborationMode
         private readonly IGetCollaborationDialogDelayQuery _mGetCollaborationDialogDelayQuery;
         private readonly IGetApplicationsSettingsQuery _mGetApplicationsSettingsQuery;
         private readonly ISaveCollaborationSettingsCommand _mSaveCollaborationSettingsCommand;
+        private readonly IFactory<CollaborationErrorDialogViewModelBase, ShowCollabErrorDialogParametersDTO> _mCollaborationErrorDialogViewModelFactory;
+        private readonly IFactory<ShowCollabSetupRequiredDialogViewModel, ShowCollabSetupRequiredDialogViewModelCreateParameters> _mShowCollabSetupRequiredDialogViewModelFactory;
+
+        /// <summary>
+        /// The user's decisions by local file, each kept for its question's timeout.
+        /// </summary>
+        private readonly ICacheWithTimeout<bool> _mCollabUserDecisionCache;
 
         /// <summary>
         /// The open progress windows, one per document (drive and remote path).
@@ -63,7 +73,10 @@ namespace WelraVik.application.CollaborationMode
             IGetApplicationNameQuery getApplicationNameQuery,
             IGetCollaborationDialogDelayQuery getCollaborationDialogDelayQuery,
             IGetApplicationsSettingsQuery getApplicationsSettingsQuery,
-            ISaveCollaborationSettingsCommand saveCollaborationSettingsCommand)
+            ISaveCollaborationSettingsCommand saveCollaborationSettingsCommand,
+            IFactory<CollaborationErrorDialogViewModelBase, ShowCollabErrorDialogParametersDTO> collaborationErrorDialogViewModelFactory,
+            IFactory<ShowCollabSetupRequiredDialogViewModel, ShowCollabSetupRequiredDialogViewModelCreateParameters> showCollabSetupRequiredDialogViewModelFactory,
+            ICacheWithTimeout<bool> collabUserDecisionCache)
         {
             _mDialogService = dialogService;
             _mStartCollaborationDialogViewModelFactory = startCollaborationDialogViewModelFactory;
@@ -80,6 +93,9 @@ namespace WelraVik.application.CollaborationMode
             _mGetCollaborationDialogDelayQuery = getCollaborationDialogDelayQuery;
             _mGetApplicationsSettingsQuery = getApplicationsSettingsQuery;
             _mSaveCollaborationSettingsCommand = saveCollaborationSettingsCommand;
+            _mCollaborationErrorDialogViewModelFactory = collaborationErrorDialogViewModelFactory;
+            _mShowCollabSetupRequiredDialogViewModelFactory = showCollabSetupRequiredDialogViewModelFactory;
+            _mCollabUserDecisionCache = collabUserDecisionCache;
         }
 
         public async Task<Result> StartCollaboration(StartCollaborationParametersDTO parameters)
@@ -205,12 +221,73 @@ namespace WelraVik.application.CollaborationMode
         }
 
         /// <summary>
-        /// Shows the dialog registered for the static type of the view model and completes with its
-        /// answer once it has closed.
+        /// A dialog the user chose not to see again (its SettingName) is not shown. The file-in-upload
+        /// dialog closes itself with true once the file is uploaded.
         /// </summary>
-        protected virtual Task<bool?> ShowDialog<TViewModel>(TViewModel viewModel) where TViewModel : IDialogRequestClose
+        public async Task<Result<bool?>> ShowCollabErrorDialog(ShowCollabErrorDialogParametersDTO parameters)
         {
-            return _mDialogService.ShowNoBlockingDialog(viewModel);
+            var viewModel = _mCollaborationErrorDialogViewModelFactory.Create(parameters);
+            if (viewModel == null || SettingsHelper.GetValue(viewModel.SettingName, true) is false)
+            {
+                return Result.Ok<bool?>(null);
+            }
+
+            bool? answer;
+            if (viewModel is FileInUploadCollaborationErrorDialogViewModel fileInUpload)
+            {
+                var closing = ShowDialog(fileInUpload);
+                await fileInUpload.InitializeAsync();
+                answer = await closing;
+            }
+            else
+            {
+                answer = await ShowDialog(viewModel);
+            }
+
+            if (viewModel.IsSaveSettingVisibile && viewModel.ShouldSaveSetting)
+            {
+                SettingsHelper.SetValue(viewModel.SettingName, false);
+            }
+
+            return Result.Ok(answer);
+        }
+
+        public async Task<Result> ShowCollabSetupRequired(ShowCollabSetupRequiredParametersDTO parameters)
+        {
+            await ShowDialog(_mShowCollabSetupRequiredDialogViewModelFactory.Create(new ShowCollabSetupRequiredDialogViewModelCreateParameters(
+                WelnovelPath.GetFileName(parameters.LocalFileNameWithPath), WelnovelPath.RemoveFileName(parameters.LocalFileNameWithPath))));
+            return Result.Ok();
+        }
+
+        public Task<Result<bool?>> GetStartCollabUserDecision(GetStartCollabUserDecisionParametersDTO parameters)
+        {
+            return Decide(parameters, document => _mStartCollaborationDialogViewModelFactory.Create(new StartCollaborationDialogViewModelCreateParameters(
+                document.Name, document.LocalPath, document.LocalApplicationName, parameters.ApplicationName, true, parameters.ProcessName.Value,
+                document.UserCanOverwritePolicy, isCollabProviderFlow: true, showCollabProviderCallout: parameters.IsOfficeStorageAdded)));
+        }
+
+        public Task<Result<bool?>> GetJoinCollabUserDecision(GetJoinCollabUserDecisionParametersDTO parameters)
+        {
+            return Decide(parameters, document => parameters.IsSelfCollab
+                ? _mRejoinCollaborationDialogViewModelFactory.Create(new RejoinCollaborationDialogViewModelCreateParameters(
+                    document.Name, document.LocalPath, document.LocalApplicationName, parameters.ApplicationName, true, parameters.ProcessName.Value,
+                    document.UserCanOverwritePolicy, isCollabProviderFlow: true, showCollabProviderCallout: parameters.IsOfficeStorageAdded))
+                : _mJoinCollaborationDialogViewModelFactory.Create(new JoinCollaborationDialogViewModelCreateParameters(
+                    document.Name, document.LocalPath, document.LocalApplicationName, parameters.FullName, parameters.Email,
+                    parameters.ApplicationName, true, parameters.ProcessName.Value, document.UserCanOverwritePolicy,
+                    isCollabProviderFlow: true, showCollabProviderCallout: parameters.IsOfficeStorageAdded)));
+        }
+
+        /// <summary>
+        /// Shows the dialog registered for the static type of the view model and completes with its
+        /// answer once it has closed; with a timeout, the dialog is closed then and TimeoutException
+        /// is thrown.
+        /// </summary>
+        protected virtual Task<bool?> ShowDialog<TViewModel>(TViewModel viewModel, TimeSpan? timeout = null) where TViewModel : IDialogRequestClose
+        {
+            return timeout.HasValue
+                ? _mDialogService.ShowNoBlockingDialogWithTimeout(viewModel, timeout.Value)
+                : _mDialogService.ShowNoBlockingDialog(viewModel);
         }
 
         private async Task<Result<(string Name, string LocalPath, string LocalApplicationName, bool UserCanOverwritePolicy)>> GetDocument(
@@ -226,6 +303,56 @@ namespace WelraVik.application.CollaborationMode
             }
 
             return Result.Ok((WelnovelPath.GetFileName(remoteFileName), localPathResult.Value, applicationNameResult.Value, settingsResult.Value.UserCanOverwrite));
+        }
+
+        /// <summary>
+        /// Core waits for the answer: the prompt shows at once and closes at the question's timeout
+        /// (no decision). A decision is kept for that long, so the same question about the same
+        /// file is answered without asking again; a ticked "always" also becomes the drive's policy.
+        /// </summary>
+        private async Task<Result<bool?>> Decide(GetCollabUserDecisionParametersDTO parameters,
+            Func<(string Name, string LocalPath, string LocalApplicationName, bool UserCanOverwritePolicy), CollaborationDialogViewModel> createViewModel)
+        {
+            var decision = _mCollabUserDecisionCache.GetData(parameters.LocalFileNameWithPath);
+            if (decision.HasValue)
+            {
+                return Result.Ok(decision);
+            }
+
+            var applicationNameResult = _mGetApplicationNameQuery.Get(parameters.ProcessName);
+            var settingsResult = await _mGetApplicationsSettingsQuery.Get(parameters.DriveId);
+            var result = Result.Merge(applicationNameResult.ToResult(), settingsResult.ToResult());
+            if (result.IsFailed)
+            {
+                return result;
+            }
+
+            var viewModel = createViewModel((WelnovelPath.GetFileName(parameters.LocalFileNameWithPath), WelnovelPath.RemoveFileName(parameters.LocalFileNameWithPath),
+                applicationNameResult.Value, settingsResult.Value.UserCanOverwrite));
+            try
+            {
+                decision = await ShowDialog(viewModel, parameters.Timeout);
+            }
+            catch (TimeoutException)
+            {
+                _mLogger.Info("No co-editing decision within " + parameters.Timeout + " for " + parameters.LocalFileNameWithPath);
+                return Result.Ok<bool?>(null);
+            }
+
+            if (decision.HasValue)
+            {
+                _mCollabUserDecisionCache.SetData(parameters.LocalFileNameWithPath, decision.Value, parameters.Timeout);
+                if (viewModel.ShouldSaveSetting)
+                {
+                    var saved = await SavePolicy(parameters.DriveId, parameters.ProcessName, decision.Value, null);
+                    if (saved.IsFailed)
+                    {
+                        _mLogger.Error("Could not save the co-editing policy: " + string.Join("; ", saved.Errors));
+                    }
+                }
+            }
+
+            return Result.Ok(decision);
         }
 
         private async Task<Result> Prompt(string driveId, ProcessName processName, CollaborationDialogViewModel viewModel)
