@@ -136,7 +136,7 @@ namespace WelraVik
         private bool _mWelnovelServiceStarted;
 
         // The messages, message boxes and notifications the widget, the main window and
-        // EventJobDistributor share (issue 12).
+        // EventJobDistributor share.
         private UCActionMessageVM _mActionMessageViewModel;
         private WidgetMessageBoxContainerViewModel _mWidgetMessageBoxOwner;
         private IWidgetMessageFacade _mWidgetMessageFacade;
@@ -342,6 +342,13 @@ namespace WelraVik
 
             AddDriveFacade = new AddDriveFacade(GetConnectedDrivesWELNOVELQuery.Instance, new ConnectDriveWELNOVELCommand());
 
+            // App's own Core events come first: the sync banner's provider reads IsSyncing when
+            // Core's sync progress reaches it.
+            PipeEventManager.AppModeChanged += OnCoreAppModeChanged;
+            PipeEventManager.SyncProgressEvent += OnCoreSyncProgress;
+            PipeEventManager.UpgradeAvailableEvent += OnCoreUpgradeAvailable;
+            GetConnectedDrivesWELNOVELQuery.Instance.DataChanged += (_, _) => Dispatcher.InvokeAsync(UpdateWidgetStatusState);
+
             CreateMessagesAndNotifications(dialogService);
             _mWidgetViewModel = new UCWidgetVM
             {
@@ -367,13 +374,6 @@ namespace WelraVik
                 new MediaMetadataService(new MediaInfoHandleFactory(), new FileStreamProvider(), new MediaMetadataServiceOptions()),
                 GetCauAvailabilityWELNOVELQuery.Instance, mediaInfoDialogViewModel => new MediaInfoDialog(mediaInfoDialogViewModel).Show());
 
-            // Core's events are served from the start, so none is lost while Core comes up.
-            PipeEventManager.AppModeChanged += OnCoreAppModeChanged;
-            PipeEventManager.SyncProgressEvent += OnCoreSyncProgress;
-            PipeEventManager.UpgradeAvailableEvent += OnCoreUpgradeAvailable;
-            GetConnectedDrivesWELNOVELQuery.Instance.DataChanged += (_, _) => Dispatcher.InvokeAsync(UpdateWidgetStatusState);
-            _mEventPipeServer = new EventPipeServer();
-            _mEventPipeServer.Start();
 
             // These act on Core's events and, the first two, on WELNOVELServiceStarted.
             new CauAvailabilityStateHandler(GetCauAvailabilityWELNOVELQuery.Instance);
@@ -430,6 +430,10 @@ namespace WelraVik
             new EventJobDistributor(_mCollaborationModeFacade, CreateConnectedFolderFacade(new DisconnectConnectedFolderFromContextMenuWELNOVELCommand()),
                 _mCriticalErrorsFacade, _mFileLevelUIFacade, _mBadNetworkNotificationProvider, TaskbarVM);
 
+            // Core's events are served once every subscriber is in place, so none is dropped.
+            _mEventPipeServer = new EventPipeServer();
+            _mEventPipeServer.Start();
+
             while (!await NamedPipeUtils.WaitForNamedPipe(CorePipeWaitLogInterval))
             {
                 _mLogger.Warn("Core's command pipe is not there yet; still waiting.");
@@ -462,6 +466,7 @@ namespace WelraVik
         private void CreateMessagesAndNotifications(DialogService dialogService)
         {
             _mActionMessageViewModel = new UCActionMessageVM(new Delay());
+            WidgetMessages.ShowAsActionMessages(_mActionMessageViewModel, show => Dispatcher.InvokeAsync(show));
             _mWidgetMessageBoxOwner = new WidgetMessageBoxContainerViewModel();
             _mWidgetMessageFacade = new WidgetMessageFacade(_mWidgetMessageBoxOwner);
             _mCriticalErrorsFacade = new CriticalErrorsFacade(dialogService);
@@ -726,11 +731,9 @@ namespace WelraVik
                 return;
             }
 
-            Dispatcher.InvokeAsync(() =>
-            {
-                IsSyncing = syncProgress.Data;
-                UpdateWidgetStatusState();
-            });
+            // Set at once, before the handlers subscribed after App's read it.
+            IsSyncing = syncProgress.Data;
+            Dispatcher.InvokeAsync(UpdateWidgetStatusState);
         }
 
         private void OnCoreUpgradeAvailable(string parameters)
@@ -780,14 +783,6 @@ namespace WelraVik
 
             TaskbarVM.UpdateIcon();
             _mCommonWidgetAndALUIFunctionality.OnWidgetStatusChanged();
-        }
-
-        /// <summary>
-        /// Payload of Core's connected-folder change event.
-        /// </summary>
-        public class ECDriveEventData
-        {
-            public string DriveId { get; set; }
         }
     }
 }

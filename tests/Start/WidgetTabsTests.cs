@@ -1,5 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Common;
+using WelraVik.application.Notifications;
+using WelraVik.application.Notifications.Model;
+using WelraVik.application.Notifications.NotificationProviders;
+using WelraVik.application.Notifications.ViewModels;
+using WelraVik.application.Settings.ViewModels;
 using WelraVik.ViewModel;
 using Xunit;
 
@@ -23,6 +31,92 @@ namespace Tests.Start
             var change = Assert.Single(changes);
             Assert.Equal(nameof(UCWidgetVM.SettingsTabChecked), change.PropertyChecked);
             Assert.Equal(new[] { nameof(UCWidgetVM.HomeTabChecked) }, change.PropertiesUnchecked);
+        }
+
+        [Fact]
+        public void TheSettingsTabShownIsOpenedOnceAndClosedWhenLeft()
+        {
+            var drives = new SettingsTab(NotificationTabs.ManageDrives);
+            var offline = new SettingsTab(NotificationTabs.OfflineFolders);
+            var settings = new Settings(drives, offline);
+            var widget = new UCWidgetVM { SettingsTabViewModel = settings };
+            widget.SetHomeTabChecked();
+
+            widget.OnWidgetIsVisibleChanged(true);
+            widget.RequestTab(Tabs.Settings);
+            widget.OnWidgetIsVisibleChanged(true);
+            settings.Switch(offline);
+            widget.OnWidgetIsVisibleChanged(false);
+            widget.OnWidgetIsVisibleChanged(true);
+            widget.RequestTab(Tabs.Home);
+
+            Assert.Equal(new[] { "opened", "closed" }, drives.Calls);
+            Assert.Equal(new[] { "opened", "closed", "opened", "closed" }, offline.Calls);
+        }
+
+        [Fact]
+        public void TheBannerShowsWhatIsMeantForTheTabShown()
+        {
+            var facade = new NotificationFacade(new INotificationProvider[0]);
+            var offline = new SettingsTab(NotificationTabs.OfflineFolders);
+            var settings = new Settings(new SettingsTab(NotificationTabs.ManageDrives), offline);
+            var widget = new UCWidgetVM { NotificationsContainerViewModel = new NotificationsContainerViewModel(facade), SettingsTabViewModel = settings };
+            widget.SetHomeTabChecked();
+            widget.OnWidgetIsVisibleChanged(true);
+
+            widget.RequestTab(Tabs.Settings);
+            var onSettings = facade.CurrentTab;
+            settings.Switch(offline);
+            var onOfflineFolders = facade.CurrentTab;
+            widget.RequestTab(Tabs.Home);
+
+            Assert.Equal(new[] { NotificationTabs.ManageDrives, NotificationTabs.OfflineFolders, NotificationTabs.Home },
+                new[] { onSettings, onOfflineFolders, facade.CurrentTab });
+        }
+
+        /// <summary>Switches its own tabs as SettingsViewModel does: the old one closed, the new one opened, then TabChangedEvent.</summary>
+        private class Settings : SettingsViewModelBase
+        {
+            public Settings(params SettingsTab[] tabs)
+            {
+                Tabs = tabs.ToList<ISettingTabViewModel>();
+                SelectedTab = tabs[0];
+            }
+
+            public void Switch(ISettingTabViewModel tab)
+            {
+                SelectedTab.OnTabClosed();
+                SelectedTab = tab;
+                tab.OnTabOpened();
+                OnTabChanged();
+            }
+
+            public override void RequestTab(WelraVik.application.Settings.Model.Tabs tab) => throw new NotSupportedException();
+        }
+
+        private class SettingsTab : ISettingTabViewModel
+        {
+            public SettingsTab(NotificationTabs notificationTab) => NotificationTab = notificationTab;
+
+            public List<string> Calls { get; } = new List<string>();
+            public int Index => 0;
+            public int HeadersMaxWidth => 0;
+            public string Header => NotificationTab.ToString();
+            public string AutomationId => Header;
+            public NotificationTabs NotificationTab { get; }
+            public Task<bool> CanNavigateAway() => Task.FromResult(true);
+
+            public Task OnTabClosed()
+            {
+                Calls.Add("closed");
+                return Task.CompletedTask;
+            }
+
+            public Task OnTabOpened()
+            {
+                Calls.Add("opened");
+                return Task.CompletedTask;
+            }
         }
     }
 }

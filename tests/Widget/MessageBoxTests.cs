@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Common;
 using WelraVik.application.ActionMessages.Commands;
@@ -72,6 +74,29 @@ namespace Tests.Widget
             }
 
             Assert.Empty(messages.ActionMessages);
+        }
+
+        [Fact]
+        public void TheWidgetsMessagesShowAsActionMessagesOfTheirKindOnTheUIThread()
+        {
+            var delay = new ManualDelay();
+            var messages = new UCActionMessageVM(delay);
+            var onUIThread = new List<Action>();
+            WidgetMessages.ShowAsActionMessages(messages, onUIThread.Add);
+
+            WidgetMessages.ShowWidgetActionMessage("Drive saved");
+            WidgetMessages.ShowWidgetErrorMessage("File not found");
+            WidgetMessages.ShowWidgetWarningMessage("Query too short");
+            WidgetMessages.SendCommandMessage("ContactSupportDialog", null);
+            Assert.Empty(messages.ActionMessages);
+            foreach (var show in onUIThread.ToArray())
+            {
+                show();
+            }
+
+            var sent = new[] { "Drive saved", "File not found", "Query too short" };
+            Assert.Equal("Info Error Warning", string.Join(" ", messages.ActionMessages.Where(message => sent.Contains(message.Message)).Select(message => message.Type)));
+            delay.Elapse();
         }
 
         private static string[] Texts(UCActionMessageVM messages)

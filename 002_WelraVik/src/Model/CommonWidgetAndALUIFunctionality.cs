@@ -223,6 +223,7 @@ public class CommonWidgetAndALUIFunctionality : ObservableObject
             // is abandoned after logging.
             if(aluiFacade != null)
             {
+                await aluiFacade.ShowApplicationLevelUI();
                 abcCacheConfigured = await aluiFacade?.ApplicationLevelUIViewModel.OverlayHandlerViewModel.ShowABCCacheConfigurationOverlay(string.Empty, string.Empty);
             }
             else

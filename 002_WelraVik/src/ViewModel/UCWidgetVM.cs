@@ -4,6 +4,7 @@ using Common;
 using WelraVik.application.Home.ViewModels;
 using WelraVik.application.Settings.ViewModels;
 using WelraVik.application.WidgetMessageBox;
+using WelraVik.application.Notifications.Model;
 using WelraVik.application.Notifications.ViewModels;
 using WelraVik.Model;
 
@@ -23,6 +24,9 @@ namespace WelraVik.ViewModel
 
         private bool _mIsStartingUp;
         private bool _mIsVisible;
+        private UCHomeVM _mHomeTabViewModel;
+        private SettingsViewModelBase _mSettingsTabViewModel;
+        private ISettingTabViewModel _mOpenedSettingsTab;
 
         public UCWidgetVM()
         {
@@ -37,12 +41,30 @@ namespace WelraVik.ViewModel
         /// <summary>
         /// The home tab: its search and recent activity are refreshed while it is shown.
         /// </summary>
-        public UCHomeVM HomeTabViewModel { get; set; }
+        public UCHomeVM HomeTabViewModel
+        {
+            get => _mHomeTabViewModel;
+            set
+            {
+                _mHomeTabViewModel = value;
+                OnPropertyChanged();
+            }
+        }
 
         /// <summary>
-        /// The settings tab; its selected tab is opened again each time the tab is shown.
+        /// The settings tab; its selected tab is opened when the tab is shown and closed when it
+        /// is left. A tab it switches to itself is the one the banner shows and is closed later.
         /// </summary>
-        public SettingsViewModelBase SettingsTabViewModel { get; set; }
+        public SettingsViewModelBase SettingsTabViewModel
+        {
+            get => _mSettingsTabViewModel;
+            set
+            {
+                _mSettingsTabViewModel = value;
+                _mSettingsTabViewModel.TabChangedEvent += OnSettingsTabChanged;
+                OnPropertyChanged();
+            }
+        }
 
         /// <summary>
         /// The widget window's dispatcher, set when the widget is created; null while there is no
@@ -112,9 +134,22 @@ namespace WelraVik.ViewModel
             UpdateShownPages();
         }
 
+        private void OnSettingsTabChanged(object sender, NotificationTabs tab)
+        {
+            if (SettingsTabChecked)
+            {
+                NotificationsContainerViewModel?.SetCurrentTab(tab);
+                if (IsVisible)
+                {
+                    _mOpenedSettingsTab = SettingsTabViewModel.SelectedTab;
+                }
+            }
+        }
+
         /// <summary>
         /// The home page is entered while the widget shows it and left otherwise; the settings
-        /// tab shown reloads its data.
+        /// tab left (hidden widget, other tab) is closed before the one shown is opened, once.
+        /// The banner follows the tab shown.
         /// </summary>
         private void UpdateShownPages()
         {
@@ -131,9 +166,15 @@ namespace WelraVik.ViewModel
                 }
             }
 
-            if (IsVisible && SettingsTabChecked && SettingsTabViewModel?.SelectedTab != null)
+            var settingsTab = SettingsTabChecked ? SettingsTabViewModel?.SelectedTab : null;
+            NotificationsContainerViewModel?.SetCurrentTab(settingsTab?.NotificationTab ?? NotificationTabs.Home);
+
+            var shownSettingsTab = IsVisible ? settingsTab : null;
+            if (shownSettingsTab != _mOpenedSettingsTab)
             {
-                _ = SettingsTabViewModel.SelectedTab.OnTabOpened();
+                _ = _mOpenedSettingsTab?.OnTabClosed();
+                _mOpenedSettingsTab = shownSettingsTab;
+                _ = shownSettingsTab?.OnTabOpened();
             }
         }
 

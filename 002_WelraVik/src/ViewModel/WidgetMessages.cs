@@ -1,3 +1,6 @@
+using System;
+using WelraVik.application.ActionMessages.Commands;
+using WelraVik.application.ActionMessages.Model;
 using WelraVik.Utils.MessageMediators;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -25,6 +28,35 @@ namespace WelraVik.ViewModel
             var message = JObject.Parse(json);
             parameter = message["Parameter"].ToString();
             return message["Cmd"].ToString();
+        }
+
+        /// <summary>
+        /// Shows the action, error and warning messages as the short action messages the widget
+        /// and the main window share; invoke runs each on the UI thread.
+        /// </summary>
+        public static void ShowAsActionMessages(IShowActionMessageCommand actionMessages, Action<Action> invoke)
+        {
+            Mediator.MessageReceived += json =>
+            {
+                ActionMessageType type;
+                switch (CrackCommandMessage(json, out var parameter))
+                {
+                    case "WidgetActionMessage":
+                        type = ActionMessageType.Info;
+                        break;
+                    case "WidgetErrorMessage":
+                        type = ActionMessageType.Error;
+                        break;
+                    case "WidgetWarningMessage":
+                        type = ActionMessageType.Warning;
+                        break;
+                    default:
+                        return;
+                }
+
+                var message = (string)JObject.Parse(parameter)["Message"];
+                invoke(() => actionMessages.Show(message, type));
+            };
         }
 
         public static void ShowWidgetActionMessage(string message)

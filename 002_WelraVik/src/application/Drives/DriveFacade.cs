@@ -691,6 +691,7 @@ namespace WelraVik.application.Drives
                 bool cacheConfigured = false;
                 if (cacheConfigurationRequired && overlayHandlerVM != null)
                 {
+                    await overlayHandlerVM.ShowApplicationLevelUI();
                     cacheConfigured = await overlayHandlerVM.ApplicationLevelUIViewModel.OverlayHandlerViewModel.ShowABCCacheConfigurationOverlay(drive.Username, drive.ActualCysavikDomain);
                 }
 

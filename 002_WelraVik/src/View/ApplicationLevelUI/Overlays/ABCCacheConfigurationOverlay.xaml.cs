@@ -1,6 +1,8 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using WelraVik.application.ABCCacheConfiguration;
 
 namespace WelraVik.View.ApplicationLevelUI.Overlays;
 
@@ -15,5 +17,20 @@ public partial class ABCCacheConfigurationOverlay : UserControl {
     /// </summary>
     private void OnRootGridMouseDown(object sender, MouseButtonEventArgs e) {
         Keyboard.Focus((IInputElement)sender);
+    }
+
+    /// <summary>
+    /// The threshold is checked again when the box loses focus, which also clears an earlier
+    /// error once the value is right.
+    /// </summary>
+    private void OnEvictionThresholdLostFocus(object sender, RoutedEventArgs e) {
+        ((ABCCacheConfigurationViewModelBase)DataContext).ValidateEvictionThresholdOnFocusLost(((TextBox)sender).Text);
+    }
+
+    /// <summary>
+    /// The local drives are read again each time the list opens.
+    /// </summary>
+    private async void OnAvailableDrivesDropDownOpened(object sender, EventArgs e) {
+        await ((ABCCacheConfigurationViewModelBase)DataContext).RefreshAvailableDrivesAsync();
     }
 }

@@ -204,6 +204,11 @@ namespace WelraVik.application.Drives.ViewModels
 			Letter = _mDrive.Letter;
 			MountPoint = _mDrive.MountPoint;
 			IsMassDeployed = _mDrive.IsMassDeploymentEnabled;
+			// Core's cache configuration, for smart-cache drives only.
+			if (ABCSettings is ConfigureDriveABCTabViewModel abcSettings)
+			{
+				await abcSettings.InitializeIfNeeded();
+			}
 			// Backup comes last so the values just loaded count as unchanged.
 			BackupSettings();
 		}
