@@ -232,17 +232,10 @@ namespace WelraVik.application.CollaborationMode
                 return Result.Ok<bool?>(null);
             }
 
-            bool? answer;
-            if (viewModel is FileInUploadCollaborationErrorDialogViewModel fileInUpload)
-            {
-                var closing = ShowDialog(fileInUpload);
-                await fileInUpload.InitializeAsync();
-                answer = await closing;
-            }
-            else
-            {
-                answer = await ShowDialog(viewModel);
-            }
+            // The file-in-upload dialog has a view of its own, which initialises its view model when loaded.
+            bool? answer = viewModel is FileInUploadCollaborationErrorDialogViewModel fileInUpload
+                ? await ShowDialog(fileInUpload)
+                : await ShowDialog(viewModel);
 
             if (viewModel.IsSaveSettingVisibile && viewModel.ShouldSaveSetting)
             {
