@@ -76,6 +76,28 @@ namespace Tests.MainWindow
         }
 
         [Fact]
+        public async Task APanelCountsAsIdleOnlyFromWhenItWasHiddenOrCollapsed()
+        {
+            var panel = new Panel();
+            panel.ViewModel.SetShown(true);
+            await panel.ViewModel.UpdateSelectionAsync(Drive, Select(@"E:\Docs\a.txt"), PreviewLevelUiAccess.Enabled);
+            panel.Now += TimeSpan.FromMinutes(3);
+            await panel.ViewModel.UpdateSelectionAsync(Drive, Select(@"E:\Docs\a.txt"), PreviewLevelUiAccess.Enabled);
+            Assert.Null(panel.ViewModel.IdleSinceUtc);
+
+            var hiddenAt = panel.Now;
+            panel.ViewModel.SetShown(false);
+            panel.Now += TimeSpan.FromMinutes(1);
+            panel.ViewModel.SetShown(false);
+            Assert.Equal(hiddenAt, panel.ViewModel.IdleSinceUtc);
+
+            panel.ViewModel.SetShown(true);
+            Assert.Null(panel.ViewModel.IdleSinceUtc);
+            await panel.ViewModel.UpdateSelectionAsync(Drive, null, PreviewLevelUiAccess.Enabled);
+            Assert.Equal(panel.Now, panel.ViewModel.IdleSinceUtc);
+        }
+
+        [Fact]
         public void TheNotSyncedMockPageIsPutOnDiskWithItsStyleAndCountsAsBundled()
         {
             var url = PreviewLevelUiPages.GetPageUrl("quick-view-not-synced.html");

@@ -93,8 +93,8 @@ namespace WelraVik.application.PreviewLevelUi
         public bool IsExpanded => _mIsExpanded;
 
         /// <summary>
-        /// Null while the panel is hidden or collapsed; otherwise the first moment it became idle
-        /// in view, kept across later refreshes so the idle age keeps growing.
+        /// Null while the panel is shown and expanded; otherwise the first moment it was hidden or
+        /// collapsed, kept across later refreshes so the idle age keeps growing.
         /// </summary>
         public DateTime? IdleSinceUtc { get; private set; }
 
@@ -162,12 +162,12 @@ namespace WelraVik.application.PreviewLevelUi
         }
 
         /// <summary>
-        /// Only sets the idle start when none is set yet, so repeated show or expand calls do not
+        /// Only sets the idle start when none is set yet, so repeated hide or collapse calls do not
         /// restart the idle clock.
         /// </summary>
         private void RefreshIdle()
         {
-            if (!_mIsShown || !_mIsExpanded)
+            if (_mIsShown && _mIsExpanded)
             {
                 IdleSinceUtc = null;
             }
