@@ -40,6 +40,9 @@ namespace CoreStandIn
 
         public string PipeName => _pipeName;
 
+        /// <summary>Raised with each request as it arrives, before it is handled.</summary>
+        public event Action<JObject> Received;
+
         /// <summary>
         /// Serves one client after another until the token fires. The next pipe instance is
         /// created before a client is served, so a client never finds the pipe missing.
@@ -128,6 +131,7 @@ namespace CoreStandIn
 
         private async Task HandleAsync(Stream pipe, JObject request, CancellationToken ct)
         {
+            Received?.Invoke(request);
             var command = (string)request["command"];
             Outcome outcome;
             if ((string)request["protocol_version"] != "1.0")

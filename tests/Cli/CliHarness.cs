@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -55,6 +56,7 @@ namespace Tests.Cli
         private static readonly object ConsoleLock = new object();
         private readonly CancellationTokenSource _stop = new CancellationTokenSource();
         private readonly Task _serving;
+        private readonly List<JObject> _requests = new List<JObject>();
 
         public string Folder { get; } = Path.Combine(Path.GetTempPath(), "cli-tests-" + Guid.NewGuid().ToString("N"));
         public string PipeName { get; }
@@ -66,13 +68,21 @@ namespace Tests.Cli
             Directory.CreateDirectory(Folder);
             PipeName = pipeName == "" ? "cli-test-" + Guid.NewGuid().ToString("N") : pipeName;
             var server = new StandInServer(PipeName ?? evvelor.IPC.PipeSecurityUtils.GetDefaultCommandPipeName(), StatePath, TimeSpan.FromMilliseconds(stepMs), TextWriter.Null);
+            server.Received += request => { lock (_requests) _requests.Add(request); };
             _serving = server.RunAsync(_stop.Token);
         }
 
-        public JObject State => File.Exists(StatePath) ? JObject.Parse(File.ReadAllText(StatePath)) : new JObject();
-
-        /// <summary>The values the JSON path selects in the state, joined by commas.</summary>
-        public string Select(string path) => string.Join(",", State.SelectTokens(path).Select(token => token.ToString()));
+        /// <summary>The last request the stand-in received: its command and parameters, without the envelope's ids, version and time.</summary>
+        public JObject LastRequest
+        {
+            get
+            {
+                JObject request;
+                lock (_requests) request = (JObject)_requests.Last().DeepClone();
+                foreach (var envelope in new[] { "request_id", "session_id", "protocol_version", "timestamp_utc" }) request.Remove(envelope);
+                return request;
+            }
+        }
 
         /// <summary>Runs the CLI on this harness's pipe (unless the arguments name one) and returns what it printed.</summary>
         public (int Code, string Out, string Error) Run(params string[] args)

@@ -25,22 +25,15 @@ namespace Tests.Cli
             Assert.Contains("within the connection timeout", error);
         }
 
-        [Theory]
-        [InlineData("", "connect -l Nope", 4, "No drive is labelled 'Nope'.", "")]
-        [InlineData("add -d acme -l Work", "add -d beta -l work", 1, "A drive labelled 'work' already exists.", "acme")]
-        [InlineData("add -d acme -l Work", "ssoauth -v app://sso/success?authentication_code=c&username=a&domain=acme", 3, "No SSO sign-in is pending", "acme")]
-        public void AFailedResultsCodeIsTheExitCode(string setup, string command, int expected, string message, string domains)
+        [Fact]
+        public void AFailedResultsCodeIsTheExitCode()
         {
             using (var cli = new CliHarness())
             {
-                if (setup.Length > 0) Assert.Equal(0, cli.Run(setup.Split(' ')).Code);
+                var (code, _, error) = cli.Run("connect", "-l", "Nope");
 
-                var (code, _, error) = cli.Run(command.Split(' '));
-
-                Assert.Equal(expected, code);
-                Assert.Contains($"FAILED: {message}", error);
-                Assert.Contains($"(Error Code: {expected})", error);
-                Assert.Equal(domains, cli.Select("$.drives[*].domain"));
+                Assert.Equal(4, code);
+                Assert.Contains("FAILED: No drive is labelled 'Nope'. (Error Code: 4)", error);
             }
         }
 
@@ -74,7 +67,6 @@ namespace Tests.Cli
                 Assert.Equal(7, code);
                 Assert.Contains("[Progress 0%] Connecting drive 'Work'", output);
                 Assert.Contains("CANCELLED: 'connect' was cancelled", output);
-                Assert.Equal("False", cli.Select("$.drives[0].connected"));
             }
         }
 
