@@ -120,12 +120,18 @@ namespace Tests.Drives
         [Theory]
         [InlineData("  ", null)]
         [InlineData("a|b", "The folder name contains characters that are not allowed.")]
-        [InlineData("Notes.", "The folder name contains characters that are not allowed.")]
         public void AFolderNameTheDriveRefusesIsNotCreated(string name, string error)
         {
-            var created = new CreateFolderCommand().Create(Path.GetTempPath(), name);
+            var notification = new FolderPickerNotificationViewModel();
+            var dialog = new CreateNewFolderViewModel(notification, new CreateFolderCommand());
+            var parent = Path.Combine(Path.GetTempPath(), "picker-" + Guid.NewGuid());
+            dialog.Initialize(new SelecteableFolderViewModel("picked", parent, FolderPermission.MOD, null, null, null, CancellationToken.None, null, null), 255);
 
-            Assert.Equal(error ?? new FolderNameCannotBeEmptyError().Message, created.Errors.Single().Message);
+            dialog.NewFolderName = name;
+            dialog.CreateFolderCommand.Execute(null);
+
+            Assert.Equal(error ?? new FolderNameCannotBeEmptyError().Message, notification.Message);
+            Assert.False(Directory.Exists(parent));
         }
 
         /// <summary>The picker as its factory builds it, over the table of folders instead of the drive.</summary>

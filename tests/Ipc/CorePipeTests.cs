@@ -96,6 +96,22 @@ namespace Tests.Ipc
             Assert.Equal("C:\\new", folders.Value.Single().LocalPath);
         }
 
+        [Fact]
+        public async Task ALockTooLongForOneMessageReachesCoreInBatches()
+        {
+            var paths = "abcde".Select(letter => "/" + new string(letter, 7000)).ToList();
+            var locking = new LockFileWELNOVELCommand().Execute("d1", paths);
+            var batches = new List<string>();
+            foreach (var results in new[] { "[true,true]", "[false,true]", "[true]" })
+            {
+                var command = JObject.Parse(await Core.Answer("{\"ReturnCode\":0,\"Data\":{\"results\":" + results + "}}"));
+                batches.Add((string)command["cmd"] + ":" + string.Concat(command["params"]["paths"].Select(path => ((string)path)[1])));
+            }
+
+            Assert.Equal(new[] { "lockFiles:ab", "lockFiles:cd", "lockFiles:e" }, batches);
+            Assert.Equal(new[] { true, true, false, true, true }, (await locking).Value);
+        }
+
         /// <summary>An in-test Core on the command pipe: it reads one command and answers it.</summary>
         internal static class Core
         {
@@ -121,5 +137,12 @@ namespace Tests.Ipc
                 }
             }
         }
+    }
+
+    /// <summary>Tests that use PipeEventManager's static events or Core's command pipe run one at a time.</summary>
+    [CollectionDefinition(Name)]
+    public class CoreEvents
+    {
+        public const string Name = "Core link";
     }
 }

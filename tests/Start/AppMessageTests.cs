@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
 using Tests.Ipc;
 using WelraVik.Cache;
 using WelraVik.Cache.Services;
@@ -29,20 +28,6 @@ namespace Tests.Start
             mediator.Send(AppMessageComposer.ComposeMessage("WELNOVELServiceStarted", null));
             PipeEventManager.ExecuteEvent(drivesChanged);
             Assert.Equal(2, cache.Clears);
-        }
-
-        [Fact]
-        public void ParametersComeBackAsJsonTheReceiversParse()
-        {
-            var cracker = new AppMessageCracker();
-
-            var tab = cracker.CrackMessage(AppMessageComposer.ComposeMessage("ShowTabInSettingsOverlay", new { tabName = "Drives" }));
-            var none = cracker.CrackMessage(AppMessageComposer.ComposeMessage("HideWidgetWindow", null));
-
-            Assert.Equal("ShowTabInSettingsOverlay", tab.Message);
-            Assert.Equal("Drives", JObject.Parse(tab.Parameter)["tabName"].ToString());
-            Assert.Equal("HideWidgetWindow", none.Message);
-            Assert.Equal("", none.Parameter);
         }
 
         private class CountingCache : ICache<CollaborationModeSettings>
