@@ -200,12 +200,5 @@ namespace Tests.Drives
         {
             public Result<bool> Get(string rootPath) => Result.Ok(false);
         }
-
-        private class Proceed : IProceedCommand
-        {
-            public void Proceeed(string path)
-            {
-            }
-        }
     }
 }

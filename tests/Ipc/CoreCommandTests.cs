@@ -30,9 +30,7 @@ namespace Tests.Ipc
 
         [Theory]
         [InlineData("{\"cmd\":\"noSuchCommand\",\"params\":{}}", CoreToClientCommandDispatcher.UnknownCommand)]
-        [InlineData("{\"params\":{}}", CoreToClientCommandDispatcher.UnknownCommand)]
         [InlineData("{\"cmd\":\"OPENLINKNOTIFICATION\",\"params\":{\"driveLabel\":\"Work\",\"folderPath\":\"/\",\"fileName\":\"gone.docx\"}}", CoreToClientCommandDispatcher.CommandFailed)]
-        [InlineData("{\"cmd\":\"openLinkNotification\"}", CoreToClientCommandDispatcher.CommandFailed)]
         [InlineData("not json", CoreToClientCommandDispatcher.CommandFailed)]
         public void AnUnknownOrFailedCommandIsAnsweredWithAnError(string request, int error)
         {

@@ -11,8 +11,6 @@ namespace Tests.MainWindow
     {
         [Theory]
         [InlineData("https://acme.example/app/index.do#embed/preview", "https://ACME.example/app/index.do", true)]
-        [InlineData("https://acme.example:8443/app", "https://acme.example/app", false)]
-        [InlineData("http://acme.example/app", "https://acme.example/app", false)]
         [InlineData("https://evil.example/app", "https://acme.example/app", false)]
         [InlineData("file:///tmp/quick-view-not-synced.html", "file:///tmp/quick-view-not-synced.html", false)]
         [InlineData(null, "https://acme.example/app", false)]

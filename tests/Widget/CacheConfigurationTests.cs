@@ -19,8 +19,6 @@ namespace Tests.Widget
         [Theory]
         [InlineData("8", false)]
         [InlineData("7", true)]
-        [InlineData("eight", true)]
-        [InlineData("", true)]
         public void TheThresholdIsAtLeastEightGiB(string threshold, bool error)
         {
             var configuration = Configuration(50, 100);

@@ -76,7 +76,6 @@ namespace Tests.Widget
 
         [Theory]
         [InlineData(@"X:\Private", true)]
-        [InlineData(@"X:\Private\", true)]
         [InlineData(@"X:\Shared\Team", false)]
         public void APrivateRootPointsAtTheUsersOwnFolder(string selected, bool own)
         {

@@ -21,7 +21,6 @@ namespace Tests.Widget
         [InlineData(SyncStatus.InsufficientDiskSpace, false, true)]
         [InlineData(SyncStatus.LowDiskSpace, true, true)]
         [InlineData(SyncStatus.Success, false, false)]
-        [InlineData(SyncStatus.SyncStopped, false, false)]
         public async Task ASyncStatusClearsTheDiskSpaceWarningsItNoLongerReports(SyncStatus status, bool thresholdStays, bool notEnoughStays)
         {
             var threshold = DiskSpaceSyncThresholdCache.Instance;

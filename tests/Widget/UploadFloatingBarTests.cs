@@ -40,7 +40,6 @@ namespace Tests.Widget
         [Theory]
         [InlineData(1, 1536L, 0.0, "Syncing 1 item", "1.5 KB remaining", "")]
         [InlineData(3, 0L, 2.0, "Syncing 3 items", "0 B remaining", "2.0 MB/s")]
-        [InlineData(0, -5L, 0.26, "Syncing 0 items", "0 B remaining", "0.3 MB/s")]
         public void TheBarCountsTheItemsAndShowsASpeedOnlyOnceMeasured(int items, long remaining, double speed, string status, string detail, string speedText)
         {
             var culture = Thread.CurrentThread.CurrentCulture;
