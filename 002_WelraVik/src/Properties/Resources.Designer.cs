@@ -6057,7 +6057,6 @@ namespace WelraVik.Properties {
             }
         }
 
-        // Area 11: drives, home, folder picker, settings, media info
         public static string ConfigureDriveCoEditingTab_Text {
             get {
                 return ResourceManager.GetString("ConfigureDriveCoEditingTab_Text", resourceCulture);
@@ -6075,6 +6074,5 @@ namespace WelraVik.Properties {
                 return ResourceManager.GetString("WidgetSettingsTab_Text", resourceCulture);
             }
         }
-        // End of area 11
     }
 }
