@@ -15,7 +15,7 @@ using NLog;
 
 /// <summary>
 /// Singleton that caches the list of connected drives as one entry expiring fifteen minutes after
-/// it was stored.
+/// it was stored, or cleared sooner when Core announces a change of its drives.
 /// </summary>
 public class GetConnectedDrivesWELNOVELQuery : IGetConnectedDrivesWELNOVELQuery, ICache<IReadOnlyCollection<Drive>>
 {

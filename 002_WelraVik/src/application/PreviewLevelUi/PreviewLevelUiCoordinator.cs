@@ -292,8 +292,8 @@ namespace WelraVik.application.PreviewLevelUi {
 					panel?.HidePanel();
 					continue;
 				}
-				// The local switch and the server setting are put together here. Off closes the
-				// panel and makes it give its web views back.
+				// The local switch and the server setting are put together here. Disabled closes
+				// the panel and makes it give its web views back.
 				var access = AccessOf( drive );
 				if ( access == PreviewLevelUiAccess.Disabled ) {
 					CloseWindow( window.Hwnd );
