@@ -5,11 +5,6 @@ namespace CefSharp
 {
     public class JavascriptMessageReceivedEventArgs : EventArgs
     {
-        public JavascriptMessageReceivedEventArgs(object message)
-        {
-            Message = message;
-        }
-
         /// <summary>What the page passed to cefSharp.postMessage.</summary>
         public object Message { get; }
     }

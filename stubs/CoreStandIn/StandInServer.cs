@@ -38,8 +38,6 @@ namespace CoreStandIn
             _commands = new CoreCommands(step, () => { lock (_activity) return _activity.ToList(); });
         }
 
-        public string PipeName => _pipeName;
-
         /// <summary>Raised with each request as it arrives, before it is handled.</summary>
         public event Action<JObject> Received;
 

@@ -2,7 +2,7 @@
 // runs no page and no script. It becomes initialized once loaded (or once given an address); setting
 // Address passes the navigation through the request handlers the code installed and then raises the
 // load events in order: LoadingStateChanged(loading), FrameLoadStart, FrameLoadEnd,
-// LoadingStateChanged(done). A page's cefSharp.postMessage is PostMessageFromPage here.
+// LoadingStateChanged(done).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -37,7 +37,8 @@ namespace CefSharp.Wpf
 
         public event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
 
-        public event EventHandler<JavascriptMessageReceivedEventArgs> JavascriptMessageReceived;
+        /// <summary>No page runs, so no page ever posts a message.</summary>
+        public event EventHandler<JavascriptMessageReceivedEventArgs> JavascriptMessageReceived { add { } remove { } }
 
         public bool IsBrowserInitialized => (bool) GetValue(IsBrowserInitializedProperty);
 
@@ -63,15 +64,6 @@ namespace CefSharp.Wpf
         /// <summary>There is no engine, so there are no developer tools to open.</summary>
         public void ShowDevTools()
         {
-        }
-
-        /// <summary>
-        /// Delivers a message as the page's cefSharp.postMessage(message) would: raises
-        /// JavascriptMessageReceived with it.
-        /// </summary>
-        public void PostMessageFromPage(object message)
-        {
-            JavascriptMessageReceived?.Invoke(this, new JavascriptMessageReceivedEventArgs(message));
         }
 
         private static void OnIsBrowserInitializedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

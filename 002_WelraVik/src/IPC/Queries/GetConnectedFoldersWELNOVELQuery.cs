@@ -168,15 +168,10 @@ namespace WelraVik.IPC.Queries
         /// </summary>
         private void OnConnectedFolderChanged(string parameters)
         {
-            if (JsonUtils.TryDeserializeJson(parameters, out ECDEventParameter<DriveEventData> eventParameter))
+            if (JsonUtils.TryDeserializeJson(parameters, out ECDEventParameter<Drive> eventParameter))
             {
                 _ = ForceRefresh(eventParameter?.Data?.DriveId);
             }
-        }
-
-        private class DriveEventData
-        {
-            public string DriveId { get; set; }
         }
 
         private async Task<Result<IReadOnlyCollection<ConnectedFolderData>>> GetConnectedFolders(string driveId, bool details)
