@@ -38,7 +38,8 @@ namespace CoreStandIn
             _commands = new CoreCommands(step, () => { lock (_activity) return _activity.ToList(); });
         }
 
-        public string PipeName => _pipeName;
+        /// <summary>Raised with each request as it arrives, before it is handled.</summary>
+        public event Action<JObject> Received;
 
         /// <summary>
         /// Serves one client after another until the token fires. The next pipe instance is
@@ -128,6 +129,7 @@ namespace CoreStandIn
 
         private async Task HandleAsync(Stream pipe, JObject request, CancellationToken ct)
         {
+            Received?.Invoke(request);
             var command = (string)request["command"];
             Outcome outcome;
             if ((string)request["protocol_version"] != "1.0")
