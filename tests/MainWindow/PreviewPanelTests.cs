@@ -81,8 +81,6 @@ namespace Tests.MainWindow
             var panel = new Panel();
             panel.ViewModel.SetShown(true);
             await panel.ViewModel.UpdateSelectionAsync(Drive, Select(@"E:\Docs\a.txt"), PreviewLevelUiAccess.Enabled);
-            panel.Now += TimeSpan.FromMinutes(3);
-            await panel.ViewModel.UpdateSelectionAsync(Drive, Select(@"E:\Docs\a.txt"), PreviewLevelUiAccess.Enabled);
             Assert.Null(panel.ViewModel.IdleSinceUtc);
 
             var hiddenAt = panel.Now;

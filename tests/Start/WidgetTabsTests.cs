@@ -34,47 +34,33 @@ namespace Tests.Start
         }
 
         [Fact]
-        public void TheSettingsTabShownIsOpenedOnceAndClosedWhenLeft()
+        public void TheSettingsTabShownIsOpenedOnceAndClosedWhenLeftAndTheBannerFollowsTheTabShown()
         {
+            var facade = new NotificationFacade(new INotificationProvider[0]);
             var drives = new SettingsTab(NotificationTabs.ManageDrives);
             var offline = new SettingsTab(NotificationTabs.OfflineFolders);
             var settings = new Settings(drives, offline);
-            var widget = new UCWidgetVM { SettingsTabViewModel = settings };
+            var widget = new UCWidgetVM { NotificationsContainerViewModel = new NotificationsContainerViewModel(facade), SettingsTabViewModel = settings };
             widget.SetHomeTabChecked();
+            var banners = new List<NotificationTabs>();
 
             widget.OnWidgetIsVisibleChanged(true);
             widget.RequestTab(Tabs.Settings);
+            banners.Add(facade.CurrentTab);
             widget.OnWidgetIsVisibleChanged(true);
             settings.Switch(offline);
+            banners.Add(facade.CurrentTab);
             widget.OnWidgetIsVisibleChanged(false);
             widget.OnWidgetIsVisibleChanged(true);
             widget.RequestTab(Tabs.Home);
+            banners.Add(facade.CurrentTab);
 
             Assert.Equal(new[] { "opened", "closed" }, drives.Calls);
             Assert.Equal(new[] { "opened", "closed", "opened", "closed" }, offline.Calls);
+            Assert.Equal("ManageDrives OfflineFolders Home", string.Join(" ", banners));
         }
 
-        [Fact]
-        public void TheBannerShowsWhatIsMeantForTheTabShown()
-        {
-            var facade = new NotificationFacade(new INotificationProvider[0]);
-            var offline = new SettingsTab(NotificationTabs.OfflineFolders);
-            var settings = new Settings(new SettingsTab(NotificationTabs.ManageDrives), offline);
-            var widget = new UCWidgetVM { NotificationsContainerViewModel = new NotificationsContainerViewModel(facade), SettingsTabViewModel = settings };
-            widget.SetHomeTabChecked();
-            widget.OnWidgetIsVisibleChanged(true);
-
-            widget.RequestTab(Tabs.Settings);
-            var onSettings = facade.CurrentTab;
-            settings.Switch(offline);
-            var onOfflineFolders = facade.CurrentTab;
-            widget.RequestTab(Tabs.Home);
-
-            Assert.Equal(new[] { NotificationTabs.ManageDrives, NotificationTabs.OfflineFolders, NotificationTabs.Home },
-                new[] { onSettings, onOfflineFolders, facade.CurrentTab });
-        }
-
-        /// <summary>Switches its own tabs as SettingsViewModel does: the old one closed, the new one opened, then TabChangedEvent.</summary>
+        /// <summary>Switches its tabs as SettingsViewModel does.</summary>
         private class Settings : SettingsViewModelBase
         {
             public Settings(params SettingsTab[] tabs)
