@@ -374,7 +374,6 @@ namespace WelraVik
                 new MediaMetadataService(new MediaInfoHandleFactory(), new FileStreamProvider(), new MediaMetadataServiceOptions()),
                 GetCauAvailabilityWELNOVELQuery.Instance, mediaInfoDialogViewModel => new MediaInfoDialog(mediaInfoDialogViewModel).Show());
 
-
             // These act on Core's events and, the first two, on WELNOVELServiceStarted.
             new CauAvailabilityStateHandler(GetCauAvailabilityWELNOVELQuery.Instance);
             var collaborationSettingsRefresher = new CollaborationSettingsCacheRefresher(CollaborationSettingsCache.Instance, MessageMediator, new AppMessageCracker());
