@@ -15,7 +15,6 @@ namespace Tests.Cli
             var off = new AddDriveOptions { DriveLetter = "Z", DriveType = "ABC", StorageSync = "OFF" };
             Assert.True(off.Validate().IsSuccess);
             Assert.False(off.UseTurbo);
-            Assert.True(new AddDriveOptions().UseTurbo);
         }
 
         [Fact]

@@ -188,7 +188,7 @@ namespace Tests.CoEditing
         }
 
         [Theory]
-        [InlineData("showCollabErrorDialog", "{'errorDialogType':'noInternet'}", typeof(NetworkFailureCollaborationErrorDialogViewModel), "", "false")]
+        [InlineData("showCollabErrorDialog", "{'errorDialogType':'noInternet'}", typeof(NetworkFailureCollaborationErrorDialogViewModel), "Network error", "false")]
         [InlineData("showCollabErrorDialog", "{'errorDialogType':'fileIsLocked','lockOwnerName':'Bo','lockOwnerMail':'bo@acme.example'}", typeof(FileIsLockedCollaborationErrorDialogViewModel), "Bo (bo@acme.example)", "false")]
         [InlineData("showCollabErrorDialog", "{'errorDialogType':'limitationEncountered','limitationData':{'limitationType':'SizeKB','limitValueInKB':20480}}", typeof(FileIsTooLargeCollaborationErrorDialogViewModel), "20MB", "false")]
         [InlineData("showCollabErrorDialog", "{'errorDialogType':'limitationEncountered','limitationData':{'limitationType':'NoNetwork'}}", null, null, "null")]

@@ -37,7 +37,7 @@ namespace Tests.Widget
         }
 
         [Fact]
-        public async Task AnUnreadableConfigIsAFailureAndNotCached()
+        public async Task AnUnreadableConfigIsAFailureAndAnEmptyOneIsEmpty()
         {
             var query = GetFullCloudConfigFromFileQuery.Instance;
             var file = Path.Combine(SettingsHelper.SettingsDirectory, "7_broken_config.json");
