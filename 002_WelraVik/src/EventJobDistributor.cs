@@ -200,15 +200,17 @@ namespace WelraVik
                     return;
                 }
 
-                data = welnovelCommandParameters.Data;
+                var eventData = welnovelCommandParameters.Data;
                 // The in-flight set rejects an event equal to one still being handled. A repeated
                 // limit event that arrives while its dialog is open is logged and dropped instead
                 // of opening a second dialog.
-                if (!_mCurrentlyProcessedEvents.Add(data))
+                if (!_mCurrentlyProcessedEvents.Add(eventData))
                 {
                     this._mLogger.Error("The event is being processed at the moment. Event data: " + parameters);
                     return;
                 }
+
+                data = eventData;
 
                 // A mapping failure means the limitation type was not recognised, and no dialog is
                 // shown. The finally block still removes the in-flight entry.
@@ -269,12 +271,14 @@ namespace WelraVik
                     return;
                 }
 
-                data = welnovelCommandParameters.Data;
-                if (!_mCurrentlyProcessedEvents.Add(data))
+                var eventData = welnovelCommandParameters.Data;
+                if (!_mCurrentlyProcessedEvents.Add(eventData))
                 {
                     this._mLogger.Error("The event is being processed at the moment. Event data: " + parameters);
                     return;
                 }
+
+                data = eventData;
 
                 // This call is not marshalled to the UI dispatcher. It runs and resumes on
                 // whatever thread the pipe event arrived on.
