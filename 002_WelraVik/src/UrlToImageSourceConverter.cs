@@ -9,8 +9,11 @@ namespace WelraVik
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The bound value's string form must be an absolute URI; a null value or a relative
-            // string throws here instead of showing no image.
-            return new System.Windows.Media.Imaging.BitmapImage(new Uri(value.ToString()));
+            // string shows no image.
+            Uri uri;
+            if (value == null || !Uri.TryCreate(value.ToString(), UriKind.Absolute, out uri))
+                return null;
+            return new System.Windows.Media.Imaging.BitmapImage(uri);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
