@@ -75,15 +75,16 @@ namespace Tests.Widget
         }
 
         [Theory]
-        [InlineData(@"X:\Private", true)]
-        [InlineData(@"X:\Shared\Team", false)]
-        public void APrivateRootPointsAtTheUsersOwnFolder(string selected, bool own)
+        [InlineData(@"X:\Private", null, null)]
+        [InlineData(@"X:\Shared\Team", null, @"X:\Shared\Team")]
+        [InlineData(@"X:\TeamB\a", @"\Team", @"X:\Team\TeamB\a")]
+        public void ARemotePathGetsTheMountPointAndAPrivateRootPointsAtTheUsersOwnFolder(string selected, string mountPoint, string expected)
         {
-            var drive = new Drive { DriveId = "d1", Letter = "X:", Username = "ann" };
+            var drive = new Drive { DriveId = "d1", Letter = "X:", Username = "ann", MountPoint = mountPoint };
 
             var remote = new RemotePathComposer().Compose(selected, drive);
 
-            Assert.Equal(own ? Path.Combine(selected, "ann") : selected, remote.Value);
+            Assert.Equal(expected ?? Path.Combine(selected, "ann"), remote.Value);
             Assert.True(new RemotePathComposer().Compose(selected, null).IsFailed);
         }
 

@@ -105,9 +105,9 @@ namespace WelraVik.Utils
             string normPath = String.IsNullOrEmpty(path) ? "" : PathUtils.NormalizePath(path, PathUtils.NormalizePathOptions.BeginWithSlash);
             string normMountPoint = PathUtils.NormalizePath(mountPoint, PathUtils.NormalizePathOptions.BeginWithSlash);
 
-            // This comparison is case-sensitive, unlike PathStartsWithMountPoint, so a path that
-            // differs only in case gets the mount point added twice.
-            if (normPath.StartsWith(normMountPoint))
+            // The comparison ignores case and matches whole folder names, like
+            // PathStartsWithMountPoint.
+            if (normPath.Length > 0 && PathStartsWithMountPoint(normPath, normMountPoint))
             {
                 // The file path already contains the mount point, so there is no need to add it.
                 return driveLetter + normPath;
