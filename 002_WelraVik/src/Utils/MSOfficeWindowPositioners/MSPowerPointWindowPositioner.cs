@@ -57,11 +57,11 @@ namespace WelraVik.Utils.MSOfficeWindowPositioners
             var screenWithWindow = Screen.FromPoint(new System.Drawing.Point((int)((msOfficeWindow.LeftInPoints + msOfficeWindow.WidthInPoints) * primaryScreenScalingFactor),
                                                                              (int)((msOfficeWindow.TopInPoints + msOfficeWindow.HeightInPoints) * primaryScreenScalingFactor)));
 
-            // This is the inverse of the reported factor, so the two factors compared below are on
-            // opposite scales.
-            var screenWithWindowScalingFactor = 1 / ScreenExtensions.GetScreenScalingFactor(screenWithWindow);
+            // This is the reported factor of the screen holding the window, so the two factors
+            // compared below are on the same scale.
+            var screenWithWindowScalingFactor = ScreenExtensions.GetScreenScalingFactor(screenWithWindow);
 
-            // When the primary factor is above the window screen's inverted factor, the window is
+            // When the primary factor is above the window screen's factor, the window is
             // rejected and no position is given.
             if (primaryScreenScalingFactor > screenWithWindowScalingFactor)
             {
@@ -71,8 +71,8 @@ namespace WelraVik.Utils.MSOfficeWindowPositioners
             // If this is not a primary screen and DPI settings are different primary screen and window location should be recalculated.
             if (!screenWithWindow.Primary && primaryScreenScalingFactor < screenWithWindowScalingFactor)
             {
-                // This rebuilds the window from the raw Office values scaled by the inverted
-                // factor; for example, a left of 300 at 0.8 becomes 240 before the 96/72
+                // This rebuilds the window from the raw Office values scaled by the window
+                // screen's factor; for example, a left of 300 at 1.25 becomes 375 before the 96/72
                 // conversion.
                 msOfficeWindow = new MsOfficeWindow((int)(top * screenWithWindowScalingFactor), 
                                                     (int)(left * screenWithWindowScalingFactor), 
