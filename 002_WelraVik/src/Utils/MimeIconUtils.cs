@@ -114,7 +114,7 @@ namespace WelraVik.Utils
                 foreach (KeyValuePair<string, string> kvp in _mMimeIconDictionary)
                 {
                     if (kvp.Value.StartsWith("file://") &&
-                        !File.Exists(kvp.Value))
+                        !File.Exists(kvp.Value.Substring("file://".Length)))
                     {
                         keysToRemove.Add(kvp.Key);
                     }
