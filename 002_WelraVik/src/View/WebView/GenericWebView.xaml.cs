@@ -495,10 +495,17 @@ namespace WelraVik.View.WebView
                     try
                     {
                         Uri requestUri = new Uri(request.Url);
-                        // Anything other than http(s) URLs and bundled pages goes to the OS.
+                        // Anything other than http(s) URLs and bundled pages goes to the OS, except local files and shares.
                         if (requestUri.Scheme != "http" && requestUri.Scheme != "https" && !PreviewLevelUiPages.IsBundledPage(requestUri))
                         {
-                            Process.Start(new ProcessStartInfo { FileName = request.Url, UseShellExecute = true });
+                            if (!requestUri.IsFile)
+                            {
+                                Process.Start(new ProcessStartInfo { FileName = request.Url, UseShellExecute = true });
+                            }
+                            else
+                            {
+                                _mLogger.Warn($"Not opening the URL with scheme '{requestUri.Scheme}'");
+                            }
                             return true;
                         }
                     }
