@@ -109,8 +109,8 @@ namespace WelraVik.ViewModel
 
         /// <summary>
         /// The finalizer closes the child view models and unsubscribes handlers. The mediator
-        /// subscription is never removed, so the mediator keeps this instance alive and this
-        /// finalizer may not run while it is registered.
+        /// subscription is removed in OnClosed; until then the mediator keeps this instance alive
+        /// and this finalizer may not run while it is registered.
         /// </summary>
         ~UCAdvancedViewVM()
         {
@@ -168,6 +168,9 @@ namespace WelraVik.ViewModel
 
                 // unsubscribe to widget message box events
                 WidgetMessageBoxViewModel.CloseButtonPressed -= OnWidgetMessageBoxCloseButtonPressed;
+
+                // unsubscribe to events
+                AdvancedViewMessages.Mediator.MessageReceived -= OnWidgetMessage;
             }
         }
 
