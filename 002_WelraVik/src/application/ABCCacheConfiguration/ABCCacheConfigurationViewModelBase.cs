@@ -164,9 +164,9 @@ namespace WelraVik.application.ABCCacheConfiguration
                 if (value != null)
                 {
                     // Keeps the folder part of the path and swaps only the first two characters,
-                    // so "C:\Cache" on drive "D:" becomes "D:\Cache"; this assumes the path is at
-                    // least two characters long.
-                    CacheFolderPath = $"{value.Letter}{CacheFolderPath.Substring(2)}";
+                    // so "C:\Cache" on drive "D:" becomes "D:\Cache"; a shorter path becomes just
+                    // the drive letter.
+                    CacheFolderPath = $"{value.Letter}{(CacheFolderPath.Length >= 2 ? CacheFolderPath.Substring(2) : string.Empty)}";
                     // A drive with 7.5 GiB free against the 8 GiB minimum shows the warning.
                     ShouldShowInsufficientSpaceWarning = value.AvailableSize < _mMinEvictionThresholdGiB;
                     UpdateHelpText();
@@ -230,40 +230,44 @@ namespace WelraVik.application.ABCCacheConfiguration
             // treat these assignments as loading, not as user input.
             _mIsInitializing = true;
 
-            var getDrivesResult = await _mGetAvailableNTFSDrivesQuery.Get();
-            var driveItems = new List<DriveItemViewModel>();
-            // A failed drive query leaves an empty list, so the drop-down shows no drives instead
-            // of throwing.
-            var drives = getDrivesResult.IsSuccess ? getDrivesResult.Value : new List<LocalDriveInfo>();
-            foreach (var drive in drives)
+            try
             {
-                driveItems.Add(new DriveItemViewModel(drive.Letter, drive.Label, drive.AvailableGiB, drive.TotalGiB));
-            }
-
-            AvailableDrives = new ObservableCollection<DriveItemViewModel>(driveItems);
-
-            var cacheConfigResult = await _mGetCacheConfigurationQuery.Get(_mUsername, _mActualCysavikDomain);
-            var cacheConfig = cacheConfigResult.IsSuccess ? cacheConfigResult.Value : null;
-            if (cacheConfig != null)
-            {
-                CachePathNotConfigured = !cacheConfig.CachePathConfigured;
-                // The first two characters of the stored path are taken as the drive, as in "C:".
-                var driveLetter = cacheConfig.CachePath.Substring(0, 2);
-                CacheFolderPath = cacheConfig.CachePath;
-                // Falls back to the first listed drive when the stored drive is no longer present.
-                var defaultSelectedDrive =
-                    AvailableDrives.FirstOrDefault(d => d.Letter.Equals(driveLetter, StringComparison.OrdinalIgnoreCase)) ??
-                    AvailableDrives.FirstOrDefault();
-                if (defaultSelectedDrive != null)
+                var getDrivesResult = await _mGetAvailableNTFSDrivesQuery.Get();
+                var driveItems = new List<DriveItemViewModel>();
+                // A failed drive query leaves an empty list, so the drop-down shows no drives instead
+                // of throwing.
+                var drives = getDrivesResult.IsSuccess ? getDrivesResult.Value : new List<LocalDriveInfo>();
+                foreach (var drive in drives)
                 {
-                    SelectedDrive = defaultSelectedDrive;
+                    driveItems.Add(new DriveItemViewModel(drive.Letter, drive.Label, drive.AvailableGiB, drive.TotalGiB));
                 }
-                EvictionThreshold = cacheConfig.EvictionThreshold.ToString();
-            }
 
-            // Not reset if an await throws, which would make later calls to Initialize and refresh
-            // return early.
-            _mIsInitializing = false;
+                AvailableDrives = new ObservableCollection<DriveItemViewModel>(driveItems);
+
+                var cacheConfigResult = await _mGetCacheConfigurationQuery.Get(_mUsername, _mActualCysavikDomain);
+                var cacheConfig = cacheConfigResult.IsSuccess ? cacheConfigResult.Value : null;
+                if (cacheConfig != null)
+                {
+                    CachePathNotConfigured = !cacheConfig.CachePathConfigured;
+                    // The first two characters of the stored path are taken as the drive, as in "C:".
+                    var driveLetter = cacheConfig.CachePath.Substring(0, 2);
+                    CacheFolderPath = cacheConfig.CachePath;
+                    // Falls back to the first listed drive when the stored drive is no longer present.
+                    var defaultSelectedDrive =
+                        AvailableDrives.FirstOrDefault(d => d.Letter.Equals(driveLetter, StringComparison.OrdinalIgnoreCase)) ??
+                        AvailableDrives.FirstOrDefault();
+                    if (defaultSelectedDrive != null)
+                    {
+                        SelectedDrive = defaultSelectedDrive;
+                    }
+                    EvictionThreshold = cacheConfig.EvictionThreshold.ToString();
+                }
+            }
+            finally
+            {
+                // Reset even if an await throws, so later calls to Initialize and refresh still run.
+                _mIsInitializing = false;
+            }
         }
 
         public async Task RefreshAvailableDrivesAsync()
@@ -279,29 +283,34 @@ namespace WelraVik.application.ABCCacheConfiguration
 
             using var _ = new WaitCursor();
             IsRefreshing = true;
-            // Captured before the list is replaced, because the new items are new objects and
-            // matched by letter.
-            var currentlySelectedDrive = SelectedDrive;
-            var getDrivesResult = await _mGetAvailableNTFSDrivesQuery.Get();
-            var driveItems = new List<DriveItemViewModel>();
-            var drives = getDrivesResult.IsSuccess ? getDrivesResult.Value : new List<LocalDriveInfo>();
-            foreach (var drive in drives)
+            try
             {
-                driveItems.Add(new DriveItemViewModel(drive.Letter, drive.Label, drive.AvailableGiB, drive.TotalGiB));
+                // Captured before the list is replaced, because the new items are new objects and
+                // matched by letter.
+                var currentlySelectedDrive = SelectedDrive;
+                var getDrivesResult = await _mGetAvailableNTFSDrivesQuery.Get();
+                var driveItems = new List<DriveItemViewModel>();
+                var drives = getDrivesResult.IsSuccess ? getDrivesResult.Value : new List<LocalDriveInfo>();
+                foreach (var drive in drives)
+                {
+                    driveItems.Add(new DriveItemViewModel(drive.Letter, drive.Label, drive.AvailableGiB, drive.TotalGiB));
+                }
+
+                AvailableDrives = new ObservableCollection<DriveItemViewModel>(driveItems);
+                // Preserve selection if drive still exists, otherwise select first available drive
+                var drive_to_select = currentlySelectedDrive == null
+                    ? AvailableDrives.FirstOrDefault()
+                    : AvailableDrives.FirstOrDefault(d => d.Letter.Equals(currentlySelectedDrive.Letter, StringComparison.OrdinalIgnoreCase)) ??
+                      AvailableDrives.FirstOrDefault();
+
+                // If no drives are left this sets null, and the setter then skips the path and help
+                // text updates.
+                SelectedDrive = drive_to_select;
             }
-
-            AvailableDrives = new ObservableCollection<DriveItemViewModel>(driveItems);
-            // Preserve selection if drive still exists, otherwise select first available drive
-            var drive_to_select = currentlySelectedDrive == null
-                ? AvailableDrives.FirstOrDefault()
-                : AvailableDrives.FirstOrDefault(d => d.Letter.Equals(currentlySelectedDrive.Letter, StringComparison.OrdinalIgnoreCase)) ??
-                  AvailableDrives.FirstOrDefault();
-
-            // If no drives are left this sets null, and the setter then skips the path and help
-            // text updates.
-            SelectedDrive = drive_to_select;
-
-            IsRefreshing = false;
+            finally
+            {
+                IsRefreshing = false;
+            }
         }
 
         /// <summary>
