@@ -49,8 +49,8 @@ namespace WelraVik.application.AdvancedView.ViewModels
         {
             TurboVm = new UCTurboAdvancedViewVM(getConnectedDrivesWELNOVELQuery, widgetMessageFacade );
 
-            // This static mediator keeps a reference to the instance. Nothing shown here
-            // unsubscribes, so the instance stays reachable while the mediator lives.
+            // This static mediator keeps a reference to the instance. OnClosed
+            // unsubscribes, so the instance stays reachable until it is closed.
             AdvancedViewMessages.Mediator.MessageReceived += OnWidgetMessage;
             TabChangedEvent += OnAdvancedViewTabChanged;
 
@@ -130,6 +130,7 @@ namespace WelraVik.application.AdvancedView.ViewModels
             {
                 _mClosed = true;
 
+                AdvancedViewMessages.Mediator.MessageReceived -= OnWidgetMessage;
                 TurboVm.OnClosed();
             }
         }
