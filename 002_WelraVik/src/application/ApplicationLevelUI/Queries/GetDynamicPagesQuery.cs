@@ -78,8 +78,9 @@ namespace WelraVik.application.ApplicationLevelUI.Queries
             if (resStruct.IsFailed)
             {
                 LogHelper.GetLogger(nameof(GetDynamicPagesQuery)).Error($"Failed to get FLUI structure. Error: {string.Join(", ", resStruct.Errors.Select(o => o.Message).ToList())}");
-                // A null list is returned on failure, and since the failed task stays in the
-                // cache, later Get calls keep getting null until an invalidation removes it.
+                // A null list is returned on failure, and the entry is dropped from the cache so
+                // the next Get builds it again.
+                _mStructureDict.TryRemove(System.Tuple.Create(profileViewModel.Username, profileViewModel.ActualCysavikDomain), out _);
                 return null;
             }
             return await _mAdapter.ToApplicationLevelUIPageViewModels((resStruct.Value), new ALUIPagesContextObjectCreateArguments
