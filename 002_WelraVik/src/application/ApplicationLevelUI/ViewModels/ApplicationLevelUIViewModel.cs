@@ -59,6 +59,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
         private IGetCauAvailabilityWELNOVELQuery _mGetCauAvailabilityWELNOVELQuery;
 
         private ProfileViewModel _mSelectedProfile;
+        private bool? _mSelectedProfileHasConnectedDrives;
         private ObservableCollection<IApplicationLevelUIPageViewModel> _mMenuItems;
         private IApplicationLevelUIPageViewModel _mSelectedMenuItem;
         private bool _mIsProfilesViewOpen;
@@ -502,11 +503,12 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
                 // skipped only if it is the same instance with the same drive availability, so a
                 // profile object whose drives changed still updates the uploads page.
                 if (ReferenceEquals(_mSelectedProfile, value) &&
-                    _mSelectedProfile?.HasConnectedDrives == value?.HasConnectedDrives)
+                    _mSelectedProfileHasConnectedDrives == value?.HasConnectedDrives)
                 {
                     return;
                 }
                 _mSelectedProfile = value;
+                _mSelectedProfileHasConnectedDrives = value?.HasConnectedDrives;
                 // Invoke is synchronous, so the uploads visibility is settled before the setter
                 // returns. The call is skipped if there is no application or dispatcher.
                 App.TheApp?.Dispatcher?.Invoke(UpdateMenuItemsBasedOnDriveAvailability);
