@@ -274,6 +274,11 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels
 
             Application.Current?.Dispatcher?.Invoke(() =>
             {
+                if (_state != LockedFilesDialogState.Idle)
+                {
+                    return;
+                }
+
                 Files.Clear();
                 foreach (var vm in updatedFiles)
                 {
