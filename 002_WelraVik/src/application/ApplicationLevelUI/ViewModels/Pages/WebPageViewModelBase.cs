@@ -584,6 +584,8 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages
             {
                 return;
             }
+            _mStateManager.WebPagesNeedRefresh -= OnStateManagerRefreshRequested;
+            _mStateManager.PropertyChanged -= OnStateManagerPropertyChanged;
             ReleaseWebView();
             _mDisposed = true;
         }
