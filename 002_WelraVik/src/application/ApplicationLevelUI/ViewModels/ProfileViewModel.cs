@@ -31,8 +31,8 @@ public class ProfileViewModel : IEquatable<ProfileViewModel>
 					return "Standard User";
 				default:
 					// Unknown types are shown in title case, for example "guest" becomes "Guest";
-					// this throws if the user type was never set.
-					return System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(_mUserType.ToLower());
+					// a user type that was never set gives an empty string.
+					return System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase((_mUserType ?? string.Empty).ToLower());
 			}
 		}
 	}
