@@ -24,14 +24,16 @@ namespace WelraVik.application.CollaborationMode.OfficeClosingHandlers
         public async Task<bool> CloseReadOnlyDialogs(string dialogClassName)
         {
             var foundInAttempt = false;
-            IntPtr dialogHandle;
+            IntPtr dialogHandle = FindWindowEx(IntPtr.Zero, IntPtr.Zero, dialogClassName, null);
 
-            // Each pass searches from the top again, so any dialog still open is found again. The
-            // loop ends only once no window of that class remains.
-            while ((dialogHandle = FindWindowEx(IntPtr.Zero, IntPtr.Zero, dialogClassName, null)) != IntPtr.Zero)
+            // Each pass looks up the next window of that class before closing the current one, so
+            // every matching window is visited once. The loop ends after the last match.
+            while (dialogHandle != IntPtr.Zero)
             {
                 foundInAttempt = true;
+                var nextHandle = FindWindowEx(IntPtr.Zero, dialogHandle, dialogClassName, null);
                 SendMessage(dialogHandle, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+                dialogHandle = nextHandle;
             }
 
             // WM_CLOSE is sent synchronously, but the pause gives the window time to disappear
