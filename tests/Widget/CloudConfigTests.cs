@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
 using WelraVik.application.Common.Queries;
@@ -37,9 +38,13 @@ namespace Tests.Widget
         }
 
         [Fact]
-        public async Task AnUnreadableConfigIsAFailureAndAnEmptyOneIsEmpty()
+        public async Task AMissingOrUnreadableConfigIsAFailureAndAnEmptyOneIsEmpty()
         {
             var query = GetFullCloudConfigFromFileQuery.Instance;
+            var reading = Stopwatch.StartNew();
+            Assert.True((await query.Get(7, "missing")).IsFailed);
+            Assert.True(reading.Elapsed < TimeSpan.FromSeconds(2));
+
             var file = Path.Combine(SettingsHelper.SettingsDirectory, "7_broken_config.json");
             Directory.CreateDirectory(SettingsHelper.SettingsDirectory);
             await Write(file, "{not json");

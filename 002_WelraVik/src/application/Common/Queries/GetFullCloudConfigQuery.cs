@@ -224,7 +224,7 @@ namespace WelraVik.application.Common.Queries
                         return JObject.Parse(text).ToResult();
                     }
                 }
-                catch (IOException)
+                catch (IOException ex) when (!(ex is FileNotFoundException || ex is DirectoryNotFoundException))
                 {
                     await Task.Delay(500);
                 }
