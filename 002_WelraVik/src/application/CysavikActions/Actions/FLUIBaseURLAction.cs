@@ -47,7 +47,7 @@ namespace WelraVik.application.CysavikActions.Actions
             // Location header instead of having the client follow it.
             _mhttpClientHandler = httpClientHandler ?? new HttpClientHandler { AllowAutoRedirect = false };
             // A configured proxy is applied to whichever handler is used, including one passed in
-            // by the caller.
+            // by the caller; a handler that has already sent requests keeps its existing settings.
             string proxyUri = UCUtils.GetProxyURI();
             if (!string.IsNullOrEmpty(proxyUri))
             {
@@ -61,8 +61,15 @@ namespace WelraVik.application.CysavikActions.Actions
                 {
                     webProxy.Credentials = new System.Net.NetworkCredential(credentials.Username, credentials.Password);
                 }
-                _mhttpClientHandler.Proxy = webProxy;
-                _mhttpClientHandler.UseProxy = true;
+                try
+                {
+                    _mhttpClientHandler.Proxy = webProxy;
+                    _mhttpClientHandler.UseProxy = true;
+                }
+                catch (InvalidOperationException)
+                {
+                    // The handler has already started; its properties can no longer be changed.
+                }
             }
         }
 
