@@ -168,9 +168,9 @@ namespace WelraVik.application.CysavikActions.Adapters
             string referenceId = "";
             if (item.ReferenceId != null)
             {
-                // Unlike the other fields, the result is not type-checked here, so the expression
-                // must evaluate to a non-null value.
-                referenceId = _mEngine.Eval(item.ReferenceId).ToString();
+                // Unlike the other fields, the result is not type-checked here; a null result
+                // leaves the id empty.
+                referenceId = _mEngine.Eval(item.ReferenceId)?.ToString() ?? "";
             }
 
             // Only browser actions close the pop-up panel after being chosen.
