@@ -46,9 +46,9 @@ public class SelectionInfoCustomRenderer : IFileLevelUICustomRenderer
 		string title = Resources.CysavikActionsHeader_Title;
 		// One item shows its file name and any other count, including zero, uses the
 		// multiple-items format, e.g. 3 selected gives the format filled with 3.
-		string fileNames = args.Count == 1
+		string fileNames = args?.Count == 1
 			? Path.GetFileName(args[0].Path)
-			: string.Format(Resources.CysavikActionsHeader_MultipleItems_Format, args.Count);
+			: string.Format(Resources.CysavikActionsHeader_MultipleItems_Format, args?.Count ?? 0);
 
 		return new SelectionInfoHeaderViewModel(title, fileNames);
 	}
