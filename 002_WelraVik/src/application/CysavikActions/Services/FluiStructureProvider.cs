@@ -158,6 +158,7 @@ namespace WelraVik.application.CysavikActions.Services
 		public async Task<Result<FileLevelUIStructure>> Get(string userName, string domain)
 		{
 			var key = Tuple.Create(userName, domain);
+			Task<Result<FileLevelUIStructure>> current;
 			await _mSemaphore.WaitAsync();
 			try
 			{
@@ -165,8 +166,9 @@ namespace WelraVik.application.CysavikActions.Services
 				// changed after a finished load is read again.
 				if (!_mGetTasks.TryGetValue(key, out var task) || task == null || task.IsCompleted)
 				{
-					_mGetTasks[key] = GetInternal(userName, domain);
+					_mGetTasks[key] = task = GetInternal(userName, domain);
 				}
+				current = task;
 			}
 			finally
 			{
@@ -174,7 +176,7 @@ namespace WelraVik.application.CysavikActions.Services
 			}
 
 			// Awaited outside the semaphore so a slow read does not block other keys.
-			return await _mGetTasks[key];
+			return await current;
 		}
 
 		protected virtual void Dispose(bool disposing) { 
