@@ -50,14 +50,14 @@ namespace WelraVik.application.Drives.Configurations.CollaborationMode.ViewModel
             // list and resets the backup.
             _mCache.DataChanged += Cache_DataChanged;
             AvailableIntegrations = new List<IntegrationInConfigurationViewModelBase>();
-            // Reading Initialization starts a new Initialize run every time, because the property
-            // calls the method. The returned task is not awaited here.
-            var __ = Initialization;
+            // The first load is kept as the Initialization task. The returned task is not awaited
+            // here.
+            _mInitialization = Initialize();
         }
 
         private void Cache_DataChanged(object sender, EventArgs e)
         {
-            var _ = Initialization;
+            var _ = Initialize();
         }
 
         private IReadOnlyCollection<CollaborationApplicationSettingViewModelBase> _mCollaborationApplications;
@@ -80,10 +80,11 @@ namespace WelraVik.application.Drives.Configurations.CollaborationMode.ViewModel
         }
 
         public override bool ShowNoApplicationsAvailable => CollaborationApplications.Count == 0;
+        private Task _mInitialization;
         /// <summary>
-        /// This is not cached, so every read starts another load.
+        /// Returns the task of the first load, so every read awaits the same load.
         /// </summary>
-        public Task Initialization => Initialize();
+        public Task Initialization => _mInitialization;
         public bool IsChanged
         {
             get
