@@ -45,6 +45,18 @@ namespace Tests.Drives
         }
 
         [Fact]
+        public async Task ReconnectingADriveWhoseSmartCacheIsDisconnectedOnlyConnectsIt()
+        {
+            var drive = new Drive { DriveId = "d1", ConnectionState = DriveConnectionState.SmartCacheDisconnected };
+
+            var core = CorePipeTests.Core.Answer("{\"ReturnCode\":0,\"Data\":{\"statusCode\":\"SUCCESS\"}}");
+            var result = await Facade(new SignIn(false)).Reconnect(new ReconnectParametersDTO(drive));
+
+            Assert.StartsWith("{\"cmd\":\"connectDrive\"", await core);
+            Assert.True(result.IsSuccess);
+        }
+
+        [Fact]
         public async Task ActionsADrivesStateOrTheUserRefusesReachNoCore()
         {
             var boxes = new MessageBoxes(false);
@@ -57,6 +69,9 @@ namespace Tests.Drives
             Assert.IsType<DriveIsNotConnectedError>((await facade.Disconnect(new DisconnectParametersDTO(Drive(DriveConnectionState.NotConnected)))).Errors.Single());
             Assert.IsType<UserCanceledOperationError>((await facade.Disconnect(new DisconnectParametersDTO(Drive(DriveConnectionState.Connected)))).Errors.Single());
             Assert.IsType<ApplicationIsOfflineError>((await facade.Remove(new RemoveParametersDTO(Drive(DriveConnectionState.Connected)))).Errors.Single());
+            // A smart cache dialog closed without an answer cancels.
+            Assert.IsType<UserCanceledOperationError>((await Facade(new SignIn(false), new MessageBoxes(new object[] { null }))
+                .DisableSmartCache(new DisableSmartCacheParametersDTO(Drive(DriveConnectionState.SmartCacheConnected)))).Errors.Single());
             Assert.Equal(new[] { typeof(DisconnectDriveWithFilesInActiveSyncWidgetMessageBoxViewModel) }, boxes.Asked);
         }
 
@@ -86,16 +101,16 @@ namespace Tests.Drives
 
         private class MessageBoxes : IWidgetMessageFacade
         {
-            private readonly Queue<bool> _mAnswers;
+            private readonly Queue<object> _mAnswers;
 
-            public MessageBoxes(params bool[] answers) => _mAnswers = new Queue<bool>(answers);
+            public MessageBoxes(params object[] answers) => _mAnswers = new Queue<object>(answers);
 
             public List<Type> Asked { get; } = new List<Type>();
 
             public Task<TResult> ShowMessageBox<TViewModel, TResult>(TViewModel viewModel) where TViewModel : IWidgetMessageRequestClose<TResult>
             {
                 Asked.Add(typeof(TViewModel));
-                return Task.FromResult((TResult)(object)_mAnswers.Dequeue());
+                return Task.FromResult((TResult)_mAnswers.Dequeue());
             }
         }
 

@@ -520,6 +520,7 @@ namespace WelraVik.application.Drives
             // be disconnected first. Otherwise the method goes straight to Connect.
             if (drive.ConnectionState != DriveConnectionState.NotConnected &&
                 drive.ConnectionState != DriveConnectionState.MassConfigurationDriveDisconnected &&
+                drive.ConnectionState != DriveConnectionState.SmartCacheDisconnected &&
                 drive.DriveStatus != DriveStatus.Disconnecting &&
                 drive.DriveStatus != DriveStatus.Removing)
             {
@@ -634,8 +635,8 @@ namespace WelraVik.application.Drives
                     ScdaResult?
                 >(new DisableSmartCacheWidgetMessageBoxViewModel(drive.Domain));
 
-                // Only an explicit "no" from the dialog cancels.
-                if (shouldDisableSCDA is { WidgetMessageResult: false })
+                // A dialog closed without a result, or an explicit "no", cancels.
+                if (shouldDisableSCDA == null || shouldDisableSCDA is { WidgetMessageResult: false })
                 {
                     LogEventHelper.LogEvent("SCDA", "disablement_aborted", null, new JObject(
                         new JProperty("username", drive.Username),
