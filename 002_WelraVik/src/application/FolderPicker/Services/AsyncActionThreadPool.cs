@@ -43,7 +43,14 @@ namespace WelraVik.application.FolderPicker.Services
                 }
 
                 // Runs outside the lock so a slow action does not block other workers or PushWork.
-                action();
+                try
+                {
+                    action();
+                }
+                catch (Exception)
+                {
+                    // A failing action must not end the worker thread.
+                }
             }
         }
 
