@@ -247,8 +247,8 @@ namespace WelraVik.application.Home.ViewModels
                 if (string.IsNullOrEmpty(MountPoint)) {
                     return RemotePath;
                 }
-                // Replace removes every occurrence of the mount point, not only a leading prefix.
-                return RemotePath.Replace(this.MountPoint, "");
+                // Only a leading occurrence of the mount point is removed.
+                return RemotePath.StartsWith(MountPoint, StringComparison.Ordinal) ? RemotePath.Substring(MountPoint.Length) : RemotePath;
             }
         }
 

@@ -159,8 +159,8 @@ namespace WelraVik.application.Home.ViewModels.SearchResults
         {
             get
             {
-                // Replace removes every occurrence of the mount point, not just a leading one.
-                var newPath = !string.IsNullOrEmpty(_mMountPoint) ? _mRemotePath.Replace(_mMountPoint, "") : _mRemotePath;
+                // Only a leading occurrence of the mount point is removed.
+                var newPath = !string.IsNullOrEmpty(_mMountPoint) && _mRemotePath.StartsWith(_mMountPoint, StringComparison.Ordinal) ? _mRemotePath.Substring(_mMountPoint.Length) : _mRemotePath;
                 if (string.IsNullOrEmpty(newPath))
                 {
                     return "/";
