@@ -365,18 +365,19 @@ namespace WelraVik.application.Home.ViewModels {
 
         private async void ExecuteNextPageCommand(object obj)
         {
-            if (SelectedDriveItem == null)
+            var selectedDriveItem = SelectedDriveItem;
+            if (selectedDriveItem == null)
             {
                 return;
             }
             // Waits up to one second, off the UI thread, for any status update on this drive to
             // finish. After the timeout it carries on anyway, so a stuck handle delays paging but
             // does not block it.
-            await Task.Run(() => SelectedDriveItem.UpdatingStatusWaitHandle.WaitOne(1000));
+            await Task.Run(() => selectedDriveItem.UpdatingStatusWaitHandle.WaitOne(1000));
             // Searching is the per-drive lock shared by search and paging. Only the caller that
             // flips it from false to true may run, so a second click while a page is loading does
             // nothing.
-            if (!SelectedDriveItem.Searching.FalseToTrue())
+            if (!selectedDriveItem.Searching.FalseToTrue())
             {
                 // Don't launch another search
                 return;
@@ -387,9 +388,9 @@ namespace WelraVik.application.Home.ViewModels {
             {
                 // The finally block below is never reached on this path, so the Searching flag
                 // taken above has to be released here. Otherwise the drive stays locked for good.
-                SelectedDriveItem.ShowNextPageFailed = true;
-                SelectedDriveItem.ShowSearchFailed = false;
-                SelectedDriveItem.Searching.Value = false;
+                selectedDriveItem.ShowNextPageFailed = true;
+                selectedDriveItem.ShowSearchFailed = false;
+                selectedDriveItem.Searching.Value = false;
             }
             else
             {
@@ -397,19 +398,19 @@ namespace WelraVik.application.Home.ViewModels {
                 {
                     // SearchFinished is reset before the work starts and set again in finally.
                     // Anyone waiting on it blocks only while a page is actually loading.
-                    SelectedDriveItem.SearchFinished.Reset();
-                    SelectedDriveItem.ShowContinueWaiting = true;
-                    await SelectedDriveItem.ContinueSearch();
+                    selectedDriveItem.SearchFinished.Reset();
+                    selectedDriveItem.ShowContinueWaiting = true;
+                    await selectedDriveItem.ContinueSearch();
 
                 }
                 finally 
                 {
-                    SelectedDriveItem.ShowContinueWaiting = false;
-                    SelectedDriveItem.Searching.Value = false;
+                    selectedDriveItem.ShowContinueWaiting = false;
+                    selectedDriveItem.Searching.Value = false;
                     // Paging sets the status handle on exit, so the next paging call's one-second
                     // wait returns at once.
-                    SelectedDriveItem.UpdatingStatusWaitHandle.Set();
-                    SelectedDriveItem.SearchFinished.Set();
+                    selectedDriveItem.UpdatingStatusWaitHandle.Set();
+                    selectedDriveItem.SearchFinished.Set();
                 }
             }
         }
