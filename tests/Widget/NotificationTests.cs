@@ -58,6 +58,12 @@ namespace Tests.Widget
             provider.OnBadNetworkOccured(new BadNetworkOccuredDTO(WarningState.Begin));
             Assert.Equal(NotificationType.Warning, facade.Notification.Type);
 
+            // A warning that begins again while the stable banner is up stays after its time.
+            provider.OnBadNetworkOccured(new BadNetworkOccuredDTO(WarningState.End));
+            provider.OnBadNetworkOccured(new BadNetworkOccuredDTO(WarningState.Begin));
+            await Task.Delay(600);
+            Assert.Equal(NotificationType.Warning, facade.Notification.Type);
+
             provider.OnBadNetworkOccured(new BadNetworkOccuredDTO(WarningState.End));
             Assert.Equal(NotificationType.Success, facade.Notification.Type);
             await Task.Delay(600);

@@ -45,7 +45,8 @@ namespace WelraVik.application.Notifications.NotificationProviders
 
         private void OnStableNetworkNotificationVisibilityElapsed(object sender, ElapsedEventArgs e)
         {
-            Notification = null;
+            if (Notification == _mStableNetworkRestoredNotification)
+                Notification = null;
         }
 
         public Notification Notification
@@ -79,6 +80,7 @@ namespace WelraVik.application.Notifications.NotificationProviders
             {
                 case WarningState.Begin:
                 case WarningState.On:
+                    _mStableNetworkRestoredNotificationVisibilityTimer.Stop();
                     return _mBadNetworkOccuredNotification;
                 case WarningState.Off:
                 case WarningState.End:
