@@ -103,14 +103,25 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.ManageDrives
         }
 
         /// <summary>
-        /// Only a DriveStatus change re-raises DriveStateText. A change to ConnectionState alone
-        /// does not notify the flags that depend on it.
+        /// A DriveStatus or ConnectionState change re-raises DriveStateText and the flags that
+        /// depend on them.
         /// </summary>
         private void Drive_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "DriveStatus")
+            if (e.PropertyName == "DriveStatus" || e.PropertyName == "ConnectionState")
             {
                 OnPropertyChanged(nameof(DriveStateText));
+                OnPropertyChanged(nameof(IsDriveConnected));
+                OnPropertyChanged(nameof(IsSmartCacheConnected));
+                OnPropertyChanged(nameof(ShowGrayABCIcon));
+                OnPropertyChanged(nameof(ShowAdvancedOption));
+                OnPropertyChanged(nameof(ShowDisconnectOption));
+                OnPropertyChanged(nameof(ShowConnectedOption));
+                OnPropertyChanged(nameof(ConnectionState));
+                OnPropertyChanged(nameof(ShowDisableSmartCacheOption));
+                OnPropertyChanged(nameof(ShowEnableSmartCacheOption));
+                OnPropertyChanged(nameof(ShowClearCacheOption));
+                OnPropertyChanged(nameof(TurboToolTipText));
             }
         }
 
@@ -284,7 +295,8 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.ManageDrives
             // A smart cache drive has to go through RemoveSCDA, and every other drive through
             // Remove.
             Result result = new Result();
-            if (IsSmartCacheConnected)
+            if (IsSmartCacheConnected
+                || _mDrive.ConnectionState == DriveConnectionState.SmartCacheDisconnected)
             {
                 result = await _mDriveFacade.RemoveSCDA(new RemoveParametersDTO(_mDrive));
             }
