@@ -130,10 +130,10 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.ManageDrives
 		}
 
 		/// <summary>
-		/// Drives is null until the first load finishes, and Any() would throw if this were read
+		/// Drives is null until the first load finishes, and the no-drives state is not shown
 		/// before then.
 		/// </summary>
-		public override bool ShowNoDrives => !Drives.Any();
+		public override bool ShowNoDrives => Drives != null && !Drives.Any();
 
 		public override bool AllowUsersToManageDrives => UCUtils.GetAllowUsersToManageDrivesFlag();
 
