@@ -39,18 +39,25 @@ namespace WelraVik.application.UIMessages.Posters
             {
                 var viewModel = new YesNoDialogViewModel(title, message);
                 // The async lambda becomes an async void delegate, so Invoke returns at the first
-                // await and exceptions from resolving the path are not caught by the surrounding
-                // try.
+                // await; the lambda's own try catches what resolving the path throws.
                 _mDispatcher.Invoke(async () =>
                 {
-                    // A dialog closed without an answer gives null and counts as no.
-                    var subscribe = _mDialogService.ShowDialog(viewModel) == true;
-                    await WELNOVELCommands.ResolveStashedPath(new StashedPathAction
+                    try
                     {
-                        DriveId = postUIMessageEventData.Context["driveId"],
-                        Path = postUIMessageEventData.Context["path"],
-                        Subscribe = subscribe
-                    });
+                        // A dialog closed without an answer gives null and counts as no.
+                        var subscribe = _mDialogService.ShowDialog(viewModel) == true;
+                        await WELNOVELCommands.ResolveStashedPath(new StashedPathAction
+                        {
+                            DriveId = postUIMessageEventData.Context["driveId"],
+                            Path = postUIMessageEventData.Context["path"],
+                            Subscribe = subscribe
+                        });
+                    }
+                    catch (Exception e)
+                    {
+                        _mLogger.Warn(
+                            $"{LogHelper.CallerMemberName()}: Failed to show message dialog or to handle WELNOVEL command: {e}");
+                    }
                 });
             }
             catch (Exception e)
