@@ -62,14 +62,14 @@ namespace WelraVik.Utils
         /// the drive that actually owns it in local state. Paths whose "owning drive" is not in the set
         /// of queried drives (i.e. genuine foreign locks) are not returned by any query call anyway.
         /// DriveIds covered by a query call that succeeded are reported via the second set.
-        public static async Task<(Dictionary<string, List<ManuallyLockedFile>> byOwner, HashSet<string> failedDriveIds)> ResolveLocksByOwner(
+        public static async Task<(Dictionary<string, List<ManuallyLockedFile>> byOwner, HashSet<string> refreshedDriveIds)> ResolveLocksByOwner(
             IEnumerable<Drive> drives,
             IGetManuallyLockedFilesQuery query,
             Action<Drive, string> onQueryFailed = null)
         {
             var byOwnerDriveId = new Dictionary<string, List<ManuallyLockedFile>>();
             var claimed = new HashSet<(string driveId, string path)>();
-            var failed = new HashSet<string>();
+            var refreshed = new HashSet<string>();
 
             // One group per (domain, username) pair. Drives in different groups never claim each
             // other's files.
@@ -87,9 +87,8 @@ namespace WelraVik.Utils
 
                     foreach (var coveredDrive in coveredDrives)
                     {
-                        // Despite its name, this set receives the DriveIds covered by a successful
-                        // query. Failed queries add nothing.
-                        failed.Add(coveredDrive.DriveId);
+                        // Failed queries add nothing.
+                        refreshed.Add(coveredDrive.DriveId);
                     }
 
                     foreach (var file in result.Value)
@@ -113,7 +112,7 @@ namespace WelraVik.Utils
                 }
             }
 
-            return (byOwnerDriveId, failed);
+            return (byOwnerDriveId, refreshed);
         }
 
         /// Given the query results for one drive, returns the subset the UI prompt should surface.

@@ -188,7 +188,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages.UploadPageTab
 
                 var lockedFiles = new List<ManuallyLockedFileItemVM>();
 
-                var (locksByOwner, failedOwnerIds) = await ManualLockGrouping.ResolveLocksByOwner(
+                var (locksByOwner, refreshedOwnerIds) = await ManualLockGrouping.ResolveLocksByOwner(
                     drives,
                     _mGetManuallyLockedFilesWELNOVELQuery,
                     onQueryFailed: (queryDrive, error) =>
@@ -217,7 +217,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages.UploadPageTab
 
                 foreach (var kvp in existingByDrive)
                 {
-                    if (drivesSnapshotIds.Contains(kvp.Key) && !failedOwnerIds.Contains(kvp.Key))
+                    if (drivesSnapshotIds.Contains(kvp.Key) && !refreshedOwnerIds.Contains(kvp.Key))
                     {
                         lockedFiles.AddRange(kvp.Value);
                     }
