@@ -25,11 +25,7 @@ namespace WelraVik.application.UIMessages
         private readonly int AGGREGATION_LIMIT = 5;
         private readonly int MILLISECONDS_WAIT_FOR_MESSAGES = 1000;
         private readonly int MILLISECONDS_LONG_WAIT_FOR_MESSAGES = 20000;
-        /// <summary>
-        /// Despite its name, this is the quiet period for first-only and short distinct-only keys,
-        /// not for newest-only.
-        /// </summary>
-        private readonly int MILLISECONDS_WAIT_FOR_MESSAGES_NEWEST_ONLY = 3000;
+        private readonly int MILLISECONDS_WAIT_FOR_FIRST_OR_DISTINCT_MESSAGES = 3000;
         private readonly IMessagePoster _mDefaultToastNotificationPoster;
         private readonly IMessagePoster _mDefaultDialogMessagePoster;
         private readonly IDictionary<MessageType, IMessagePoster> _mSpecificPosters;
@@ -149,7 +145,7 @@ namespace WelraVik.application.UIMessages
                             _mMessageFirstOnly.Add(key);
                             var timer = new Timer
                             {
-                                Interval = MILLISECONDS_WAIT_FOR_MESSAGES_NEWEST_ONLY,
+                                Interval = MILLISECONDS_WAIT_FOR_FIRST_OR_DISTINCT_MESSAGES,
                                 AutoReset = false,
                                 Enabled = true
                             };
@@ -221,7 +217,7 @@ namespace WelraVik.application.UIMessages
                     // Long wait keeps a key tracked for 20 seconds of quiet; otherwise 3 seconds.
                     var interval = longWait
                         ? MILLISECONDS_LONG_WAIT_FOR_MESSAGES
-                        : MILLISECONDS_WAIT_FOR_MESSAGES_NEWEST_ONLY;
+                        : MILLISECONDS_WAIT_FOR_FIRST_OR_DISTINCT_MESSAGES;
                     var timer = new Timer
                     {
                         Interval = interval,
