@@ -71,10 +71,10 @@ namespace WelraVik.IPC
                                 // reads, so chunks are appended until the message is complete.
                                 do
                                 {
-                                    int num = pipeStream.Read(inBuffer, 0, inBuffer.Length);
-                                    if (num > 0)
+                                    int bytesRead = pipeStream.Read(inBuffer, 0, inBuffer.Length);
+                                    if (bytesRead > 0)
                                     {
-                                        input.Write(inBuffer, 0, num);
+                                        input.Write(inBuffer, 0, bytesRead);
                                         continue;
                                     }
                                     Logger.Warn(LogHelper.CallerMemberName() + ": Pipe closed mid-message (received 0 bytes)");
