@@ -61,7 +61,7 @@ namespace WelraVik.ShellUtils
 				{
 					var lastError = Marshal.GetLastWin32Error();
 					_mLogger.Error(string.Format("{0} - ShellExecute failed with code {1} and GetLastError {2} for path: \"{3}\"",
-						LogHelper.GetMethodName(), (int)result, (int)lastError, path));
+						LogHelper.GetMethodName(), (int)result, lastError, path));
 				}
 			}
 			catch(Exception ex)

@@ -198,8 +198,8 @@ namespace WelraVik.Utils
             try
             {
                 int size = 128;
-                ThumbCache.ThumbnailOptions opts = (ThumbCache.ThumbnailOptions)
-                    (ThumbCache.ThumbnailOptions.ThumbnailOnly | ThumbCache.ThumbnailOptions.CropToSquare | ThumbCache.ThumbnailOptions.ScaleUp);
+                ThumbCache.ThumbnailOptions opts =
+                    ThumbCache.ThumbnailOptions.ThumbnailOnly | ThumbCache.ThumbnailOptions.CropToSquare | ThumbCache.ThumbnailOptions.ScaleUp;
                 using (Bitmap thumb = ThumbCache.ThumbnailGenerator.GetThumbnail(path, size, size, opts))
                 {
                     BitmapImage imgSrc = ThumbCache.ThumbnailGenerator.ToBitmapImage(thumb);
@@ -239,11 +239,11 @@ namespace WelraVik.Utils
         {
             // The lambda runs on LoadTemplateThumbnailScheduler, so the caller returns before the
             // icon is loaded.
-            Task.Factory.StartNew((Action)(() => 
+            Task.Factory.StartNew(() => 
             {
                 // This code will not run synchronously!!! It will be scheduled to run in a specific context!!!
                 LoadTemplateThumbnailForUi(fileName, callback);
-            }), CancellationToken.None, TaskCreationOptions.RunContinuationsAsynchronously, LoadTemplateThumbnailScheduler);
+            }, CancellationToken.None, TaskCreationOptions.RunContinuationsAsynchronously, LoadTemplateThumbnailScheduler);
         }
 
         private static void LoadTemplateThumbnailForUi(string fileName, FileSystemUtils.SetImageSource del)

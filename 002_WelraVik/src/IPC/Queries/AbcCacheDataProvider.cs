@@ -55,7 +55,7 @@ namespace WelraVik.IPC.Queries
                 if (result.IsFailed)
                 {
                     _logger.Warn($"Could not get cache stats for {drive.Username}@{drive.ActualCysavikDomain}: {result}");
-                    return (Drive: drive, CacheStats: (AbcCacheStats)null);
+                    return (Drive: drive, CacheStats: null);
                 }
                 return (Drive: drive, CacheStats: result.Value);
             });

@@ -197,7 +197,7 @@ namespace WelraVik.application.AbcUnsupportedFeature
                 {
                     // Only a not-connected failure is shown to the user as a warning; every
                     // failure is logged.
-                    if (((ResultBase)result).HasError<DriveIsNotConnectedError>())
+                    if (result.HasError<DriveIsNotConnectedError>())
                     {
                         _mShowActionMessageCommand.Show(Resources.RemoveDriveAppIsInOfflineModeError_Text, ActionMessageType.Warning);
                     }

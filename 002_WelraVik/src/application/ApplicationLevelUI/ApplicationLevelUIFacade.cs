@@ -42,8 +42,7 @@ public class ApplicationLevelUIFacade : IApplicationLevelUIFacade
 		{
 			// Window state may only be read on the UI thread; with no application or dispatcher
 			// the null result becomes false.
-			bool? num = System.Windows.Application.Current?.Dispatcher?.Invoke((System.Func<bool>)(() => _mApplicationLevelUIWindow?.IsActive == true && _mApplicationLevelUIWindow?.WindowState != System.Windows.WindowState.Minimized));
-			return num.GetValueOrDefault();
+			return System.Windows.Application.Current?.Dispatcher?.Invoke(() => _mApplicationLevelUIWindow?.IsActive == true && _mApplicationLevelUIWindow?.WindowState != System.Windows.WindowState.Minimized) ?? false;
 		}
 	}
 

@@ -171,17 +171,17 @@ namespace WelraVik.application.PreviewLevelUi
 		/// </summary>
 		private void OnMainFrameLoadStarted(object sender, EventArgs e)
 		{
-			_mDispatcher.BeginInvoke((Action)(() =>
+			_mDispatcher.BeginInvoke(() =>
 			{
 				_mLoadGeneration++;
 				_mPageReady = false;
 				_mLatestDelivered = false;
-			}));
+			});
 		}
 
 		private void OnMainFrameLoadEnded(object sender, EventArgs e)
 		{
-			_mDispatcher.BeginInvoke((Action)(async () =>
+			_mDispatcher.BeginInvoke(async () =>
 			{
 				// The generation taken before the delay lets a reload during the wait cancel this
 				// fallback.
@@ -194,7 +194,7 @@ namespace WelraVik.application.PreviewLevelUi
 
 				_mLogger.Debug("No ready signal from the page; sending the message after the load finished");
 				OnPageReady();
-			}));
+			});
 		}
 
 		private void OnPageMessageReceived(object payload)
@@ -224,7 +224,7 @@ namespace WelraVik.application.PreviewLevelUi
 			_mLogger.Debug("Page signalled ready");
 			// Ready handling is moved to the dispatcher, since the host may raise this event on
 			// another thread.
-			_mDispatcher.BeginInvoke((Action)OnPageReady);
+			_mDispatcher.BeginInvoke(OnPageReady);
 		}
 
 		private void OnPageReady()

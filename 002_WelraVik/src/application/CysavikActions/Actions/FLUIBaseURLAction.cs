@@ -250,7 +250,7 @@ namespace WelraVik.application.CysavikActions.Actions
             if (value is FileLevelUIMapContextObject map)
             {
                 return map.ToDictionary().ToDictionary(
-                    m => (string)m.Key,
+                    m => m.Key,
                     m => ConvertToSerializable(m.Value));
             }
 

@@ -340,7 +340,7 @@ namespace WelraVik.application.CysavikActions.Model
 
         case JTokenType.Array:
           // Each array element is read recursively, so nested arrays become nested lists.
-          return item.Children().Select(o => (object)ReadJson(o.CreateReader(), typeof(object), null, serializer)).ToList();
+          return item.Children().Select(o => ReadJson(o.CreateReader(), typeof(object), null, serializer)).ToList();
 
         case JTokenType.Object:
           // An object must deserialize as an expression node; unlike actions, a bad one aborts

@@ -102,7 +102,7 @@ namespace WelraVik.application.Home.ViewModels
             try
             {
                 JObject jObj = JObject.Parse(parameters);
-                var driveID = ((JToken)jObj["Data"]["driveID"]).ToString();
+                var driveID = jObj["Data"]["driveID"].ToString();
 
                 // InitData runs on the UI thread because it changes the bound collection. Invoke
                 // returns when the async lambda reaches its first await, not when loading
@@ -635,7 +635,7 @@ namespace WelraVik.application.Home.ViewModels
                             AccessedTimeStamp = DateTime.MinValue,
                             FileSize = item.FileSize,
                             UploadedBytes = item.TransferredBytes,
-                            PercentComplete = item.FileSize > 0 ? ((double)item.TransferredBytes / (double)item.FileSize) : 0.0
+                            PercentComplete = item.FileSize > 0 ? ((double)item.TransferredBytes / item.FileSize) : 0.0
                         };
                         uploadingItems.Add(uploadingItem);
                     }

@@ -104,7 +104,7 @@ namespace WelraVik.application.MediaInfo.Native
                     long seekTo = MediaInfoNativeMethods.OpenBufferContinueGoToGet(_handle);
                     // -1 means the parser wants no seek; any other value is the absolute offset it
                     // wants to read from next.
-                    if (seekTo != unchecked((long)-1))
+                    if (seekTo != -1)
                     {
                         if (!stream.CanSeek)
                         {
@@ -181,7 +181,7 @@ namespace WelraVik.application.MediaInfo.Native
                     }
 
                     long seekTo = MediaInfoNativeMethods.OpenBufferContinueGoToGet(_handle);
-                    if (seekTo != unchecked((long)-1))
+                    if (seekTo != -1)
                     {
                         if (!stream.CanSeek)
                         {

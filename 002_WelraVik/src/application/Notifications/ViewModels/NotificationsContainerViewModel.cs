@@ -50,7 +50,7 @@ namespace WelraVik.application.Notifications.ViewModels
             {
                 // A result that is not an IReadOnlyCollection of Drive becomes null and counts as
                 // no drives.
-                var drives = await _getConnectedDrivesQuery.Get() as IReadOnlyCollection<Drive>;
+                var drives = await _getConnectedDrivesQuery.Get();
                 HasAnyDrives = drives != null && drives.Any(d => d.Mounted);
             }
             catch (Exception ex)

@@ -253,7 +253,7 @@ namespace WelraVik.application.ApplicationLevelUI.ViewModels.Pages.UploadPageTab
 
         private void ExecuteAboutFileLockingCommand(object obj)
         {
-            ((IStartProcess) new StartProcessSystemDiagnostics()).StartProcess(_mAboutFileLockingUrl);
+            new StartProcessSystemDiagnostics().StartProcess(_mAboutFileLockingUrl);
         }
 
         private async void ExecuteUnlockAllCommand(object obj)
