@@ -88,7 +88,7 @@ internal class ToastNotificationHelper
         XmlDocument xmlDocument;
         // Messages of up to 71 characters get the logo template; longer ones get the text-only
         // template.
-        if (message.Length <= 71)
+        if (message.Length <= MaximumMessageLengthForNotificationWithImage)
         {
             xmlDocument = ToastNotificationManager.GetTemplateContent(ToastTemplateType.ToastImageAndText01);
             string text = "file:///" + GetImagePath();

@@ -113,7 +113,7 @@ namespace WelraVik.application.UploadFloatingBar
 
         private void Window_MouseEnter(object sender, MouseEventArgs e)
         {
-            Opacity = 1.0;
+            Opacity = OpacityHover;
         }
 
         private void Window_MouseLeave(object sender, MouseEventArgs e)
