@@ -111,7 +111,7 @@ namespace WelraVik.IPC.Queries
                     JsonConvert.DeserializeObject<WELNOVELCommands.WELNOVELCommandReturn<List<LocalFeatureFlags>>>(response.ToString());
 
 
-                // INTEG-22616 Agent sends empty data (flags) initially.  
+                // Agent sends empty data (flags) initially.  
                 if (result?.Data != null)
                 {
                     // Cache the result and return it

@@ -42,7 +42,7 @@ namespace WelraVik.IPC.Queries
 
                 if (!response.IsSuccess())
                 {
-                    // INTEG-26728 Obfuscating query parameters in getting-local-file-state IPC commands
+                    // Obfuscating query parameters in getting-local-file-state IPC commands
                     var errorMessage = "Failed to retreive data from querySCDADrive command.";
                     _mLogger.Error(errorMessage);
                     return Result.Fail(errorMessage);
@@ -56,7 +56,7 @@ namespace WelraVik.IPC.Queries
                 // apart in the logs.
                 if (ret == null)
                 {
-                    // INTEG-26728 Obfuscating query parameters in getting-local-file-state IPC commands
+                    // Obfuscating query parameters in getting-local-file-state IPC commands
                     var errorMessage = "Received empty response from querySCDADrive command.";
                     _mLogger.Error(errorMessage);
                     return Result.Fail(errorMessage);

@@ -354,7 +354,7 @@ namespace WelraVik.application.AdvancedView.ViewModels
                 catch (Exception ex)
                 {
                     // Unknown exception. We log it and retry attempt.
-                    // FDC-16143. Log information about what windows keep the clipboard open.
+                    // Log information about what windows keep the clipboard open.
                     LogHelper.GetLogger("TurboAdvancedViewVM").Warn($"{LogHelper.GetMethodName()}\n{ex}\n\nThe problem:\n{GetOpenClipboardWindowText()}");
                 }
 
