@@ -70,6 +70,16 @@ namespace Tests.Ipc
         }
 
         [Fact]
+        public async Task SubscribingAFolderFailsWhenCoreRepliesWithAnErrorCode()
+        {
+            var core = Core.Answer("{\"ReturnCode\":0,\"Data\":{\"errorCode\":\"1\"}}");
+            var result = await new SyncOfflineFoldersWELNOVELCommand().Execute("d1", "X:\\a");
+
+            Assert.Equal("{\"cmd\":\"subscribeOfflineFolders\",\"params\":[{\"driveId\":\"d1\",\"path\":\"X:\\\\a\"}]}", await core);
+            Assert.True(result.IsFailed);
+        }
+
+        [Fact]
         public async Task TheDrivesChangedEventEmptiesTheConnectedDrivesCache()
         {
             var query = GetConnectedDrivesWELNOVELQuery.Instance;

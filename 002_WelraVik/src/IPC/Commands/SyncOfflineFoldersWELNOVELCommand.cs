@@ -25,10 +25,11 @@ internal class SyncOfflineFoldersWELNOVELCommand :
     {
         var parameters = JArray.FromObject(subscribe.Folders);
 
-        // The base call's response text is discarded here; only success or failure is passed on.
+        // The base call's response text is discarded here; only success or failure, including an
+        // error code in the reply, is passed on.
         var result = await Execute(CommandName, parameters);
 
-        if (result.IsFailed)
+        if (result.IsFailed || HasError(result.Value, out _))
         {
             return Result.Fail("Executing command 'subscribeOfflineFolders' failed");
         }
