@@ -313,15 +313,15 @@ namespace WelraVik.application.Home.ViewModels
 
         private async void ExecuteShareFileCommand(object obj)
         {
+            // Only one share can run per item at a time. A second click while one is in progress
+            // returns at once and leaves the flag to the share that set it.
+            if (!_mInRecentsCommand.FalseToTrue())
+            {
+                return;
+            }
+
             try
             {
-                // Only one share can run per item at a time. A second click while one is in
-                // progress returns at once.
-                if (!_mInRecentsCommand.FalseToTrue())
-                {
-                    return;
-                }
-
                 LogEventHelper.LogRecentsClickedEvent(DriveId, "share", ItemIndex);
                 await _mShareLinkCommand.Execute(this.DriveId, this.FullRemotePath);
                 // The flag stays set for a further 500 ms after the share finishes, so a quick
