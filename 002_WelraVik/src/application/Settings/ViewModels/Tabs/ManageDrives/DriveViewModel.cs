@@ -22,7 +22,7 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.ManageDrives
     /// One row in the mapped drives list. Its visibility flags are derived from the Drive model's
     /// connection state and deployment settings.
     /// </summary>
-    public class DriveViewModel : DriveViewModelBase
+    public class DriveViewModel : DriveViewModelBase, IDisposable
     {
         private readonly Drive _mDrive;
 
@@ -94,9 +94,8 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.ManageDrives
 
             ClearCacheMenuItemCommand = new RelayCommand(_ => true, async _ => await ExecuteClearCacheCommand());
             
-            // These three event subscriptions are never removed here. The static network and
-            // app-mode events therefore keep this view model alive for as long as they are
-            // subscribed.
+            // Dispose removes these three subscriptions, so a discarded row is not kept alive by
+            // the static network and app-mode events.
             _mDrive.PropertyChanged += Drive_PropertyChanged;
             WELNOVELNetworkStatus.AvailabilityChanged += OnNetworkAvailabilityChanged;
             App.AppModeChangedEvent += OnAppModeChanged;
@@ -447,6 +446,13 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.ManageDrives
         private void OnAppModeChanged(AppModeEnum appMode)
         {
             OnPropertyChanged(nameof(IsSmartCacheUpgradeLinkEnabled));
+        }
+
+        public void Dispose()
+        {
+            _mDrive.PropertyChanged -= Drive_PropertyChanged;
+            WELNOVELNetworkStatus.AvailabilityChanged -= OnNetworkAvailabilityChanged;
+            App.AppModeChangedEvent -= OnAppModeChanged;
         }
     }
 }

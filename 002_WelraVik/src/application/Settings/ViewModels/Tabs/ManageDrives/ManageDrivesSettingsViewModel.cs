@@ -80,6 +80,8 @@ namespace WelraVik.application.Settings.ViewModels.Tabs.ManageDrives
 			}
 			protected set
 			{
+				// The rows of the list being replaced are released from their events.
+				drives?.OfType<IDisposable>().ToList().ForEach(row => row.Dispose());
 				drives = value;
 				OnPropertyChanged("Drives");
 				OnPropertyChanged("ShowNoDrives");
